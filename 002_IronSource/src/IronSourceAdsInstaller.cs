@@ -1,0 +1,18 @@
+using Fenradex.Advertising;
+using GalraLio.Modules;
+
+
+/// <summary>
+/// Registers the ironSource provider as the IAdProvider implementation.
+/// </summary>
+public class IronSourceAdsInstaller : AddonInstaller
+{
+    public override ILogicComponentInitializer LogicInitializer => null;
+    
+    public override string Name { get; }
+    
+    protected override void ExecuteAfterBind()
+    {
+        InjectionBinder.Bind<IAdProvider>().To<IronSourceAdProvider>();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Fenradex.Shop.Subscription
+{
+    internal interface ITimeProvider
+    {
+        DateTime CurrentTime { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using Fenradex.Analytics;
+using GalraLio.Modules;
+
+public class AnalyticsAppsFlyerPlatformInstaller : AddonInstaller
+{
+    public override ILogicComponentInitializer LogicInitializer => null;
+
+    public override string Name => "PowerMiners.Analytics.AppsFlyerPlatform";
+
+    protected override void ExecuteAfterBind()
+    {
+        base.ExecuteAfterBind();
+
+        // Registration runs after base binding so the registry can be resolved from the injection
+        // binder.
+        InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>().RegisterPlatform(new AppsFlyerPlatform());
+    }
+}

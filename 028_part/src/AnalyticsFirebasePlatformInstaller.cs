@@ -1,0 +1,21 @@
+using Fenradex.Analytics;
+using GalraLio.Modules;
+
+public class AnalyticsFirebasePlatformInstaller : AddonInstaller
+{
+    /// <summary>
+    /// This addon supplies no logic initializer.
+    /// </summary>
+    public override ILogicComponentInitializer LogicInitializer => null;
+
+    public override string Name => "PowerMiners.Analytics.FirebasePlatform";
+
+    protected override void ExecuteAfterBind()
+    {
+        base.ExecuteAfterBind();
+        // The registry is resolved after the base binding step, so its binding is already
+        // available.
+        var registry = InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>();
+        registry.RegisterPlatform(new FirebaseAnalyticsPlatform());
+    }
+}

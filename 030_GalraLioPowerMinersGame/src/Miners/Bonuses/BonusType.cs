@@ -1,0 +1,17 @@
+namespace GalraLio.PowerMiners.Game.Miners.Bonuses
+{
+    /// <summary>
+    /// Kinds of bonus effect; each value selects what an activated bonus changes in the game.
+    /// </summary>
+    public enum BonusType
+    {
+        MultiplyEarnings,
+        DropFewCrates,
+        MinersDiscount,
+        MineIncome,
+        GetGems,
+        ConveyorSpeed,
+        TapEarnings,
+        MergeEarnings
+    }
+}

@@ -1,0 +1,10 @@
+namespace GalraLio.PowerMiners.Strange.Contexts
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class Ґазда
+    {
+        
+    }
+}

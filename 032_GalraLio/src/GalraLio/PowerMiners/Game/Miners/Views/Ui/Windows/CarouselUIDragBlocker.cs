@@ -1,0 +1,15 @@
+using GalraLio.Utils.Properties;
+using LanvoVel.Shared.Signals;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using strange.extensions.mediation.impl;
+using Fenradex.Core;
+using GalraLio.Shared.Views.UI;
+
+namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
+    /// <summary>
+    /// Marker component; the carousel swipe panel refuses drags when this blocker is hit.
+    /// </summary>
+    public sealed class CarouselUIDragBlocker : MonoBehaviour, IUiDragBlocker {
+    }
+}

@@ -1,0 +1,8 @@
+using GalraLio.Shared.Ui.Components;
+
+namespace GalraLio.PowerMiners.RateUs
+{
+    public class RateUsWindowOpener : WindowOpener<RateUsWindow>
+    {
+    }
+}

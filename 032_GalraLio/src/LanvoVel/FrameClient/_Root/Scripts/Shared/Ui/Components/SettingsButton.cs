@@ -1,0 +1,10 @@
+using GalraLio.Shared.Ui.Components;
+using LanvoVel.Shared.Ui.Windows;
+
+namespace LanvoVel.FrameClient._Root.Scripts.Shared.Ui.Components
+{
+    /// <summary>
+    /// Opens the settings window on click; all behaviour comes from the generic window opener.
+    /// </summary>
+    public class SettingsButton : WindowOpener<SettingsWindow> { }
+}

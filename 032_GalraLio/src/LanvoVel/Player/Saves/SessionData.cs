@@ -1,0 +1,16 @@
+using Fenradex.Generated.Proto;
+using Fenradex.Shared;
+using Fenradex.Shared.Saves;
+using LanvoVel.Shared.Strange;
+
+namespace LanvoVel.Player.Saves
+{
+    [Implements]
+    public class SessionData 
+    {
+        public string SessionTicket { get; set; }
+        public string Id { get; set; }
+        public bool IsInit { get; set; }
+        public bool FirstLogin { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using LanvoVel.Shared.Utils.Messaging;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace LanvoVel.Shared.Player.Wallet
+{
+    [Implements]
+    public class Experience
+    {
+        [Inject]
+        public Leveling Leveling { get; set; }
+        [Inject]
+        public Defaults Defaults { get; set; }
+        public int Value { get; private set; }
+
+        [PostConstruct]
+        public void Init()
+        {
+        }
+
+        public int Level => Leveling.GetLevelForExp(Value);
+
+
+        public void Invalidate()
+        {
+            AddExpInternal(0);
+        }
+
+        public void AddExp(int amount)
+        {
+            if (int.MaxValue - amount < Value)
+                return;
+
+            if (amount <= 0)
+                return;
+
+            amount = Mathf.Min(amount, GetMaxAllowedExpDelta());
+            AddExpInternal(amount);
+        }
+
+        private void AddExpInternal(int amount)
+        {
+            int oldValue = Value;
+            Value += amount;
+
+            Leveling.IsLevelUp(oldValue, Value);
+        }
+
+        private int GetMaxAllowedExpDelta()
+        {
+            return Leveling.Data[Leveling.GetLevelForExp(Value) + 2].ExpNeeded - Value - 1;
+        }
+    }
+}

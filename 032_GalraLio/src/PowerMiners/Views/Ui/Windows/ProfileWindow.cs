@@ -1,0 +1,34 @@
+using DG.Tweening;
+using PowerMiners.Wrappers.Ui;
+using GalraLio.Shared.Ui.Components;
+using LanvoVel.Merge.Networking.PlayFab;
+using LanvoVel.Merge.Strange.Signals.Popup;
+using LanvoVel.Merge.Strange.Signals.Ui;
+using LanvoVel.Merge.Views.Ui;
+using LanvoVel.Player;
+using LanvoVel.Shared.Ui;
+using LanvoVel.Shared.Ui.Windows;
+using LanvoVel.Shared.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PowerMiners.Views.Ui.Windows
+{
+    /// <summary>
+    /// WindowMeta names this window "ProfileWindow"; the class adds nothing to Window.
+    /// </summary>
+    [WindowMeta("ProfileWindow")]
+    public class ProfileWindow : Window
+    {
+        
+    }
+
+
+    /// <summary>
+    /// Opener typed to ProfileWindow; all opening logic is inherited.
+    /// </summary>
+    public class ProfileWindowOpener : WindowOpener<ProfileWindow>
+    {
+        
+    }
+}

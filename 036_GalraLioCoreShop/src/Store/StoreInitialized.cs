@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+namespace GalraLio.Core.Shop.Store
+{
+    public class StoreInitialized : Signal { } 
+}
