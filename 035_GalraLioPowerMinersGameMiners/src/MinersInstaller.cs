@@ -26,7 +26,7 @@ using GalraLio.Shared.Audio;
 using GalraLio.Shared.Data.Serialization;
 using GalraLio.Shared.Utils;
 using GalraLio.Shared.Views.Ui;
-using GalraLio.Shared.Views.Ui.Icons;
+using static GalraLio.Shared.Views.Ui.Icons;
 using GalraLio.Shared.Views.Ui.Registry;
 using strange.extensions.injector.api;
 using GalraLio.Modules;

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Fenradex.Auth;
 using PlayFab.ClientModels;
-using GalraLio.PlayFabCustom.PlayFabAsync;
+using static GalraLio.PlayFabCustom.PlayFabAsync;
 using LanvoVel.Player.Saves;
 using UnityEngine;
 
