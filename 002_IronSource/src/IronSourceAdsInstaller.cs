@@ -1,6 +1,8 @@
 using Fenradex.Advertising;
 using GalraLio.Modules;
 
+namespace GalraLio.Advertising.IronSourcePlatform.Installers
+{
 
 /// <summary>
 /// Registers the ironSource provider as the IAdProvider implementation.
@@ -15,4 +17,5 @@ public class IronSourceAdsInstaller : AddonInstaller
     {
         InjectionBinder.Bind<IAdProvider>().To<IronSourceAdProvider>();
     }
+}
 }

@@ -24,13 +24,13 @@ namespace GalraLio.PowerMiners.Advertising
 
             // The second argument is the name stored with saved task data, so renaming it stops
             // data already saved under the old name from mapping to this type.
-            Serialization.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
+            Shared.Data.Serialization.SerializationMappings.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
                 "InterstitialWindowClosed", typeof(Tasks.InterstitialWindowClosedTaskData)));
 
-            Serialization.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
+            Shared.Data.Serialization.SerializationMappings.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
                 "InterstitialAchievementWindowClosed", typeof(Tasks.InterstitialAchievementWindowClosedTaskData)));
 
-            Serialization.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
+            Shared.Data.Serialization.SerializationMappings.saveGameTypeMapping.Add(new Shared.Data.Serialization.SerializationTypeMapping("",
                 "InterstitialCarouselSwitched", typeof(Tasks.InterstitialCarouselSwitchedTaskData)));
 
             RegisterObjectToConfigure<Configs.InterstitialConfig>();

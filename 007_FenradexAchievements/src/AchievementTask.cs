@@ -14,5 +14,7 @@ namespace Fenradex.Achievements
 	public abstract class AchievementTask<TTaskData> : AchievementTask where TTaskData : ProgressTaskData, new()
 	{
 		private TTaskData data;
+
+		protected TTaskData Data => data ?? (data = TaskData as TTaskData);
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using Fenradex.DailyLogin.Configs;
 using Fenradex.DailyLogin.Logic;
-using Strange.Extensions;
+using strange.extensions;
 using GalraLio.Modules;
 
 namespace Fenradex.DailyLogin

@@ -1,10 +1,7 @@
 using GalraLio.Core.Shop.Store;
 using GalraLio.Modules;
 using UnityEngine;
-using GalraLio.Core.Tasks;
 using GalraLio.Shared.Core;
-using GalraLio.Shared.Logic;
-using GalraLio.Shared.Logic.Editor;
 
 namespace Fenradex.Shop.Validator.PlayFab
 {

@@ -2,7 +2,6 @@ using Fenradex.Player;
 using Fenradex.Socials.Auth;
 using Fenradex.Socials.Facebook;
 using Fenradex.Socials.Logic;
-using PowerMiners.Utils;
 using GalraLio.Modules;
 using GalraLio.MyGym.Core.Social;
 using GalraLio.Shared.Core;

@@ -46,7 +46,7 @@ namespace GalraLio.PowerMiners.Analytics
         {
             events.Add("gemsSpent", info.GetSpendAmount(GalraLio.MyGym.Logic.Currencies.CurrencyType.Gems));
             events.Add("idleCoinsSpent", info.GetSpendAmount(GalraLio.MyGym.Logic.Currencies.CurrencyType.IdleCoins));
-            events.Add("bucksSpent", info.GetSpendAmount(GalraLio.MyGym.Logic.Currencies.CurrencyType.Bucks));
+            events.Add("bucksSpent", info.GetSpendAmount(GalraLio.MyGym.Logic.Currencies.CurrencyType.Gold));
             return events;
         }
     }

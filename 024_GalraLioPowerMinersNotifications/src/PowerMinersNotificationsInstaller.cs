@@ -1,4 +1,3 @@
-using GalraLio.PowerMiners.App;
 using GalraLio.PowerMiners.Notifications.Logic;
 using GalraLio.Modules;
 

@@ -1,6 +1,8 @@
 using Fenradex.Analytics;
 using GalraLio.Modules;
 
+namespace GalraLio.PowerMiners.Analytics.AppsFlyerPlatform
+{
 public class AnalyticsAppsFlyerPlatformInstaller : AddonInstaller
 {
     public override ILogicComponentInitializer LogicInitializer => null;
@@ -15,4 +17,5 @@ public class AnalyticsAppsFlyerPlatformInstaller : AddonInstaller
         // binder.
         InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>().RegisterPlatform(new AppsFlyerPlatform());
     }
+}
 }

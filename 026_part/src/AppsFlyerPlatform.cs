@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using Fenradex.Analytics;
 using UnityEngine;
 
+namespace GalraLio.PowerMiners.Analytics.AppsFlyerPlatform
+{
 public class AppsFlyerPlatform : IAnalyticsPlatform, IAnalyticsEventTracker
 {
     private static readonly string k = "YOUR_APPSFLYER_DEV_KEY";
@@ -114,4 +116,5 @@ public class AppsFlyerPlatform : IAnalyticsPlatform, IAnalyticsEventTracker
 
         return Task.FromResult(true);
     }
+}
 }

@@ -1,9 +1,11 @@
 using Fenradex.Analytics;
-using Strange.Extensions.Context.Api;
-using Strange.Extensions.Signal.Impl;
+using strange.extensions.context.api;
+using strange.extensions.signal.impl;
 using GalraLio.Modules;
 using UnityEngine;
 
+namespace GalraLio.PowerMiners.Analytics.FacebookPlatform
+{
 /// <summary>
 /// Adds the app-event platform to the analytics registry; it has no logic initializer, so it does
 /// nothing beyond this registration.
@@ -29,4 +31,5 @@ public class AnalyticsFacebookPlatformInstaller : AddonInstaller
 		IAnalyticsPlatformRegistry platformRegistry = InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>();
 		platformRegistry.RegisterPlatform(new FacebookAnalyticsPlatform());
 	}
+}
 }

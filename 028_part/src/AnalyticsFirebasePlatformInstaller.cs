@@ -1,6 +1,8 @@
 using Fenradex.Analytics;
 using GalraLio.Modules;
 
+namespace GalraLio.PowerMiners.Analytics.FirebasePlatform
+{
 public class AnalyticsFirebasePlatformInstaller : AddonInstaller
 {
     /// <summary>
@@ -18,4 +20,5 @@ public class AnalyticsFirebasePlatformInstaller : AddonInstaller
         var registry = InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>();
         registry.RegisterPlatform(new FirebaseAnalyticsPlatform());
     }
+}
 }

@@ -1,6 +1,8 @@
 using Fenradex.Analytics;
 using GalraLio.Modules;
 
+namespace GalraLio.PowerMiners.Analytics.GameAnalytics
+{
 public class GameAnalyticsPlatformInstaller : AddonInstaller
 {
     public override ILogicComponentInitializer LogicInitializer => null;
@@ -14,4 +16,5 @@ public class GameAnalyticsPlatformInstaller : AddonInstaller
         IAnalyticsPlatformRegistry platformRegistry = InjectionBinder.GetInstance<IAnalyticsPlatformRegistry>();
         platformRegistry.RegisterPlatform(new GameAnalyticsPlatform());
     }
+}
 }

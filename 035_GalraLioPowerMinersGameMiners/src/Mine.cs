@@ -107,7 +107,7 @@ namespace GalraLio.PowerMiners.Game.Miners
 			
 			cells = Enumerable
 				.Range(1, amount)
-				.Select(i => new MineCell(this, i, i <= defaultCells ? MineCellStateType.Empty : MineCellStateType.Locked))
+				.Select(i => new MineCell(this, i, i <= defaultCells ? MineCellStateType.Purchased : MineCellStateType.Unavailable))
 				.ToList();
 
 			MergedMaximum = 1;

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalraLio.Core.Shop;
-using GalraLio.MyGym.Logic.Core.Advertising.Rewards.Views;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
 using GalraLio.PowerMiners.Game.Miners.Parameters.Scopes;
 using GalraLio.PowerMiners.Game.Miners.Shop;
 using GalraLio.PowerMiners.Game.Miners.Views;
-using GalraLio.PowerMiners.Utils.PriceCalculations;
-using GalraLio.PowerMiners.Wallet.Logic;
-using GalraLio.PowerMiners.Wallet.Utils;
 using GalraLio.Shared.Utils.Bigs;
 using GalraLio.Utils;
 

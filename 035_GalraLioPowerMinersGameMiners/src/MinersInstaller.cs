@@ -22,22 +22,17 @@ using GalraLio.PowerMiners.Game.Towns.Commands;
 using GalraLio.PowerMiners.Game.Towns.Logic.Bonuses;
 using GalraLio.PowerMiners.RateUs;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
-using GalraLio.Shared.Audio;
 using GalraLio.Shared.Data.Serialization;
 using GalraLio.Shared.Utils;
 using GalraLio.Shared.Views.Ui;
 using static GalraLio.Shared.Views.Ui.Icons;
-using GalraLio.Shared.Views.Ui.Registry;
 using strange.extensions.injector.api;
 using GalraLio.Modules;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
-using GalraLio.PowerMiners.Game.Movement;
-using GalraLio.PowerMiners.Visitors;
 using LanvoVel.Frame.Utils;
 using LanvoVel.Shared.Strange;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
-using Resources = GalraLio.PowerMiners.Game.Miners.Resource.Resources;
 
 namespace GalraLio.PowerMiners.Game.Miners {
 	public class MinersInstaller : AddonInstaller {

@@ -110,7 +110,7 @@ namespace GalraLio.PowerMiners.Game.Miners
 					.Select(i => new MineCellSaveData
 					{
 						Id = i,
-						State = i <= defaultAmount ? MineCellStateType.Empty : MineCellStateType.Locked
+						State = i <= defaultAmount ? MineCellStateType.Purchased : MineCellStateType.Unavailable
 					})
 					.ToList(),
 				MergedMaximum = 1,

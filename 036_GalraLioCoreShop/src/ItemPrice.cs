@@ -23,6 +23,15 @@ namespace GalraLio.Core.Shop
 
         public bool HasFixedGemsPrice => FixedGemsPrice != null;
 
+        /// <summary>
+        /// A price without any currency, for views that have no item yet.
+        /// </summary>
+        public static ItemPrice Default => new ItemPrice();
+
+        private ItemPrice()
+        {
+        }
+
         public ItemPrice(ICurrency amount)
         {
             Currencies = new List<ICurrency>() { amount };

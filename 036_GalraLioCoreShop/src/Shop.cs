@@ -6,7 +6,7 @@ using strange.extensions.injector;
 using strange.extensions.injector.api;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Core.Saves;
-using GalraLio.MyGym.Logic.Events;
+using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Flow;
 using GalraLio.Shared.Data;
 using GalraLio.Shared.Localization;

@@ -32,14 +32,14 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
         /// </summary>
         private void OnCarouselSwitched(CarouselSwitchedData switched)
         {
-            if (switched.To == CarouselPlateType.Home)
+            if (switched.To == CarouselPlateType.Mine)
             {
                 lastBoughtShopItem = null;
             }
 
             switch (switched.From)
             {
-                case CarouselPlateType.Home:
+                case CarouselPlateType.Mine:
                     if (lastBoughtShopItem != null)
                     {
                         lastBoughtShopItem = null;
@@ -56,7 +56,7 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
                     break;
                 
                 case CarouselPlateType.Map:
-                    if (switched.To != CarouselPlateType.Home)
+                    if (switched.To != CarouselPlateType.Mine)
                     {
                         TryShowAd("Map");
                     }

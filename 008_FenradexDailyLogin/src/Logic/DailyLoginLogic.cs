@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Fenradex.DailyLogin.Configs;
 using Fenradex.DailyLogin.Domain;
-using Strange.Extensions;
+using strange.extensions;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.Shared.Core;
 using GalraLio.Shared.Data;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Fenradex.Shop.Subscription.Configs;
 using Fenradex.Shop.Subscription.Domain;
-using Modules.Utils.Scripts.Di;
-using Modules.Utils.Scripts.Extensions;
 using GalraLio.Core.Shop.Store;
 using GalraLio.Data.RemoteConfiguration;
 using GalraLio.MyGym.Logic.Core.Saves;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Fenradex.Shop.Subscription.Logic;
-using Modules.Utils.Scripts.Di;
 using LanvoVel.Shared.Ui.Windows;
 using UnityWeld.Binding;
 

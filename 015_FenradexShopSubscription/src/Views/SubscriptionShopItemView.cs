@@ -32,7 +32,7 @@ namespace Fenradex.Shop.Subscription.Views
 
         private void OnCarouselSwitched(CarouselSwitchedData data)
         {
-            if (data.To == CarouselPlateType.General)
+            if (data.To == CarouselPlateType.Shop)
             {
                 Refresh();
             }

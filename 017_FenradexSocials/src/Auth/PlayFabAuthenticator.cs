@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Fenradex.Auth;
 using PlayFab.ClientModels;
+using GalraLio.PlayFabCustom;
 using static GalraLio.PlayFabCustom.PlayFabAsync;
 using LanvoVel.Player.Saves;
 using UnityEngine;

@@ -8,7 +8,6 @@ using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.Shared.Data;
 using GalraLio.Shared.Saves.Data.Components;
-using GalraLio.Shared.Utils.Async;
 
 
 namespace Fenradex.StarterPack.Logic

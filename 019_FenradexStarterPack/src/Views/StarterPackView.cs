@@ -142,7 +142,7 @@ namespace Fenradex.StarterPack.Views
     public Amount Gems => StarterPack?.Content[CurrencyType.Gems] ?? 0;
 
     [Binding]
-    public Amount Bucks => StarterPack?.Content[CurrencyType.Bucks] ?? 0;
+    public Amount Bucks => StarterPack?.Content[CurrencyType.Gold] ?? 0;
 
     [Binding]
     public string TimeLeft

@@ -9,6 +9,7 @@ using GalraLio.PowerMiners.Achievements.Towns;
 using GalraLio.PowerMiners.Game.Achievements.Views.Commands;
 using GalraLio.PowerMiners.Tutorial.Logic;
 using GalraLio.Shared.Data.Serialization;
+using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.Modules;
 
 namespace GalraLio.PowerMiners.Achievements

@@ -31,7 +31,7 @@ namespace GalraLio.PowerMiners.Analytics.Advertising
         {
             // Failed or skipped rewarded ads produce no event, so the count covers completed views
             // only.
-            if (result != AdWatchResult.Succeeded)
+            if (result != AdWatchResult.Watched)
             {
                 return;
             }
@@ -45,7 +45,7 @@ namespace GalraLio.PowerMiners.Analytics.Advertising
         private void OnInterstitialAdWatched(AdWatchResult result, string placement)
         {
             // Interstitials follow the same rule: nothing is sent unless the result is Succeeded.
-            if (result != AdWatchResult.Succeeded)
+            if (result != AdWatchResult.Watched)
             {
                 return;
             }

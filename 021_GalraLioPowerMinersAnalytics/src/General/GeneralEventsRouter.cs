@@ -42,9 +42,9 @@ namespace GalraLio.PowerMiners.Analytics.General
 
         private void OnSessionStarted(SessionDate date)
         {
-            var gemsAccount = Wallet.GetAccount(CurrencyType.Gem);
-            var bucksAccount = Wallet.GetAccount(CurrencyType.Bucks);
-            var idleAccount = Wallet.GetAccount(CurrencyType.Idle);
+            var gemsAccount = Wallet.GetAccount(CurrencyType.Gems);
+            var bucksAccount = Wallet.GetAccount(CurrencyType.Gold);
+            var idleAccount = Wallet.GetAccount(CurrencyType.IdleCoins);
             var towns = TownsManager.AllTowns;
             var mines = MinesManager.GetAllMines();
             
@@ -72,7 +72,7 @@ namespace GalraLio.PowerMiners.Analytics.General
             if (args == null || args.IsInitialization)
                 return;
             
-            if (args.Type != CurrencyType.Gem)
+            if (args.Type != CurrencyType.Gems)
                 return;
             
             // A missing transaction info or any type other than Donation or Spend sends nothing.

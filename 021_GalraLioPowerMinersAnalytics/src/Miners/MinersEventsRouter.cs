@@ -112,9 +112,9 @@ namespace GalraLio.PowerMiners.Analytics.Miners
             Analytics.TrackGameEvent("MinerUnlocked", new Dictionary<string, object>(GetBaseEvents())
             {
                 ["level"] = miner.Level,
-                ["gemsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.Gem)?.Amount ?? 0,
-                ["idleCoinsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.Idle)?.Amount ?? 0,
-                ["dollarsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.Bucks)?.Amount ?? 0,
+                ["gemsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.Gems)?.Amount ?? 0,
+                ["idleCoinsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.IdleCoins)?.Amount ?? 0,
+                ["dollarsReceived"] = prizes?.FirstOrDefault(t => t.Type == CurrencyType.Gold)?.Amount ?? 0,
                 ["townNumber"] = TownsManager.GetCurrentTown().Index,
             }.AddCollectionEvents(MinersCollection));
         }

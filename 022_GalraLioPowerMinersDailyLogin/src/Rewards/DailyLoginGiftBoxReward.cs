@@ -113,7 +113,7 @@ namespace GalraLio.PowerMiners.DailyLogin.Rewards
                     return;
 
                 MinesManager.GetMineById(MineId.Value)
-                    .DropCrate(new Miner(MinerLvl.Value), CrateType.Regular, CrateOrigin.DailyLoginGiftBox, true);
+                    .DropCrate(new Miner(MinerLvl.Value), CrateType.Regular, CrateOrigin.DailyLogin, true);
                 MinerReceived.Dispatch(MinerLvl.Value, "dailyLogin", null);
             }
 

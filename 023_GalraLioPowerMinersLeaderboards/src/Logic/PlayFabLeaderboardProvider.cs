@@ -124,7 +124,7 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 		{
 			var taskComp = new TaskCompletionSource<bool>();
 
-			var playerCoinsAccount = Wallet.GetAccount(CurrencyType.MinedCoin);
+			var playerCoinsAccount = Wallet.GetAccount(CurrencyType.IdleCoins);
 			// Lifetime total is spent plus current balance, e.g. 300 spent and 200 held gives 500.
 			var coins = (double)(playerCoinsAccount.Spent + playerCoinsAccount.Amount);
 

@@ -1,5 +1,4 @@
 using Fenradex.Notifications;
-using GalraLio.PowerMiners.App;
 using GalraLio.PowerMiners.Notifications.Configs;
 using GalraLio.PowerMiners.Game.Flow;
 using GalraLio.Shared.Localization;

@@ -36,11 +36,11 @@ namespace GalraLio.PowerMiners.Statistics.Logic
             // Tap types other than mine and conveyor are ignored.
             switch (type)
             {
-                case TapType.OnMine:
+                case TapType.Mine:
                     // Counters are int and keep growing, so they would wrap past int.MaxValue.
                     data.TotalMineTaps++;
                     break;
-                case TapType.OnConveyor:
+                case TapType.Conveyor:
                     data.TotalConveyorTaps++;
                     break;
             }

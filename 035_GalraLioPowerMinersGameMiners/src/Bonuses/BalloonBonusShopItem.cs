@@ -20,7 +20,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         /// <summary>
         /// Delivering the item only signals acceptance; the planner then activates the bonus.
         /// </summary>
-        public override void GiveToPlayer() => BonusAccepted.Dispatch(bonus);
+        public override void GiveToPlayer(BuyShopItemInfo info) => BonusAccepted.Dispatch(bonus);
 
         /// <summary>
         /// The id depends on the bonus type, so every bonus of one type shares an id.
@@ -34,7 +34,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         public override ItemPrice CurrentPrice => new ItemPrice(Config.Bonuses.GemsPrice.Of<Gems>())
         {
             FreeForAd = true,
-            Placement = bonus.Type == BonusType.TotalEarnings ? "Balloon_Earning" : "Balloon_Miners"
+            Placement = bonus.Type == BonusType.MultiplyEarnings ? "Balloon_Earning" : "Balloon_Miners"
         };
     }
 }

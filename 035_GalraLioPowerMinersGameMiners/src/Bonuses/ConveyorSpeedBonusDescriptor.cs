@@ -29,7 +29,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             Value = value;
         }
         
-        public void TryApplyTo(ConveyorProductionPerCycle parameter) {
+        public void ApplyTo(ConveyorProductionPerCycle parameter) {
             parameter.UpdateValue(v => v * Value);
         }
     }

@@ -52,8 +52,8 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             await 1; //wait until balloon bonus proposition window actually closes (this usually is launched from balloon window)
             for (var i = 0; i < amount; i++) {
                 var level = minerLevels[minerLevelToDrop];
-                currentMine.DropCrate(new Miner(level), CrateType.Gold, CrateOrigin.Balloon, animate: true);
-                MinerReceived.Dispatch(level, "adWatchedBalloon");
+                currentMine.DropCrate(new Miner(level), CrateType.Gold, CrateOrigin.Balloon, addToQueue: true);
+                MinerReceived.Dispatch(level, "adWatchedBalloon", null);
                 // The wait grows with each crate, so gaps are 0.25, 0.5, 0.75 seconds and so on.
                 await ((i + 1) * cratesPeriod);
             }

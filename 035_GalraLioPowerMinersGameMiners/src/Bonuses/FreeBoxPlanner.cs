@@ -94,7 +94,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
                 if (!mine.HasEmptyCells()) break;
                 
                 mine.DropCrate(new Miner(box.MinerLevel), CrateType.Present, CrateOrigin.Loading);
-                MinerReceived.Dispatch(box.MinerLevel, "free");
+                MinerReceived.Dispatch(box.MinerLevel, "free", null);
             }
         }
 
@@ -145,7 +145,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             var mine = MinesManager.GetCurrentMine();
             if(mine.HasEmptyCells()) {
                 mine.DropCrate(new Miner(level), CrateType.Present, CrateOrigin.FreeBox);
-                MinerReceived.Dispatch(level, "free");
+                MinerReceived.Dispatch(level, "free", null);
             }
 
             PlanNextFreeBox();

@@ -11,7 +11,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
 
         [Inject] public IWallet Wallet { get; set; }
 
-        public override BonusType Type => BonusType.Gems;
+        public override BonusType Type => BonusType.GetGems;
 
         /// <summary>
         /// Exposes the gem amount as a float for display.
@@ -26,6 +26,6 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         /// <summary>
         /// Adds gems to the wallet once, when the instant bonus fires.
         /// </summary>
-        protected override void PerformAction() => Wallet.Add(amount.Of<Gems>());
+        protected override void PerformAction() => Wallet.Add(amount.Of<Gems>(), "GetGemsBonus");
     }
 }

@@ -3,7 +3,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     using Newtonsoft.Json;
 
     [JsonObject]
-    public class GetGemsBonusDescriptor : BonusDescriptor
+    public class GetGemsBonusDescriptor : BonusDescriptor<GetGemsBonusDescriptor>
     {
         /// <summary>
         /// Set only from JSON because the setter is private.
@@ -11,6 +11,6 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         [JsonProperty]
         public double Value { get; private set; }
 
-        public override Bonus PrepareBonus() => new GetGemsBonus(this);
+        protected override Bonus PrepareBonusInternal() => new GetGemsBonus(this);
     }
 }

@@ -65,7 +65,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             PlanNextBonusProposition();
         });
 
-        private void OnBonusDeactivated(Bonus bonus)
+        private void OnBonusDeactivated(Bonus bonus, Parameters.Scopes.GameParametersScope scope)
         {
             // Bonuses this planner did not activate are ignored, so they never trigger a new
             // offer.
@@ -76,7 +76,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             }
         }
 
-        private void OnMinersMerged(Miner mergedOne, Miner oldOne)
+        private void OnMinersMerged(Miner mergedOne, Miner oldOne, bool newLevelAchieved)
         {
             // Planning starts the first time a merge reaches exactly the start level, and only if
             // nothing has been scheduled yet.

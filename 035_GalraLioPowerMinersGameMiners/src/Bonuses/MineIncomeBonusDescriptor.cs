@@ -17,6 +17,6 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     /// </summary>
     public class MineIncomeBonus : ContinuousBonus<MinerProductionPerCycle> {
         public MineIncomeBonus(MineIncomeBonusDescriptor descriptor) : base(descriptor) { }
-        public override BonusType Type => BonusType.CurrentMinesCoins;
+        public override BonusType Type => BonusType.MineIncome;
     }
 }

@@ -23,6 +23,6 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             percent = descriptor.Value;
         }
 
-        public override BonusType Type => BonusType.CurrentMinesDiscount;
+        public override BonusType Type => BonusType.MinersDiscount;
     }
 }

@@ -19,7 +19,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     public class MultiplyEarningsBonus : ContinuousBonus<MinerProductionPerCycle> {
         private readonly float coefficient;
         
-        public override BonusType Type => BonusType.FactoryEarn;
+        public override BonusType Type => BonusType.MultiplyEarnings;
 
         public MultiplyEarningsBonus(MultiplyEarningsBonusDescriptor descriptor) : base(descriptor) {
             coefficient = descriptor.Coefficient;

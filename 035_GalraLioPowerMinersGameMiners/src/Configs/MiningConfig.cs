@@ -36,6 +36,9 @@ namespace GalraLio.PowerMiners.Game.Miners.Configs
         [ConfigJsonProperty(Key = "balloon")]
         public BalloonConfig Balloon { get; set; }
 
+        [ConfigJsonProperty(Key = "bonuses")]
+        public BonusesConfig Bonuses { get; set; }
+
         [ConfigJsonProperty(Key = "free_boxes")]
         public FreeBoxesConfig FreeBoxes { get; set; }
 

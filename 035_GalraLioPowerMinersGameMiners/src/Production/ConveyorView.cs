@@ -115,7 +115,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Production
         private void OnBonusChanged(Bonus b, GameParametersScope scope)
         {
             bonusGlow.SetActive(BonusActivator.IsAnyActiveThat(bonus =>
-                    bonus.Type == BonusType.Timed
+                    bonus.Type == BonusType.ConveyorSpeed
                     && bonus is ContinuousBonus continuousBonus
                     && !continuousBonus.IsPermanent
             ));

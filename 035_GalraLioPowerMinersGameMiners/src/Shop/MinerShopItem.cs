@@ -52,7 +52,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Shop
             miner = new Miner(MinerLevel);
             Mine.UpdateLastBoughtMiner(miner);
             // Ad-bought miners arrive in a free crate, others in a usual one.
-            Mine.DropCrate(miner, info.BoughtForAd ? CrateType.FreeCrate : CrateType.UsualCrate, CrateOrigin.Shop, false);
+            Mine.DropCrate(miner, info.BoughtForAd ? CrateType.Free : CrateType.Regular, CrateOrigin.Shop, false);
             MinerReceived.Dispatch(MinerLevel, "purchase", info);
             // Runs after the miner exists so the offer can refer to it.
             FreeMinerUpgradeWorker.TryProposeUpgrade(this, miner, info);

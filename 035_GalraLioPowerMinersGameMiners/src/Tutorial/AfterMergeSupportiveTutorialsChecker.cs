@@ -2,7 +2,6 @@ using System;
 using strange.extensions.injector.api;
 using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
-using GalraLio.PowerMiners.Tutorial.Save;
 using GalraLio.PowerMiners.Tutorial.Views;
 
 namespace GalraLio.PowerMiners.Game.Miners.Tutorial

@@ -4,7 +4,6 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
 using GalraLio.PowerMiners.Tutorial.Views;
-using GalraLio.PowerMiners.Utils;
 using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Shop;
 using GalraLio.PowerMiners.Game.Miners.Views;

@@ -7,7 +7,6 @@ using strange.extensions.mediation.impl;
 using GalraLio.Core.Shop;
 using GalraLio.PowerMiners.Game.Miners.Crates;
 using GalraLio.PowerMiners.Game.Miners.Production;
-using GalraLio.PowerMiners.Game.Miners.UI;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.Shared.Drags;
 using GalraLio.Shared.Extensions;

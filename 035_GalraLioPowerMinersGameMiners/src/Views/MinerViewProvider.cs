@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using GalraLio.Core.Utils.DI;
 using GalraLio.Shared.Extensions;
 using GalraLio.Shared.Pooling;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;

@@ -2,11 +2,11 @@ using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GalraLio.PowerMiners.Game.Miners.Collections;
 using GalraLio.PowerMiners.Game.Miners.Crates;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Components;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
-using LanvoVel.FrameClient.StrangeIoC.scripts.strange.impl;
 using UnityEngine;
 
 namespace GalraLio.PowerMiners.Game.Miners.Views

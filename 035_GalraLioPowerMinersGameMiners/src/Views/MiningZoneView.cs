@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using GalraLio.PowerMiners.Game.Miners.Production;
-using GalraLio.PowerMiners.Game.Miners.UI;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Utils;

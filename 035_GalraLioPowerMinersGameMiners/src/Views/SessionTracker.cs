@@ -15,7 +15,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views
         [Inject] public ISessionCookie SessionCookie { private get; set; }
         [Inject] public RewardedAdWatched RewardedAdWatched { private get; set; }
         [Inject] public SessionStarted SessionStarted { private get; set; }
-        [Inject] public Game.Flow.GameStarted GameStarted { private get; set; }
+        [Inject] public GalraLio.PowerMiners.Game.Flow.GameStarted GameStarted { private get; set; }
 
         private int sessionNumber;
         private DateTime sessionStartTime;
@@ -55,7 +55,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views
         
         private void OnAddWatched(AdWatchResult result, string placement)
         {
-            if (result != AdWatchResult.Completed)
+            if (result != AdWatchResult.Watched)
             {
                 return;
             }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GalraLio.Core.Wallet.Configs;
-using GalraLio.PowerMiners.Logic.Rewards;
 using GalraLio.Shared.Utils.Amounts;
 using GalraLio.Shared.Wallet.Currencies.Rewards;
 using GalraLio.Utils;

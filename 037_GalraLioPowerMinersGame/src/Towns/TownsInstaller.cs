@@ -1,13 +1,10 @@
 using Newtonsoft.Json;
-using GalraLio.Core.Localization;
-using GalraLio.Core.Miners.Parameters;
 using GalraLio.Core.Shop;
 using GalraLio.Modules;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Parameters.Scopes;
-using GalraLio.PowerMiners.Game.Miners.Purchases;
 using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Saves.Data;
 using GalraLio.PowerMiners.Game.Towns;
@@ -17,9 +14,9 @@ using GalraLio.PowerMiners.Game.Towns.Logic.Saves;
 using GalraLio.PowerMiners.Game.Towns.Shop;
 using GalraLio.PowerMiners.Game.Towns.Tutorial;
 using GalraLio.PowerMiners.Game.Towns.Views;
-using GalraLio.PowerMiners.BootSequence;
 using GalraLio.PowerMiners.Tutorial.Logic;
 using GalraLio.Shared.Data.Serialization;
+using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.Utils;
 using Fenradex.Core.Features;
 

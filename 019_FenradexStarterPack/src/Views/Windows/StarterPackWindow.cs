@@ -136,7 +136,7 @@ namespace Fenradex.StarterPack.Views.Windows
 
       // Assumes the pack exists and its Content has both currencies; otherwise this throws.
       GemsString = L10n.Localize("windowStarterPackGemsString", starterPack.Content[CurrencyType.Gems].ToInt());
-      BucksString = L10n.Localize("windowStarterPackBucksString", starterPack.Content[CurrencyType.Bucks].ToInt());
+      BucksString = L10n.Localize("windowStarterPackBucksString", starterPack.Content[CurrencyType.Gold].ToInt());
 
       // Before initialization the product metadata has no price, so the price stays empty until
       // the store signals ready.

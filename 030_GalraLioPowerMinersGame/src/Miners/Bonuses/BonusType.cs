@@ -12,6 +12,12 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         GetGems,
         ConveyorSpeed,
         TapEarnings,
-        MergeEarnings
+        MergeEarnings,
+        // Town bonuses counted by achievements.
+        MultiplyEarningsWhileColleting,
+        MultiplyEarningsWhileColletingRandomTown,
+        MultiplyEarningsInTown,
+        Boost,
+        HotAirBalloon
     }
 }

@@ -35,13 +35,22 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             limit = new BonusTimeLimit(descriptor.Duration);
         }
 
-        public override void Activate()
+        public bool IsPermanent => limit.IsPermanent;
+
+        public DateTime ActivationTime => limit.ActivationTime ?? DateTime.MinValue;
+
+        public override void Activate() => ActivateAt(DateTime.UtcNow);
+
+        /// <summary>
+        /// Activates as if it had been activated at the given time, which may be in the past.
+        /// </summary>
+        public void ActivateAt(DateTime time)
         {
-            limit.Activate();
+            limit.Activate(time);
             // A fresh modifier is built per activation and kept so Deactivate unregisters that
             // same instance.
             modifier = GetCoefficient();
-            GameParameterProvider.RegisterModifier(modifier);
+            GameParameterProvider.RegisterModifier(modifier, time, limit.EndTime, Scope);
         }
 
         public override void Deactivate()
@@ -56,23 +65,19 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     }
 
     /// <summary>
-    /// Self-referencing generic so each bonus type compares stacking only against its own type.
+    /// Continuous bonus that changes parameters of type T by the descriptor's percents and
+    /// multiplier; bonuses on the same parameter type stack.
     /// </summary>
-    public abstract class ContinuousBonus<T> : ContinuousBonus where T : ContinuousBonus<T>
+    public abstract class ContinuousBonus<T> : ContinuousBonus where T : ModifiableGameParameter<T>
     {
         protected ContinuousBonus(BonusDescriptor descriptor) : base(descriptor) { }
 
-        protected abstract bool IsStackableWith(T bonus);
-
-        public override bool IsStackableWith(Bonus bonus)
+        protected override IGameParameterModifier GetCoefficient() => new GameParameterModifier<T>
         {
-            // Bonuses of any other type never stack with this one.
-            if (bonus is T casted)
-            {
-                return IsStackableWith(casted);
-            }
+            Percents = Descriptor.Percents,
+            Multiplier = Descriptor.Multiplier
+        };
 
-            return false;
-        }
+        public override bool IsStackableWith(Bonus bonus) => bonus is ContinuousBonus<T>;
     }
 }

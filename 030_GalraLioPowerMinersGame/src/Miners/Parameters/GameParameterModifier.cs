@@ -8,7 +8,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Parameters
 
 		protected virtual bool CanBeAppliedTo(T parameter) => true;
 
-		public void TryApplyTo(T parameter)
+		public void ApplyTo(T parameter)
 		{
 			if (!CanBeAppliedTo(parameter))
 				return;

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using GalraLio.PowerMiners.Game.Miners.Merging.Views;
 using UnityWeld.Binding;
 
 #if !RELEASE

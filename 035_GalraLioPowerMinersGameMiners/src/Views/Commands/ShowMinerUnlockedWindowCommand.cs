@@ -2,7 +2,6 @@ using System.Linq;
 using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Logic;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
-using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows.Prizes;
 using LanvoVel.Shared.Ui;
 using strange.extensions.command.impl;
 

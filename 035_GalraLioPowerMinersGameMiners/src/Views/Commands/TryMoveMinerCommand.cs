@@ -1,4 +1,3 @@
-using GalraLio.PowerMiners.Tutorial.TutorialFlow;
 using GalraLio.PowerMiners.Views.Game;
 using GalraLio.Shared.Utils;
 using UnityEngine;

@@ -80,7 +80,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Game
         {
             // The glow shows only for a temporary continuous click bonus; permanent ones do not
             // count.
-            bonusGlow.SetActive(BonusActivator.IsAnyActiveThat(bonus => bonus.Type == BonusType.ClickBonus 
+            bonusGlow.SetActive(BonusActivator.IsAnyActiveThat(bonus => bonus.Type == BonusType.TapEarnings 
                                                                         && bonus is ContinuousBonus {IsPermanent: false}));
         }
 

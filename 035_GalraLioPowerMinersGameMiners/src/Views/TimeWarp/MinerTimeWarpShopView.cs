@@ -135,7 +135,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.TimeWarp
         /// </summary>
         private void UpdateItems(CarouselSwitchedData switchedData)
         {
-            if (switchedData.To != CarouselPlateType.TimeWarp)
+            if (switchedData.To != CarouselPlateType.Shop)
             {
                 return;
             }

@@ -32,13 +32,13 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui {
         /// </summary>
         private void Refresh(AccountChangedArgs obj = null) {
             if (obj != null) {
-                if (obj.Type != CurrencyType.CREDITS) {
+                if (obj.Type != CurrencyType.IdleCoins) {
                     return;
                 }
             }
             
             
-            Account account = Wallet.GetAccount(CurrencyType.CREDITS);
+            Account account = Wallet.GetAccount(CurrencyType.IdleCoins);
             // Lifetime credits are the current balance plus what was spent. For example, 300 held
             // and 700 spent shows 1000.
             amount.SetText((account.Amount + account.Spent).ToString());

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using GalraLio.PowerMiners.Game.Flow;
 using GalraLio.Utils;
-using GalraLio.Utils.Attributes;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.UI;

@@ -123,8 +123,8 @@ namespace GalraLio.Core.Shop.Views.Windows
 
             // At most one flag is set: ShowCoins for HardCurrency, ShowGold for SoftCurrency, and
             // neither for any other type.
-            ShowCoins = Options.Price.Type == CurrencyType.HardCurrency;
-            ShowGold = Options.Price.Type == CurrencyType.SoftCurrency;
+            ShowCoins = Options.Price.Type == CurrencyType.Gems;
+            ShowGold = Options.Price.Type == CurrencyType.Gold;
         }
 
         [UsedImplicitly]

@@ -30,6 +30,9 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
 
         [Inject]
         public IShop Shop { get; set; }
+
+        [Inject]
+        public BuildingBonusGenerator BonusGenerator { get; set; }
         
         public string Id { get; private set; }
         public int Level { get; private set; }

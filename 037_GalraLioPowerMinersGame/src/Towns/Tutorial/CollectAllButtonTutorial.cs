@@ -5,7 +5,6 @@ using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Towns.Logic;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions;
-using GalraLio.PowerMiners.Tutorial.Logic.Scriptable.FocusHost;
 using GalraLio.PowerMiners.Tutorial.Views;
 using GalraLio.PowerMiners.Views.Carousel;
 using LanvoVel.Shared.Ui;

@@ -3,7 +3,6 @@ using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions;
-using GalraLio.PowerMiners.Tutorial.Logic.Scriptable.FocusHost;
 using UnityEngine;
 
 namespace GalraLio.PowerMiners.Game.Towns.Tutorial

@@ -31,7 +31,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 				// Each check below must pass: at least 500 stars in the wallet, the current town
 				// has index 1 and some stars, and at least one miner in the current mine is
 				// working.
-				if (Wallet.GetAmountOf(CurrencyType.Star) < 500)
+				if (Wallet.GetAmountOf(CurrencyType.Gold) < 500)
 				{
 					return false;
 				}
@@ -100,7 +100,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 					PositionGetter = () => FindAnchor("Mine").transform.position,
 					OffsetGetter = () => new Vector2(30, -50)
 				})
-				.WaitForSignal<Tapped, TapType>(type => { return type == TapType.TAP && ++totalTaps >= 5; });
+				.WaitForSignal<Tapped, TapType>(type => { return type == TapType.Mine && ++totalTaps >= 5; });
 
 			AddStep("Close Window")
 				.WithAction(new RemoveFocusOnStepEndTutorialAction

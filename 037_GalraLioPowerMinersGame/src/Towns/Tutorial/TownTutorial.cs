@@ -205,7 +205,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 				{
 					// Only plain taps count. Other tap types neither add to the count nor end the
 					// step.
-					if (t != TapType.TAP)
+					if (t != TapType.Mine)
 					{
 						return false;
 					}

@@ -35,7 +35,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views {
                 );
             // Every cell gets the same sprite for the town, applied only after the layout prefab
             // has loaded.
-            var cellSprite = await TownResourcesProvider.GetCellImage(town.Id);
+            var cellSprite = await TownResourcesProvider.GetCellImage(town.Index);
             foreach (var cell in cells) {
                 cell.UpdateCellImage(cellSprite);
             }

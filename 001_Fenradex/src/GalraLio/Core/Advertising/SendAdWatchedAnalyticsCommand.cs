@@ -27,7 +27,7 @@ namespace GalraLio.Core.Advertising
         {
             // Only a successful watch is tracked; any other AdWatchResult exits without sending an
             // event.
-            if(Result != AdWatchResult.SUCCESS)
+            if(Result != AdWatchResult.Watched)
                 return;
 
             Analytics.TrackGameEvent("AdWatched", "placement", Placement);

@@ -7,7 +7,7 @@ using GalraLio.MyGym.View.Rewards;
 using UnityEngine;
 using Logger = Shared.Debug.Logger;
 
-namespace GalraLio.View.Rewards {
+namespace GalraLio.MyGym.View.Rewards {
     /// <summary>
     /// RewardGoal, который прячется, если на него ничего не попало в течение минимального времени отображения
     /// </summary>

@@ -4,7 +4,6 @@ using Fenradex.Localization;
 using strange.extensions.mediation.impl;
 using GalraLio.Core.Shop.Store;
 using GalraLio.MyGym.Logic.SpecialOffers;
-using GalraLio.Shared.Directories;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Utils.Amounts;
 using UnityEngine;

@@ -1,10 +1,6 @@
 using System;
 using Fenradex.Core.Time;
-using Fenradex.Json;
-using Fenradex.Location;
-using Fenradex.Save.Conversion;
 using strange.extensions.command.impl;
-using GalraLio.PowerMiners.Game.Common;
 using GalraLio.PowerMiners.Game.Flow;
 using UnityEngine;
 

@@ -8,6 +8,7 @@ using Newtonsoft.Json.Converters;
 using GalraLio.Data.RemoteConfiguration;
 using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.Shared.Data.Serialization;
+using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 
 namespace GalraLio.MyGym.DataProcessing
 {

@@ -26,7 +26,7 @@ namespace GalraLio.Shared.Localization
 	/// </summary>
 	public class L10n
 	{
-		const string LocKitName = "Lockit";
+		const string LocKitName = "Localization/Lockit";
     
 		private static IDictionary<string, string> texts = new Dictionary<string, string>();
         

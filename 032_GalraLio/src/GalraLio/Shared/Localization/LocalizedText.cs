@@ -2,7 +2,6 @@ using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using UnityEngine;
 using UnityEngine.UI;
 using JetBrains.Annotations;
-using GalraLio.MyGym.Logic.Core.Localization;
 using LanvoVel.Shared.Utils;
 
 namespace GalraLio.Shared.Localization

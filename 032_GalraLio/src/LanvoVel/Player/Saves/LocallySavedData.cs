@@ -1,6 +1,4 @@
-using Fenradex.Shared.Saves;
 using Newtonsoft.Json;
-using LanvoVel.Shared.Extensions;
 using LanvoVel.Shared.Strange;
 using LanvoVel.Shared.Utils;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Fenradex.Generated.Proto;
 using Fenradex.Shared;
-using Fenradex.Shared.Saves;
 using LanvoVel.Shared.Strange;
 
 namespace LanvoVel.Player.Saves

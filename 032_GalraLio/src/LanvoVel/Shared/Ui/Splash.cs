@@ -1,6 +1,5 @@
 using System;
 using LanvoVel.Shared.Strange;
-using LanvoVel.Shared.Ui.Views;
 using Object = UnityEngine.Object;
 
 namespace LanvoVel.Shared.Ui

@@ -1,5 +1,4 @@
 using System.Linq;
-using GalraLio.PowerMiners.Game.Core;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Production;
 using GalraLio.PowerMiners.Game.Miners.Tutorial.Actions;

@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using Fenradex.Player;
 using JetBrains.Annotations;
 using GalraLio.Shared.Ui.Components;
-using GalraLio.PowerMiners.Styles;
-using GalraLio.PowerMiners.Ui;
 using LanvoVel.Shared.Ui;
 using LanvoVel.Shared.Ui.Windows;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System.Threading.Tasks;
-using GalraLio.PowerMiners.Styles;
-using GalraLio.PowerMiners.Ui;
 using LanvoVel.Shared.Ui;
 using LanvoVel.Shared.Ui.Windows;
 

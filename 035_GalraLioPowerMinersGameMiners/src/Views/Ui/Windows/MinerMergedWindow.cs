@@ -6,8 +6,6 @@ using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.PowerMiners.Game.Miners.Collections;
 using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Views;
-using GalraLio.PowerMiners.Styles;
-using GalraLio.PowerMiners.Ui;
 using GalraLio.Shared.Localization;
 using GalraLio.Core.Wallet.Views;
 using GalraLio.Shared.Ui.Components;

@@ -1,17 +1,11 @@
 using Fenradex.Game.Flow;
 using GalraLio.Core.Shop;
-using GalraLio.PowerMiners.Game.Advertising.Ui.Rewards;
-using GalraLio.PowerMiners.Game.Bonuses.Logic.Shop.Offers;
-using GalraLio.PowerMiners.Game.Bonuses.Ui.Windows;
 using GalraLio.PowerMiners.Game.Miners.Crates;
 using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
 using GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions;
 using GalraLio.PowerMiners.Tutorial.Views;
-using GalraLio.Shared.Utils.ClickableObject;
-using GalraLio.Shared.Utils.CombinationAwaiting;
-using GalraLio.Shared.Utils.Coroutines;
 using UnityEngine;
 
 namespace GalraLio.PowerMiners.Game.Bonuses.Shop.Offers

@@ -23,6 +23,6 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic.Bonuses
         public MergeEarningsBonus(MergeEarningsBonusDescriptor descriptor) : base(descriptor) => 
             multiplier = descriptor.Value;
 
-        public override BonusType Type => BonusType.MergeRewards;
+        public override BonusType Type => BonusType.MergeEarnings;
     }
 }

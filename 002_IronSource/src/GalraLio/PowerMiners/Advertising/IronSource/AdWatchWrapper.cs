@@ -20,7 +20,7 @@ namespace GalraLio.PowerMiners.Advertising.IronSource
         /// </summary>
         public void OnWatchFinishedSuccessfully()
         {
-            result = AdWatchResult.Finished;
+            result = AdWatchResult.Watched;
         }
 
         public void OnWatchFailed()
@@ -29,7 +29,7 @@ namespace GalraLio.PowerMiners.Advertising.IronSource
             // already set.
             if (!Task.IsCompleted)
             {
-                tcs.SetResult(AdWatchResult.Failed);    
+                tcs.SetResult(AdWatchResult.NotAvailable);    
             }
         }
 
@@ -41,13 +41,13 @@ namespace GalraLio.PowerMiners.Advertising.IronSource
             }
 
             // Closing without a prior reward yields Failed, e.g. the player skipped the video.
-            if (result == AdWatchResult.Finished)
+            if (result == AdWatchResult.Watched)
             {
-                tcs.SetResult(AdWatchResult.Finished);    
+                tcs.SetResult(AdWatchResult.Watched);    
             }
             else
             {
-                tcs.SetResult(AdWatchResult.Failed);
+                tcs.SetResult(AdWatchResult.Closed);
             }
         }
 
@@ -55,7 +55,7 @@ namespace GalraLio.PowerMiners.Advertising.IronSource
         {
             if (!Task.IsCompleted)
             {
-                tcs.SetResult(AdWatchResult.Failed);
+                tcs.SetResult(AdWatchResult.Closed);
             }
         }
     }

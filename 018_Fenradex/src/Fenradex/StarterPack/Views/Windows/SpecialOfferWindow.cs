@@ -5,7 +5,6 @@ using GalraLio.Core.Shop.Store;
 using GalraLio.MyGym.Logic.SpecialOffers;
 using GalraLio.PowerMiners.Game.Miners.Logic;
 using GalraLio.Shared.Data;
-using GalraLio.Shared.Directories;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Utils.Amounts;
 using LanvoVel.Shared.Ui;

@@ -1,5 +1,4 @@
 using Fenradex.Analytics;
-using GalraLio.PowerMiners.Notifications.Analytics;
 using strange.extensions.command.impl;
 
 namespace GalraLio.PowerMiners.Strange.Contexts

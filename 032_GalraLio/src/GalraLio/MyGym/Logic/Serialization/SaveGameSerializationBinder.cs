@@ -16,14 +16,14 @@ namespace GalraLio.MyGym.Logic.Serialization
             this.typeNameToTypeMap = new Dictionary<TypeNameKey, Type>(readTypeMapping.Length);
             foreach (var typeMapping in readTypeMapping)
             {
-                typeNameToTypeMap.Add(new TypeNameKey(typeMapping.assemblyName, typeMapping.typeName), typeMapping.type);
+                typeNameToTypeMap[new TypeNameKey(typeMapping.assemblyName, typeMapping.typeName)] = typeMapping.type;
             }
         }
 
         public override Type BindToType(string assemblyName, string typeName)
         {
             Type result;
-            if (typeNameToTypeMap.TryGetValue(new TypeNameKey(assemblyName, typeName), out result))
+            if (typeNameToTypeMap.TryGetValue(new TypeNameKey(assemblyName ?? string.Empty, typeName), out result))
             {
                 return result;
             }

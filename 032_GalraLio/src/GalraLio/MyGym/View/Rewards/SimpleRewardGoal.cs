@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using GalraLio.MyGym.Logic.Rewards;
-using GalraLio.Shared.Audio;
 using UnityEngine;
 
 namespace GalraLio.MyGym.View.Rewards

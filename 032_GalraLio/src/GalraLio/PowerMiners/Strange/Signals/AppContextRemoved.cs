@@ -1,7 +1,4 @@
-using Shared.Kernel;
-using Shared.Strange;
 using strange.extensions.signal.impl;
-using GalraLio.PowerMiners.Game.Miners.Signals;
 
 namespace GalraLio.PowerMiners.Strange.Signals {
     /// <summary>

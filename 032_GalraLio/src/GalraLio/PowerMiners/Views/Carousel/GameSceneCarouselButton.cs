@@ -10,7 +10,6 @@ using Fenradex.Game.Flow;
 using DG.Tweening;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using Shared.Utils;
-using GalraLio.PowerMiners.Views.Build;
 
 namespace GalraLio.PowerMiners.Views.Carousel {
     public class GameSceneCarouselButton : strange.extensions.mediation.impl.View {

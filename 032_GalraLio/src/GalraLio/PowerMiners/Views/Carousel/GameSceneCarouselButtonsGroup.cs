@@ -4,8 +4,6 @@ using Fenradex.Game.Flow;
 using DG.Tweening;
 using JetBrains.Annotations;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
-using GalraLio.PowerMiners.Views.Build;
-using GalraLio.PowerMiners.Views.Towns;
 using GalraLio.PowerMiners.Views.Ui;
 using GalraLio.Shared.Utils;
 using GalraLio.Utils.Common;

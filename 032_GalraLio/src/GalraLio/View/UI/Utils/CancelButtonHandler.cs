@@ -6,7 +6,7 @@ using GalraLio.Shared.Strange;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
 
-namespace GalraLio.View.UI.Utils
+namespace GalraLio.MyGym.View.UI.Utils
 {
     /// <summary>
     /// Maps the Cancel button, Back on Android, to closing the top window or asking before

@@ -3,7 +3,7 @@ using GalraLio.Shared.Strange;
 using LanvoVel.Shared.Ui;
 using LanvoVel.Shared.Ui.Windows;
 
-namespace GalraLio.View.UI.Utils
+namespace GalraLio.MyGym.View.UI.Utils
 {
     /// <summary>
     /// Confirmation dialog shown when Back is pressed with no other window open.

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fenradex.Shared;
 using Fenradex.Shared.Ui;
-using PowerMiners.Data;
 using GalraLio.PowerMiners.Config;
 using GalraLio.Shared.Utils.Loading;
 using LanvoVel.Shared.Strange;

@@ -1,11 +1,8 @@
 using Fenradex.Shared;
-using Fenradex.Shared.Rewards;
-using Fenradex.Shared.SdkWrapper;
 using Fenradex.Shared.Ui;
 using GalraLio.Shared.Ui.Components;
 using LanvoVel.Player;
 using LanvoVel.Shared.Ui;
-using LanvoVel.Shared.Ui.Components;
 
 namespace LanvoVel.Fairychef.Strange.Commands
 {

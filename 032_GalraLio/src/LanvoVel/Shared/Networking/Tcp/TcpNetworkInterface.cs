@@ -6,8 +6,6 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using LanvoVel.Shared.Networking.Commands;
-using LanvoVel.Shared.Networking.Models;
 using LanvoVel.Shared.Strange.Signals;
 using LanvoVel.Shared.Utils;
 using Google.Protobuf;

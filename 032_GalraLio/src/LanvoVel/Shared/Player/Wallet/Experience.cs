@@ -1,4 +1,3 @@
-using LanvoVel.Shared.Utils.Messaging;
 using JetBrains.Annotations;
 using UnityEngine;
 

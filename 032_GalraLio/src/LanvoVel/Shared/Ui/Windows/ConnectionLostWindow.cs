@@ -1,4 +1,3 @@
-using Fenradex.Shared.Windows;
 using LanvoVel.Shared.Ui;
 
 namespace LanvoVel.Shared.Ui.Windows

@@ -1,10 +1,5 @@
 using DG.Tweening;
-using PowerMiners.Wrappers.Ui;
 using GalraLio.Shared.Ui.Components;
-using LanvoVel.Merge.Networking.PlayFab;
-using LanvoVel.Merge.Strange.Signals.Popup;
-using LanvoVel.Merge.Strange.Signals.Ui;
-using LanvoVel.Merge.Views.Ui;
 using LanvoVel.Player;
 using LanvoVel.Shared.Ui;
 using LanvoVel.Shared.Ui.Windows;

@@ -1,9 +1,6 @@
 using GalraLio.Shared.Ui.Components;
-using LanvoVel.Merge.Data;
-using LanvoVel.Merge.Strange.Signals.Popup;
 using LanvoVel.Player;
 using LanvoVel.Shared.Ui;
-using LanvoVel.Shared.Ui.Custom;
 using LanvoVel.Shared.Ui.Windows;
 using UnityEngine;
 using UnityEngine.UI;

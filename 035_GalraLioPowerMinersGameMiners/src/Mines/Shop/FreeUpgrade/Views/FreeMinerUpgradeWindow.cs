@@ -39,7 +39,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Mines.Shop.FreeUpgrade.Views
             Close();
             AdWatchResult watchResult = await Advertiser.ShowRewardedAd(MiningConfig.FreeUpgradeConfig.Placement);
             // Only a fully watched ad grants the upgrade.
-            if (watchResult != AdWatchResult.Finished)
+            if (watchResult != AdWatchResult.Watched)
                 return;
             CompleteUpgrade();
         }

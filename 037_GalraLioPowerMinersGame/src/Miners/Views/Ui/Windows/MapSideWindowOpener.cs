@@ -1,10 +1,7 @@
 using System.Linq;
 using Fenradex.Game.Flow;
 using JetBrains.Annotations;
-using GalraLio.PowerMiners.Game.Miners.Models;
 using GalraLio.PowerMiners.Game.Towns.Logic;
-using GalraLio.PowerMiners.Quests.Logic.Origin.Sources;
-using GalraLio.PowerMiners.SmartHints.Logic;
 using GalraLio.Shared.Ui;
 using GalraLio.Shared.Ui.Components;
 using UnityEngine;

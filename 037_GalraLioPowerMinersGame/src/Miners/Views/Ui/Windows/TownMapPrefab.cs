@@ -46,7 +46,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
 
             // The unlock float is set only after the image loads, so the town stays in its locked
             // pose until then.
-            icon.sprite = await provider.GetTownImage(town.Id);
+            icon.sprite = await provider.GetTownImage(town.Index);
             townAnimator.SetFloat(unlockKey, town.Unlocked ? 0.99f : 0);
         }
 

@@ -21,7 +21,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components
 
         public void Init(Amount bonus, Action clickAction)
         {
-            icon.sprite = Icons.Get<WalletIcons>().IconByType(CurrencyType.Coins);
+            icon.sprite = Icons.Get<WalletIcons>().IconByType(CurrencyType.Gold);
             amount.text = bonus.ToString();
             action = clickAction;
         }

@@ -242,7 +242,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components
             }
             Amount = OfflineEarningsCalculator.CalculateOfflineEarningsFor(mine);
             // Only the money part of the amount goes into the text.
-            Value = Amount.Of(CurrencyType.Money).AsText(false);
+            Value = Amount.Of(CurrencyType.IdleCoins).AsText(false);
         }
 
         protected override void OnDestroy()

@@ -2,8 +2,6 @@ using Fenradex.Game.Flow;
 using DG.Tweening;
 using GalraLio.PowerMiners.Game.Towns.Logic;
 using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
-using GalraLio.PowerMiners.Localization;
-using GalraLio.Shared.Utils.Localization;
 using GalraLio.Utils;
 using TMPro;
 using LanvoVel.Shared.Ui;

@@ -194,7 +194,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows
             {
                 if (await Shop.TryBuy(building.ActiveBonusShopItem, false))
                 {
-                    RequestCarouselSwitch.Dispatch(CarouselPlateType.Mines);
+                    RequestCarouselSwitch.Dispatch(CarouselPlateType.Mine);
                     // IsUsed is set before the refresh, so the sum includes the bonus just bought
                     // even if it does not yet report itself active.
                     IsUsed = true;

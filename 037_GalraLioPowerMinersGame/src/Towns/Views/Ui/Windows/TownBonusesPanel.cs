@@ -87,7 +87,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows
         /// </summary>
         private void SwitchToBuildingRequested(Building building)
         {
-            RequestCarouselSwitch.Dispatch(CarouselPlateType.Towns);
+            RequestCarouselSwitch.Dispatch(CarouselPlateType.Town);
             BuildingTapped.Dispatch(building);
             CloseAction?.Invoke();
         }

@@ -1,10 +1,8 @@
 using System;
 using Fenradex.Core.Features;
-using Shared.Trolls;
 using GalraLio.Shared.Localization;
 using GalraLio.Utils.Common;
 using TMPro;
-using LanvoVel.Shared.Signals;
 using LanvoVel.Shared.Utils;
 using UnityEngine;
 using strange.extensions.mediation.impl;

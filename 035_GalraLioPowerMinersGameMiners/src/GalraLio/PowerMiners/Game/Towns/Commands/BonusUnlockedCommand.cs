@@ -1,5 +1,6 @@
 using strange.extensions.command.impl;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
+using GalraLio.PowerMiners.Game.Bonuses.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.Shared.Views.Ui;
 using LanvoVel.Shared.Ui;

@@ -1,9 +1,5 @@
 using Fenradex.Core;
 using Fenradex.Game.Flow;
-using Fenradex.Game.Monetization;
-using Shared.Kernel;
-using Shared.Game.Views;
-using Shared.Strange;
 using strange.extensions.mediation.impl;
 using GalraLio.Shared.Localization;
 using TMPro;

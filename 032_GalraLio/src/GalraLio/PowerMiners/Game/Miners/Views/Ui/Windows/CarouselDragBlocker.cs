@@ -1,6 +1,4 @@
 using GalraLio.Shared.Views.UI;
-using GalraLio.Utils.Properties;
-using LanvoVel.Shared.Signals;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using strange.extensions.mediation.impl;

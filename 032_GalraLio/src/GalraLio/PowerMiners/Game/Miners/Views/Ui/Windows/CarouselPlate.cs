@@ -1,10 +1,6 @@
 using Fenradex.Core;
 using Fenradex.Core.Features;
 using Fenradex.Game.Flow;
-using Fenradex.Game.Towns.GameFeatures;
-using Shared.Trolls;
-using Shared.Kernel;
-using Shared.Strange;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;

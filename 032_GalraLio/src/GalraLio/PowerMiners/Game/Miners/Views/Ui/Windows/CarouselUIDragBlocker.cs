@@ -1,5 +1,3 @@
-using GalraLio.Utils.Properties;
-using LanvoVel.Shared.Signals;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using strange.extensions.mediation.impl;

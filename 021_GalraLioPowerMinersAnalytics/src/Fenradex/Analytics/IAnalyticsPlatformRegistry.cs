@@ -1,0 +1,7 @@
+namespace Fenradex.Analytics
+{
+    public interface IAnalyticsPlatformRegistry
+    {
+        void RegisterPlatform(IAnalyticsPlatform platform);
+    }
+}

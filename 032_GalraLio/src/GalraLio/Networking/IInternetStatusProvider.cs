@@ -1,0 +1,7 @@
+namespace GalraLio.Networking
+{
+    public interface IInternetStatusProvider
+    {
+        InternetStatus CurrentStatus { get; }
+    }
+}

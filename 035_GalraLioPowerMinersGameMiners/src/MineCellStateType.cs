@@ -1,0 +1,7 @@
+namespace GalraLio.PowerMiners.Game.Miners {
+
+	public enum MineCellStateType {
+		Unavailable,
+		Purchased
+	}
+}

@@ -1,0 +1,7 @@
+namespace GalraLio.PowerMiners.Game.Saves.Data
+{
+    public interface ISaveMetaExtractor
+    {
+        SaveMeta GetMeta(SaveModel model);
+    }
+}

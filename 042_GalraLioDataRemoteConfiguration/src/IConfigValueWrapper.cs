@@ -1,0 +1,7 @@
+namespace GalraLio.Data.RemoteConfiguration
+{
+    public interface IConfigValueWrapper
+    {
+        string StringValue { get; }
+    }
+}

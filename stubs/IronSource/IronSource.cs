@@ -1,0 +1,236 @@
+// Plain stand-in for the ironSource ads SDK (global namespace, as the SDK): after init a rewarded video
+// and, once loaded, an interstitial are always available. Showing a rewarded video raises the opened,
+// rewarded and closed events on the next frames; showing an interstitial raises opened, show-succeeded
+// and closed. Events are posted to the caller's SynchronizationContext (the Unity main thread), or,
+// without one, raised from a timer a frame's time later.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+public class IronSource
+{
+    private static readonly IronSource agent = new IronSource();
+
+    private readonly object gate = new object();
+    private bool initialized;
+    private bool interstitialReady;
+    private bool interstitialLoading;
+    private bool showing;
+
+    public static IronSource Agent => agent;
+
+    public string AppKey { get; private set; }
+
+    public bool TrackNetworkState { get; private set; }
+
+    /// <summary>Stand-in only: how many rewarded videos and interstitials were shown.</summary>
+    public int RewardedVideosShown { get; private set; }
+
+    public int InterstitialsShown { get; private set; }
+
+    public void init(string appKey)
+    {
+        lock (gate)
+        {
+            if (initialized)
+            {
+                return;
+            }
+            initialized = true;
+            AppKey = appKey;
+        }
+        Console.WriteLine("[IronSource] init " + appKey);
+        IronSourceFrames.Run(() => IronSourceEvents.RaiseRewardedVideoAvailabilityChanged(true));
+    }
+
+    public void shouldTrackNetworkState(bool track)
+    {
+        TrackNetworkState = track;
+    }
+
+    public bool isRewardedVideoAvailable()
+    {
+        lock (gate)
+        {
+            return initialized && !showing;
+        }
+    }
+
+    public bool isInterstitialReady()
+    {
+        lock (gate)
+        {
+            return initialized && interstitialReady && !showing;
+        }
+    }
+
+    public void loadInterstitial()
+    {
+        bool fail;
+        lock (gate)
+        {
+            fail = !initialized;
+            if (!fail)
+            {
+                if (interstitialReady || interstitialLoading)
+                {
+                    return;
+                }
+                interstitialLoading = true;
+            }
+        }
+        if (fail)
+        {
+            IronSourceFrames.Run(() => IronSourceEvents.RaiseInterstitialAdLoadFailed(new IronSourceError(510, "Interstitial: init() must be called first")));
+            return;
+        }
+        IronSourceFrames.Run(() =>
+        {
+            lock (gate)
+            {
+                interstitialLoading = false;
+                interstitialReady = true;
+            }
+            IronSourceEvents.RaiseInterstitialAdReady();
+        });
+    }
+
+    public void showRewardedVideo()
+    {
+        showRewardedVideo("DefaultRewardedVideo");
+    }
+
+    public void showRewardedVideo(string placementName)
+    {
+        string failure = null;
+        lock (gate)
+        {
+            if (!initialized)
+            {
+                failure = "Rewarded video: init() must be called first";
+            }
+            else if (showing)
+            {
+                failure = "Rewarded video: an ad is already showing";
+            }
+            else
+            {
+                showing = true;
+                RewardedVideosShown++;
+            }
+        }
+        if (failure != null)
+        {
+            IronSourceFrames.Run(() => IronSourceEvents.RaiseRewardedVideoAdShowFailed(new IronSourceError(509, failure)));
+            return;
+        }
+
+        var placement = new IronSourcePlacement(placementName ?? "DefaultRewardedVideo", "Reward", 1);
+        IronSourceFrames.Run(
+            IronSourceEvents.RaiseRewardedVideoAdOpened,
+            () => IronSourceEvents.RaiseRewardedVideoAdRewarded(placement),
+            () =>
+            {
+                lock (gate)
+                {
+                    showing = false;
+                }
+                IronSourceEvents.RaiseRewardedVideoAdClosed();
+            });
+    }
+
+    public void showInterstitial()
+    {
+        showInterstitial("DefaultInterstitial");
+    }
+
+    public void showInterstitial(string placementName)
+    {
+        string failure = null;
+        lock (gate)
+        {
+            if (!initialized)
+            {
+                failure = "Interstitial: init() must be called first";
+            }
+            else if (!interstitialReady)
+            {
+                failure = "Interstitial: no ad loaded, call loadInterstitial() first";
+            }
+            else if (showing)
+            {
+                failure = "Interstitial: an ad is already showing";
+            }
+            else
+            {
+                interstitialReady = false;
+                showing = true;
+                InterstitialsShown++;
+            }
+        }
+        if (failure != null)
+        {
+            IronSourceFrames.Run(() => IronSourceEvents.RaiseInterstitialAdShowFailed(new IronSourceError(509, failure)));
+            return;
+        }
+
+        IronSourceFrames.Run(
+            IronSourceEvents.RaiseInterstitialAdOpened,
+            IronSourceEvents.RaiseInterstitialAdShowSucceeded,
+            () =>
+            {
+                lock (gate)
+                {
+                    showing = false;
+                }
+                IronSourceEvents.RaiseInterstitialAdClosed();
+            });
+    }
+}
+
+/// <summary>Runs SDK events one per frame, in order.</summary>
+internal static class IronSourceFrames
+{
+    private const int FrameMilliseconds = 16;
+
+    public static void Run(params Action[] steps)
+    {
+        var context = SynchronizationContext.Current;
+        var queue = new Queue<Action>(steps);
+        Next(context, queue);
+    }
+
+    private static void Next(SynchronizationContext context, Queue<Action> queue)
+    {
+        if (queue.Count == 0)
+        {
+            return;
+        }
+        var step = queue.Dequeue();
+        Action run = () =>
+        {
+            try
+            {
+                step();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("[IronSource] Exception in an event handler: " + e);
+            }
+            Next(context, queue);
+        };
+        if (context != null)
+        {
+            context.Post(_ => run(), null);
+        }
+        else
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                timer.Dispose();
+                run();
+            }, null, FrameMilliseconds, Timeout.Infinite);
+        }
+    }
+}

@@ -1,0 +1,80 @@
+// Plain stand-in for the Unity engine: UnityEngine.Events (UnityEvent with runtime listeners).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal readonly List<Delegate> listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate d) { if (d != null) listeners.Add(d); }
+
+        protected void RemoveDelegate(Delegate d)
+        {
+            int i = listeners.LastIndexOf(d);
+            if (i >= 0) listeners.RemoveAt(i);
+        }
+
+        protected Delegate[] Snapshot() { return listeners.ToArray(); }
+
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public int GetPersistentEventCount() { return 0; }
+        public string GetPersistentMethodName(int index) { return ""; }
+        public Object GetPersistentTarget(int index) { return null; }
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+        /// <summary>Number of runtime listeners (stand-in's own member).</summary>
+        public int ListenerCount { get { return listeners.Count; } }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
+        public void Invoke() { foreach (Delegate d in Snapshot()) ((UnityAction)d)(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
+        public void Invoke(T0 arg0) { foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveDelegate(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveDelegate(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3); }
+    }
+}
