@@ -11,7 +11,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views
     public interface ITownResourcesProvider
     {
         Task<GameObject> GetTownPrefab(Town town);
-        Task<GameObject> GetMinePrefab(Mine mine);
+        Task<GameObject> GetMinePrefab(Town town);
         Task<Sprite> GetTownImage(int townId);
         Task<Sprite> GetCellImage(int townId);
     }

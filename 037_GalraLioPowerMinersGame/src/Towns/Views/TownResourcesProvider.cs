@@ -17,8 +17,8 @@ namespace GalraLio.PowerMiners.Game.Towns.Views
         public Task<GameObject> GetTownPrefab(Town town) =>
             ResourcesProvider.GetGameObjectAsync($"Towns/Prefabs/Town.{town.Index:00}");
 
-        public Task<GameObject> GetMinePrefab(Mine mine) =>
-            ResourcesProvider.GetGameObjectAsync($"Towns/Prefabs/Mine.{mine.Index:00}");
+        public Task<GameObject> GetMinePrefab(Town town) =>
+            ResourcesProvider.GetGameObjectAsync($"Towns/Prefabs/Mine.{town.Index:00}");
 
         public Task<Sprite> GetTownImage(int townId) =>
             ResourcesProvider.GetSpriteAsync($"Towns/Icons/Town.{townId:00}");

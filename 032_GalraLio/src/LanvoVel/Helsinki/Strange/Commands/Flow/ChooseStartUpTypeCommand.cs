@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.PowerMiners.Game.Flow;
+using PlayFab;
 using strange.extensions.command.impl;
 using UnityEngine;
 
@@ -10,10 +11,12 @@ namespace LanvoVel.Helsinki.Strange.Commands.Flow
     /// <summary>
     /// Last step of the start and of a complete reload. A player with a save, local or online,
     /// goes through PerformUsualStartup; one with neither through PerformInitialStartup. The
-    /// online save is asked for only when there is no local one.
+    /// online save is asked for only when there is no local one and the player is logged in.
     /// </summary>
     public class ChooseStartUpTypeCommand : Command
     {
+        private static readonly TimeSpan ReadTimeout = TimeSpan.FromSeconds(10);
+
         [Inject(SaveOrigin.Local)]
         public ISaveIoWorker LocalSaveWorker { get; set; }
 
@@ -30,8 +33,8 @@ namespace LanvoVel.Helsinki.Strange.Commands.Flow
         {
             Retain();
 
-            bool hasSave = await HasSave(LocalSaveWorker, SaveOrigin.Local)
-                           || await HasSave(RemoteSaveWorker, SaveOrigin.Remote);
+            bool hasSave = await HasSave(LocalSaveWorker, "local")
+                           || PlayFabClientAPI.IsClientLoggedIn() && await HasSave(RemoteSaveWorker, "online");
 
             Debug.Log(hasSave ? "Save found: usual startup." : "No save found: initial startup.");
 
@@ -49,14 +52,21 @@ namespace LanvoVel.Helsinki.Strange.Commands.Flow
         }
 
         /// <summary>
-        /// A worker that cannot be read (no connection, say) counts as having no save, so the
-        /// start goes on; the reason is logged.
+        /// A save that cannot be read in time (no connection, say) counts as absent, so the start
+        /// goes on; the reason is logged.
         /// </summary>
         private static async Task<bool> HasSave(ISaveIoWorker worker, string origin)
         {
             try
             {
-                byte[] data = await worker.Read();
+                Task<byte[]> read = worker.Read(SaveHolder.SaveKey);
+                if (await Task.WhenAny(read, Task.Delay(ReadTimeout)) != read)
+                {
+                    Debug.LogWarning($"Reading the {origin} save timed out, counted as absent.");
+                    return false;
+                }
+
+                byte[] data = await read;
                 return data != null && data.Length > 0;
             }
             catch (Exception e)
