@@ -22,7 +22,7 @@ namespace Fenradex.Notifications.Unity
         public void ScheduleNotificationIn(Notification notification, TimeSpan span)
         {
         	// Logged before delegating, so the request appears even if the platform call throws.
-        	Debug.LogWarning($"scheduling notification for {span}: {notification}; platform: {platformService}");
+        	UnityEngine.Debug.LogWarning($"scheduling notification for {span}: {notification}; platform: {platformService}");
             platformService.ScheduleNotificationIn(notification, span);
         }
 

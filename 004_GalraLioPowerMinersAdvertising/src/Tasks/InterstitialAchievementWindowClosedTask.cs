@@ -23,7 +23,7 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
         /// </summary>
         private AchievementEventData achievementEventData;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
 
@@ -32,7 +32,7 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
             AchievementClaimed.AddListener(OnAchievementClaimed);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             

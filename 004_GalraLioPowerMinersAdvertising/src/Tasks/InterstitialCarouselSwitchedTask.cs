@@ -13,13 +13,13 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
 
         private ShopItem lastBoughtShopItem;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             CarouselSwitched.AddListener(OnCarouselSwitched);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             CarouselSwitched?.RemoveListener(OnCarouselSwitched);

@@ -12,13 +12,13 @@ namespace GalraLio.PowerMiners.Advertising.Tasks
         [Inject]
         public WindowClosed WindowClosed { private get; set; }
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             WindowClosed.AddListener(OnWindowClosed);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             WindowClosed?.RemoveListener(OnWindowClosed);

@@ -17,7 +17,7 @@ namespace GalraLio.PowerMiners.Achievements
         /// Sealed so every achievement first runs the base grant and then pays gems; the reward
         /// source string is "Achievement." plus the task Id, e.g. "Achievement.TapOn1".
         /// </summary>
-        protected sealed override void GiveToPlayer()
+        protected internal sealed override void GiveToPlayer()
         {
             base.GiveToPlayer();
             Rewarder.GiveReward(new CurrencyReward(Data.Gems.Of<Gems>(), $"Achievement.{Id}"));

@@ -78,7 +78,7 @@ namespace GalraLio.PowerMiners.Analytics.General
             // A missing transaction info or any type other than Donation or Spend sends nothing.
             switch (args.TransactionInfo?.Type)
             {
-                case TransactionType.Donation:
+                case TransactionType.Received:
                     Analytics.TrackGameEvent("GemsReceived", new Dictionary<string, object>(GetBaseEvents())
                     {
                         ["sourceId"] = args.TransactionInfo?.Info ?? string.Empty,

@@ -81,6 +81,14 @@ namespace GalraLio.PowerMiners.Analytics.Miners
             CollectionSetComplete?.RemoveListener(OnCollectionSetComplete);
         }
 
+        protected override void OnShopItemBought(ShopItemBoughtArgs shopItemBoughtArgs)
+        {
+            if (shopItemBoughtArgs?.Item is MinerShopItem minerShopItem)
+            {
+                OnItemBought(minerShopItem, shopItemBoughtArgs.BuyShopItemInfo);
+            }
+        }
+
         protected override void OnItemBought(MinerShopItem item, BuyShopItemInfo buyShopItemInfo)
         {
             var price = item.CurrentPrice;
@@ -168,7 +176,7 @@ namespace GalraLio.PowerMiners.Analytics.Miners
             }
 
             var mine = MinesManager.GetCurrentMine();
-            var minerProgress = GetMinersProgression(mine);
+            var minerProgress = GetMinersProgression(new[] {mine});
             
             // AddSpendInfo also receives null here when the miner was not bought.
             Analytics.TrackGameEvent("MinerReceived", new Dictionary<string, object>(GetBaseEvents())

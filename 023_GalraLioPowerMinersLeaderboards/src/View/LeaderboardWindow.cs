@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Fenradex.Localization;
+using JetBrains.Annotations;
 using GalraLio.PowerMiners.Leaderboards.Configs;
 using GalraLio.PowerMiners.Leaderboards.Domain;
 using GalraLio.PowerMiners.Leaderboards.Logic;

@@ -33,7 +33,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         /// </summary>
         public override ItemPrice CurrentPrice => new ItemPrice(Config.Bonuses.GemsPrice.Of<Gems>())
         {
-            FreeForAd = true,
+            AvailableForAd = true,
             Placement = bonus.Type == BonusType.MultiplyEarnings ? "Balloon_Earning" : "Balloon_Miners"
         };
     }

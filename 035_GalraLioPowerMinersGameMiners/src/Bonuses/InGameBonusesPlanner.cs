@@ -8,7 +8,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     using Parameters;
     using strange.extensions.injector.api;
     using LanvoVel.Shared.Utils;
-    using Views;
+    using GalraLio.PowerMiners.Game.Miners.Views;
 
     /// <summary>
     /// Offers one random bonus at a time. A new offer is planned only after the previous one is

@@ -63,7 +63,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial
 		protected override void PrepareSteps()
 		{
 			AddStep("Greet by host")
-				.WithHostSaying("tutorialHostTiles", canSkipTyping: true, waitForUser: false);
+				.WithHostSaying("tutorialHostTiles");
 			// Looked up once when steps are built, so a field view must already exist in the
 			// scene.
 			var fieldView = Object.FindObjectOfType<MineFieldView>();
@@ -77,8 +77,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial
 					// cell is next.
 					cell = fieldView.GetView(MinesManager.GetCurrentMine().GetNextAvailableToPurchaseCell);
 				})
-				.WithFocus(() => cell, 75, updateSizeEveryFrame: true,
-					acceptFinger: true)
+				.WithFocus(() => cell, 75)
 				.WithPointingFinger(() => cell, new Vector2(0f, 30f))
 				.WaitForSignal<WindowOpening, Window>();
 
@@ -92,7 +91,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial
 				{
 					btn = FindAnchor("BuyButton");
 				})
-				.WithFocus(() => btn, updateSizeEveryFrame: false)
+				.WithFocus(() => btn)
 				.WithPointingFinger(() => btn)
 				.WaitForSignal<WindowClosing, Window>()
 				.WithAnalyticsEventWhenStepEnds("MineTut_TileBuy");

@@ -20,13 +20,13 @@ namespace GalraLio.PowerMiners.Achievements.Bonuses
         /// </summary>
         public override bool CanStarted => !IsTownBonus(Data.BonusType) || FeatureSet.GetFeature<TownsFeature>().IsAvailable;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             BonusActivated.AddListener(OnBonusActivated);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             BonusActivated?.RemoveListener(OnBonusActivated);
@@ -50,7 +50,7 @@ namespace GalraLio.PowerMiners.Achievements.Bonuses
             IncrementProgress();
         }
 
-        protected override string GenerateDescription()
+        protected internal override string GenerateDescription()
         {
             // These two types have their own text; the rest use a generic text with the localized
             // bonus name.

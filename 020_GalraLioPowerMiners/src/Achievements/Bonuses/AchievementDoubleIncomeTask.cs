@@ -11,13 +11,13 @@ namespace GalraLio.PowerMiners.Achievements.Bonuses
 
         public override bool CanStarted => true;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             ShopItemBought.AddListener(OnShopItemBought);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             ShopItemBought?.RemoveListener(OnShopItemBought);
@@ -32,6 +32,6 @@ namespace GalraLio.PowerMiners.Achievements.Bonuses
             }
         }
 
-        protected override string GenerateDescription() => L10n.Localize("achievementDoubleIncome", Data.Progress);
+        protected internal override string GenerateDescription() => L10n.Localize("achievementDoubleIncome", Data.Progress);
     }
 }

@@ -18,13 +18,13 @@ namespace GalraLio.PowerMiners.Achievements.General
         /// </summary>
         public override bool CanStarted => !Data.TownId.HasValue || (TownsManager?.GetTownByIndex(Data.TownId.Value)?.Unlocked ?? false);
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             Tapped.AddListener(OnTapped);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             Tapped?.RemoveListener(OnTapped);
@@ -47,7 +47,7 @@ namespace GalraLio.PowerMiners.Achievements.General
             IncrementProgress();
         }
 
-        protected override string GenerateDescription()
+        protected internal override string GenerateDescription()
         {
             // The town name lookup is not null guarded, so TownId must refer to an existing town.
             return Data.TownId.HasValue ?

@@ -12,7 +12,7 @@ namespace GalraLio.PowerMiners.Achievements.Socials
         [Inject]
         public SocialNetwork SocialNetwork { private get; set; }
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             // Checks the current login state first, so a player already logged in gets progress
@@ -21,7 +21,7 @@ namespace GalraLio.PowerMiners.Achievements.Socials
             SocialNetworkLoggedIn.AddListener(OnSocialNetworkLoggedIn);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             SocialNetworkLoggedIn?.RemoveListener(OnSocialNetworkLoggedIn);
@@ -43,6 +43,6 @@ namespace GalraLio.PowerMiners.Achievements.Socials
 
         public override bool CanStarted => true;
 
-        protected override string GenerateDescription() => L10n.Localize("achievementConnectToSocialNetwork", Data.SocialNetworkType);
+        protected internal override string GenerateDescription() => L10n.Localize("achievementConnectToSocialNetwork", Data.SocialNetworkType);
     }
 }

@@ -19,13 +19,13 @@ namespace GalraLio.PowerMiners.Achievements.Towns
         /// </summary>
         public override bool CanStarted => FeatureSet.GetFeature<TownsFeature>().IsAvailable;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             ShopItemBought.AddListener(OnShopItemBought);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             ShopItemBought?.RemoveListener(OnShopItemBought);
@@ -47,6 +47,6 @@ namespace GalraLio.PowerMiners.Achievements.Towns
             }
         }
 
-        protected override string GenerateDescription() => L10n.Localize("achievementBuildingUpgrade", Data.BuildingName, Data.Progress);
+        protected internal override string GenerateDescription() => L10n.Localize("achievementBuildingUpgrade", Data.BuildingName, Data.Progress);
     }
 }

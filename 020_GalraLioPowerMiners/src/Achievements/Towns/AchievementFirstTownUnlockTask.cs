@@ -25,13 +25,13 @@ namespace GalraLio.PowerMiners.Achievements.Towns
         /// </summary>
         public override bool CanStarted => true;
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             GameStarted.AddListener(OnGameStarted);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             GameStarted?.RemoveListener(OnGameStarted);
@@ -70,6 +70,6 @@ namespace GalraLio.PowerMiners.Achievements.Towns
             }
         }
 
-        protected override string GenerateDescription() => L10n.Localize("achievementFirstTownUnlock", TownsManager.GetTownByIndex(Data.TownId)?.Name ?? string.Empty);
+        protected internal override string GenerateDescription() => L10n.Localize("achievementFirstTownUnlock", TownsManager.GetTownByIndex(Data.TownId)?.Name ?? string.Empty);
     }
 }

@@ -20,7 +20,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Actions
 
         protected override async Task ExecuteInternal()
         {
-            var miner = MinesManager.GetCurrentMine().PlaceMiner(MinerLevel);
+            var miner = MinesManager.GetCurrentMine().PlaceMiner(MinerLevel, MinesManager.GetCurrentMine().GetEmptyCell().Id);
             var minerView = MinerViewProvider.GetView(miner);
             // Waits 100 ms before the greeting so the new view exists.
             await Task.Delay(100);

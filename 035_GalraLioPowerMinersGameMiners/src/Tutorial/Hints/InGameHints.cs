@@ -38,7 +38,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Hints
 
         public override void Execute()
         {
-            ViewProvider.GetView(miner).Portrait.Greet(canHide: false);
+            ViewProvider.GetView(miner).Portrait.Greet();
         }
 
         public override void Reset()
@@ -92,7 +92,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Hints
         public override void Execute()
         {
             PointerTargeter targeter = TutorialView.Value.PointerTargeter;
-            targeter.PointAt(ViewProvider.GetPlaceholder(miner).transform.position);
+            targeter.PointAt(ViewProvider.GetPlaceholder(miner).transform.position, Vector2.zero);
         }
 
         public override void Reset()

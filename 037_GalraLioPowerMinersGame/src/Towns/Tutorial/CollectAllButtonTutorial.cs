@@ -47,7 +47,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
                 {
                     btn = FindAnchor("CollectAllButton");
                 })
-                .WithFocus(() => btn, 60, interactable:true, rect:true, ring:false)
+                .WithFocus(() => btn, 60, showCircularRadius: false)
                 .WithPointingFinger(()=>btn, new Vector2(0, 60))
                 .WaitForSignal<WindowOpening, Window>();
             
@@ -56,7 +56,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
                 {
                     btn = FindAnchor("CollectX2Button");
                 })
-                .WithFocus(() => btn, 120, interactable:true, rect:true, ring:false)
+                .WithFocus(() => btn, 120, showCircularRadius: false)
                 .WithPointingFinger(()=>btn, new Vector2(0, 60))
                 .WithAction(new SetSwipeAllowedToTutorialAction(true))
                 .WaitForSignal<ShopItemBought, ShopItemBoughtArgs>()

@@ -24,14 +24,14 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
             // the step.
             AddStep("Switch To Map")
                 .WithAction(new SetSwipeAllowedToTutorialAction(false))
-                .WithFocus(() => FindAnchor("MapButton"), 80, interactable:true, rect:true, ring:false)
+                .WithFocus(() => FindAnchor("MapButton"), 80, showCircularRadius: false)
                 .WithPointingFinger(()=>FindAnchor("MapButton"), new Vector2(0, 60))
                 .WaitForSignal<CarouselSwitched, CarouselSwitchedData>();
             
             // A short pause lets the map switch finish before the host speaks.
             AddDelay(0.3f);
             AddStep("Greet by host")
-                .WithHostSaying("tutorialHostMapGreeting", focusHost:false)
+                .WithHostSaying("tutorialHostMapGreeting")
                 .WithAction(new SetSwipeAllowedToTutorialAction(true))
                 .WithAnalyticsEventWhenStepEnds("MapTut_Unlocked");
         }

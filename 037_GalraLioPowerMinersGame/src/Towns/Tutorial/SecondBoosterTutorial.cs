@@ -71,7 +71,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 				{
 					boostersButton = FindAnchor("BoostersButton");
 				})
-				.WithFocus(() => boostersButton, radius: 80, hasHole: true, hasContour: true)
+				.WithFocus(() => boostersButton, 80)
 				.WithPointingFinger(() => boostersButton, new Vector2(0.0f, 60.0f))
 				.WaitForSignal<WindowOpening, Window>();
 
@@ -86,7 +86,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 					useBooster = FindAnchor("SecondBooster", anchor => -anchor.transform.position.y);
 
 				})
-				.WithFocus(() => useBooster, radius: 120, hasHole: true, hasContour: true, hasBlock: false)
+				.WithFocus(() => useBooster, 120)
 				.WithPointingFinger(() => useBooster, new Vector2(0.0f, 60.0f))
 				.WaitForSignal<BonusBecomePending, Bonus>();
 
@@ -94,7 +94,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 			int totalTaps = 0;
 			AddStep("Tap On Mine")
 				.WithStepStartAction(() => Object.FindObjectOfType<TownWindow>().Close())
-				.WithFocus(() => FindAnchor("Mine"), radius: 180, hasHole: true, hasContour: true, hasBlock: false)
+				.WithFocus(() => FindAnchor("Mine"), 180)
 				.WithAction(new ShowTappingFingerTutorialAction
 				{
 					PositionGetter = () => FindAnchor("Mine").transform.position,

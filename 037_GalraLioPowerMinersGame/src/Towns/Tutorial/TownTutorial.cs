@@ -87,7 +87,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 			// buttons the steps point to.
 			AddStep("Switch To Town")
 				.WithAction(new SetSwipeAllowedToTutorialAction(false))
-				.WithFocus(() => this.FindAnchor("TownButton"), hasHole: true, hasContour: true)
+				.WithFocus(() => this.FindAnchor("TownButton"))
 				.WithPointingFinger(() => this.FindAnchor("TownButton"), new Vector2(0, 60))
 				.WaitForSignal<CarouselSwitched, CarouselSwitchedData>()
 				.WithAnalyticsEventWhenStepEnds("TownTut_05_SwitchedToTown");
@@ -106,7 +106,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 			AddDelay(0.15f);
 
 			AddStep("Upgrade Building")
-				.WithFocus(() => this.FindAnchor("BuildingBuyButton"), radius: 1, hasBlock: true, hasContour: true)
+				.WithFocus(() => this.FindAnchor("BuildingBuyButton"), 1)
 				.WithPointingFinger(() => this.FindAnchor("BuildingBuyButton"), new Vector2(0, 60))
 				.WaitForSignal<BuildingUpgraded, Building, Animated>()
 				.WithAnalyticsEventWhenStepEnds("TownTut_15_HouseUpgraded");
@@ -118,7 +118,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 				.WithHostSaying("tutorialHostTownBuildingBuilt");
 
 			AddStep("Switch To Mine")
-				.WithFocus(() => this.FindAnchor("MineButton"), radius: 1, hasBlock: true, hasContour: true)
+				.WithFocus(() => this.FindAnchor("MineButton"), 1)
 				.WithPointingFinger(() => this.FindAnchor("MineButton"), new Vector2(0, 60))
 				.WaitForSignal<CarouselSwitched, CarouselSwitchedData>()
 				.WithAnalyticsEventWhenStepEnds("TownTut_20_SwitchedToMine");
@@ -133,8 +133,8 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 
 			AddStep("After return to mine")
 				.BlockInput()
-				.WithFocus(() => this.FindAnchor("BucksButton"), radius: 1, hasBlock: true, hasContour: true)
-				.WithHostSaying("tutorialHostTownBeforeBoostersWindow", isLocked: false, autoHide: true)
+				.WithFocus(() => this.FindAnchor("BucksButton"), 1)
+				.WithHostSaying("tutorialHostTownBeforeBoostersWindow")
 				.WithAnalyticsEventWhenStepEnds("MineTut_60_Bucks");
 
 			GalraLio.PowerMiners.Tutorial.Views.TutorialAnchor boostersButton = null;
@@ -151,7 +151,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 					// Registered from MinValue to MaxValue, so only StopModifier below ends it.
 					GameParameterProvider.RegisterModifier(durationModifier, DateTime.MinValue, DateTime.MaxValue, GameParametersScope.Global);
 				})
-				.WithFocus(() => boostersButton, hasHole: true, hasContour: false, hasBlock: true)
+				.WithFocus(() => boostersButton)
 				.WithPointingFinger(() => boostersButton, new Vector2(0, 60))
 				.WaitForSignal<WindowOpening, Window>()
 				.WithAnalyticsEventWhenStepEnds("MineTut_65_InvOpened");
@@ -159,7 +159,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 
 			AddStep("Talk about booster")
 				.BlockInput()
-				.WithHostSaying("tutorialHostTownInBoostersWindow", autoHide: true);
+				.WithHostSaying("tutorialHostTownInBoostersWindow");
 
 			Button useBooster = null;
 			Bonus activatedBonus = null;
@@ -171,7 +171,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 					useBooster = FindAnchor("UseBonus", anchor => -anchor.transform.position.y).GetComponent<Button>();
 
 				})
-				.WithFocus(() => useBooster, hasHole: true, hasContour: true, hasBlock: true)
+				.WithFocus(() => useBooster)
 				.WithPointingFinger(() => useBooster, new Vector2(0.0f, 60.0f))
 				.WaitForSignal<BonusBecomePending, Bonus>(bonus =>
 				{
@@ -186,7 +186,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 
 			AddStep("Tap time!")
 				.BlockInput()
-				.WithHostSaying("tutorialHostTownTapTime", autoHide: true);
+				.WithHostSaying("tutorialHostTownTapTime");
 
 			// Stopped before tapping, so later bonuses get the normal duration while the bonus
 			// already activated can still run out.
@@ -195,7 +195,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Tutorial
 
 			int totalTaps = 0;
 			AddStep("Tap On Mine")
-				.WithFocus(() => FindAnchor("Mine"), radius: 180, hasHole: true, hasContour: true, hasBlock: false)
+				.WithFocus(() => FindAnchor("Mine"), 180)
 				.WithAction(new ShowTappingFingerTutorialAction
 				{
 					PositionGetter = () => FindAnchor("Mine").transform.position,

@@ -6,6 +6,7 @@ using GalraLio.Shared.Utils;
 using GalraLio.Shared.Utils.Amounts;
 using GalraLio.Shared.Wallet.Currencies.Rewards;
 using GalraLio.Utils;
+using JetBrains.Annotations;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using UnityEngine;
 

@@ -91,7 +91,7 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable
             });
         }
 
-        public ScriptableTutorialStep WithPointingFinger(Func<Component> getter, Vector2 offset, float? angle = null)
+        public ScriptableTutorialStep WithPointingFinger(Func<Component> getter, Vector2 offset = default, float? angle = null)
         {
             return WithAction(new PointWithFingerTutorialAction
             {

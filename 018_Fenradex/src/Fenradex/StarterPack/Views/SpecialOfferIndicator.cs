@@ -49,7 +49,7 @@ namespace Fenradex.StarterPack.Views
     /// </summary>
     private void Refresh(SpecialOfferBase o = null)
     {
-      notificationIcon.Set("starterPack", OffersProvider.GetAvailableOffersByType(OfferType.starterPack).Count());
+      notificationIcon.Set("starterPack", OffersProvider.GetAvailableOffersByType(OfferType.StarterPack).Count());
     }
   }
 }

@@ -33,14 +33,14 @@ namespace GalraLio.PowerMiners.Game.Achievements.Miners
             }
         }
 
-        protected override void Subscribe()
+        protected internal override void Subscribe()
         {
             base.Subscribe();
             
             MinerReceived.AddListener(OnMinerReceived);
         }
 
-        protected override void UnSubscribe()
+        protected internal override void UnSubscribe()
         {
             base.UnSubscribe();
             
@@ -60,7 +60,7 @@ namespace GalraLio.PowerMiners.Game.Achievements.Miners
             }
         }
 
-        protected override string GenerateDescription()
+        protected internal override string GenerateDescription()
         {
             // The format arguments are target count, miner level, then town name, which is empty
             // if the town is not found.

@@ -15,6 +15,7 @@ namespace GalraLio.Shared.Sounds
         private AudioSource themeSource;
         private SoundsView view;
         private bool muted;
+        private bool missingViewReported;
 
         public bool SoundsEnabled
         {
@@ -59,7 +60,10 @@ namespace GalraLio.Shared.Sounds
 
             if (view == null || view.SoundPrefab == null)
             {
-                Debug.LogWarning($"No SoundsView with a sound prefab in the scene, {clip.name} is not played.");
+                // Said once, not on every tap.
+                if (!missingViewReported)
+                    Debug.LogWarning($"No SoundsView with a sound prefab in the scene: sounds such as {clip.name} are not played.");
+                missingViewReported = true;
                 return;
             }
 

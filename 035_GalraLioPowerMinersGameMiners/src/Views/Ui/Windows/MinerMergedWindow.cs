@@ -70,6 +70,12 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows
         
         [Inject]
         public MergedMinerAppeared MergedMinerAppeared { get; set; }
+
+        [Inject]
+        public WindowOpened WindowOpened { get; set; }
+
+        [Inject]
+        public WindowClosed WindowClosed { get; set; }
         
         protected override void BeforeClosing()
         {

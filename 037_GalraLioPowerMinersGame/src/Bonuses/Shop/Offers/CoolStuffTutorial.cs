@@ -28,7 +28,7 @@ namespace GalraLio.PowerMiners.Game.Bonuses.Shop.Offers
                 .WithAnalyticsEventWhenStepEnds("MineTut_55_ShopUnlock");
             
             AddDelay(0.3f);
-            AddStep("Greet by host").WithHostSaying("tutorialHostShopGreeting", waitHideTime: true, hideCurrent: false);
+            AddStep("Greet by host").WithHostSaying("tutorialHostShopGreeting");
 
             TutorialAnchor btn = null;
             // Among the "OfferItem" anchors, the one picked is chosen by its x position.

@@ -139,7 +139,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui
             BuildingTapped.Dispatch(building);
 
             // The view model is refreshed only when the purchase succeeded.
-            if (await Shop.TryBuy(shopItem, userRequest: false)) Building.FullRefresh();
+            if (await Shop.TryBuy(shopItem, buyWithAd: false)) Building.FullRefresh();
         }
 
         private void OnAccountValueChanged(AccountChangedArgs args = null)
@@ -159,13 +159,13 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui
         private async void TryBuy(BuildingShopItem item)
         {
             // The purchase result is discarded, and no refresh happens on this path.
-            await Shop.TryBuy(item, userRequest: false);
+            await Shop.TryBuy(item, buyWithAd: false);
         }
 
 
         public async void Buy()
         {
-            if (await Shop.TryBuy(shopItem, userRequest: false)) Building.FullRefresh();
+            if (await Shop.TryBuy(shopItem, buyWithAd: false)) Building.FullRefresh();
         }
 
         public void Hide()

@@ -29,7 +29,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Mines.Shop.FreeUpgrade.Views
             oldMiner.Level = Options.Miner.Level;
             upgradedMiner.Level = Options.MinerLevelTo;
             gemsPrice.text = UpgradeGemsPrice.ToString();
-            DOVirtual.DelayedCall(0.1f, () => upgradedMiner.Portrait.Greet(playSound: false));
+            DOVirtual.DelayedCall(0.1f, () => upgradedMiner.Portrait.Greet());
         }
 
         [UsedImplicitly]

@@ -25,7 +25,6 @@ using GalraLio.Utils;
 using UnityEngine;
 using UnityWeld.Binding;
 using strange.extensions.mediation.impl;
-using View = Fenradex.Views.View;
 
 namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows
 {

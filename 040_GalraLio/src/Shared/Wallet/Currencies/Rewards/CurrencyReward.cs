@@ -34,7 +34,7 @@ namespace GalraLio.Shared.Wallet.Currencies.Rewards {
 
 		internal ICurrency Currency => currency;
 
-		public override RewardType Type => RewardType.Any;
+		public override RewardType Type => RewardType.Currency;
 
 		public CurrencyType CurrencyType => currency.Type;
 

@@ -1,4 +1,5 @@
 using GalraLio.Shared.Ui.Components;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using LanvoVel.Shared.Ui.Windows;
 
 namespace LanvoVel.FrameClient._Root.Scripts.Shared.Ui.Components

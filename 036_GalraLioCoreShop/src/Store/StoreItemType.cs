@@ -1,0 +1,9 @@
+namespace GalraLio.Core.Shop.Store
+{
+    public enum StoreItemType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+}
