@@ -19,24 +19,4 @@ namespace GalraLio.Core.Shop
         [ConfigJsonProperty(Key = "store_items")]
         public List<StoreItemConfig> StoreItems { get; set; }
     }
-
-    public class ShopGeneralConfig
-    {
-        /// <summary>
-        /// The shop opens once mine 1 has merged a miner of this level.
-        /// </summary>
-        public int ShopUnlockLevel { get; set; }
-    }
-
-    public class ShopExchangeConfig
-    {
-        public double GoldForOneGem { get; set; }
-
-        /// <summary>
-        /// Gems paid for a whole day of idle coins income.
-        /// </summary>
-        public float IdleCoinsIncomeIn24HoursInGems { get; set; }
-
-        public double MinGemsPriceForIdleCoins { get; set; }
-    }
 }

@@ -1,5 +1,6 @@
-// Working replacement for AsyncTools: awaitable waits for Unity code. `await 2` waits two frames (`await 0`: the
-// next frame); Awaiters.Seconds waits scaled game time (GalraLio.AsyncTools.Wait/GetAwaiter use it). On the engine
+// Working replacement for AsyncTools: awaitable waits for Unity code. `await 2` and `await 0.5f` wait that many
+// seconds of game time (`await 0`: the next frame), from anywhere, as the game's callers use them without a
+// using; Awaiters.Seconds waits scaled game time (GalraLio.AsyncTools.Wait/GetAwaiter use it). On the engine
 // loop's main thread the waits follow the stand-in's frames (continuations resume on the main thread); elsewhere
 // (no frame loop) they use real time.
 using System;
@@ -7,16 +8,24 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 
+/// <summary>`await n;` — waits n seconds of game time (at least one frame).</summary>
+public static class AsyncToolsAwaiterExtensions
+{
+    public static TaskAwaiter GetAwaiter(this int seconds)
+    {
+        return AsyncTools.Awaiters.Seconds(seconds).GetAwaiter();
+    }
+
+    public static TaskAwaiter GetAwaiter(this float seconds)
+    {
+        return AsyncTools.Awaiters.Seconds(seconds).GetAwaiter();
+    }
+}
+
 namespace AsyncTools
 {
     public static class Awaiters
     {
-        /// <summary>`await n;` — waits n frames (at least one).</summary>
-        public static TaskAwaiter GetAwaiter(this int frames)
-        {
-            return Frames(frames).GetAwaiter();
-        }
-
         public static async Task Frames(int frames)
         {
             int count = Math.Max(1, frames);
@@ -30,7 +39,7 @@ namespace AsyncTools
                 float end = UnityEngine.Time.time + seconds;
                 do
                 {
-                    await Task.Yield();
+                    await Frames(1);
                 } while (UnityEngine.Time.time < end);
                 return;
             }

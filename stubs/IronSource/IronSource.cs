@@ -193,6 +193,8 @@ internal static class IronSourceFrames
 {
     private const int FrameMilliseconds = 16;
 
+    private static readonly HashSet<Timer> PendingTimers = new HashSet<Timer>();
+
     public static void Run(params Action[] steps)
     {
         var context = SynchronizationContext.Current;
@@ -225,12 +227,22 @@ internal static class IronSourceFrames
         }
         else
         {
+            // Timers are kept in a set until they fire, so none is collected before it runs.
             Timer timer = null;
             timer = new Timer(_ =>
             {
+                lock (PendingTimers)
+                {
+                    PendingTimers.Remove(timer);
+                }
                 timer.Dispose();
                 run();
-            }, null, FrameMilliseconds, Timeout.Infinite);
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            lock (PendingTimers)
+            {
+                PendingTimers.Add(timer);
+            }
+            timer.Change(FrameMilliseconds, Timeout.Infinite);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Fenradex.Auth;
 using PlayFab.ClientModels;
 using GalraLio.PlayFabCustom;
-using static GalraLio.PlayFabCustom.PlayFabAsync;
+using PlayFabLoginResult = GalraLio.PlayFabCustom.PlayFabAsync.PlayFabLoginResult;
 using LanvoVel.Player.Saves;
 using UnityEngine;
 

@@ -6,7 +6,7 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 	using GalraLio.Utils.Math;
 	using PlayFab;
 	using PlayFab.ClientModels;
-	using PlayFabCustom;
+	using GalraLio.PlayFabCustom;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

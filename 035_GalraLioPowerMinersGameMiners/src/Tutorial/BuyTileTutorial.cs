@@ -8,8 +8,6 @@ using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Shop;
 using GalraLio.PowerMiners.Game.Miners.Views;
 using UnityEngine;
-using GalraLio.Tutorials.ScriptableConfig.Impl;
-using GalraLio.Tutorials.ScriptableConfig.StepBuilding;
 using LanvoVel.Shared.Ui;
 
 namespace GalraLio.PowerMiners.Game.Miners.Tutorial

@@ -47,6 +47,7 @@ public class TownsInstaller : AddonInstaller
 
         InjectionBinder.Bind<BuildingUpgraded>().ToSingleton();
         InjectionBinder.Bind<BonusBecomePending>().ToSingleton();
+        InjectionBinder.Bind<BonusReadyToCollect>().ToSingleton();
 
         InjectionBinder.Bind<TownLoaded>().ToSingleton();
         InjectionBinder.Bind<BuildingTapped>().ToSingleton();

@@ -12,7 +12,6 @@ using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using UnityEngine;
 using Fenradex.Game.Flow;
 using UnityEngine.Events;
-using Logger = Shared.Debug.Logger;
 
 
 namespace GalraLio.MyGym.Logic.Rewards {

@@ -4,7 +4,6 @@ using Shared.Utils;
 using GalraLio.MyGym.Logic.Rewards;
 using LanvoVel.Shared.Utils;
 using UnityEngine;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
     /// <summary>

@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using GalraLio.MyGym.Logic.Rewards;
 using LanvoVel.Shared.Utils;
 using UnityEngine;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
     /// <summary>

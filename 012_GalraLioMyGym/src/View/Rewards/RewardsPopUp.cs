@@ -8,7 +8,6 @@ using GalraLio.Shared.Pooling;
 using LanvoVel.Shared.Utils;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
 

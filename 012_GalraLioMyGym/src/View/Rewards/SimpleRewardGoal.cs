@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using GalraLio.MyGym.Logic.Rewards;
 using UnityEngine;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
     /// <summary>

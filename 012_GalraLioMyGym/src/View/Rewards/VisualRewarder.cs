@@ -8,7 +8,6 @@ using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.Shared.Utils.Amounts;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using UnityEngine;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
 

@@ -202,7 +202,7 @@ namespace GalraLio.PlayFabCustom
             return await tcs.Task;
         }
         
-        public static async Task<UpdateUserDataResult> UpdateUserData(Dictionary<string, string> data, params string[] keysToRemove)
+        public static async Task<UpdateUserDataResult> UpdateUserData(Dictionary<string, string> data = null, params string[] keysToRemove)
         {
             var tcs = new TaskCompletionSource<UpdateUserDataResult>();
             // The try turns a synchronous throw from the call into a faulted task, so callers see

@@ -5,7 +5,6 @@ using JetBrains.Annotations;
 using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.MyGym.View.Rewards;
 using UnityEngine;
-using Logger = Shared.Debug.Logger;
 
 namespace GalraLio.MyGym.View.Rewards {
     /// <summary>

@@ -5,12 +5,14 @@ using strange.extensions.injector.api;
 namespace LanvoVel.Frame.Utils
 {
     /// <summary>
-    /// Keeps the installers' debug actions, injected, and checks their input every frame.
+    /// Keeps the installers' debug actions and checks their input every frame. An action is
+    /// injected when it first runs, so it may use bindings made after it was added.
     /// </summary>
     [Implements]
     public class HotKeyActionsHolder
     {
         private readonly List<DebugAction> actions = new List<DebugAction>();
+        private readonly HashSet<DebugAction> injected = new HashSet<DebugAction>();
 
         [Inject]
         public IInjectionBinder InjectionBinder { get; set; }
@@ -26,7 +28,6 @@ namespace LanvoVel.Frame.Utils
 
         public void AddAction(DebugAction action)
         {
-            InjectionBinder.injector.Inject(action, false);
             actions.Add(action);
         }
 
@@ -34,8 +35,12 @@ namespace LanvoVel.Frame.Utils
         {
             foreach (var action in actions.ToArray())
             {
-                if (action.IsTriggered())
-                    action.Action?.Invoke();
+                if (!action.IsTriggered())
+                    continue;
+
+                if (injected.Add(action))
+                    InjectionBinder.injector.Inject(action, false);
+                action.Action?.Invoke();
             }
         }
     }

@@ -1,4 +1,3 @@
-using Fenradex.Generated.Proto;
 using Fenradex.Shared;
 using LanvoVel.Shared.Strange;
 

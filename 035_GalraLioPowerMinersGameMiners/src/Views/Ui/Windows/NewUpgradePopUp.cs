@@ -43,14 +43,4 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
-
-    public class NewUpgradePopUpOptions : IWindowOptions
-    {
-        /// <summary>
-        /// Localization key of the text.
-        /// </summary>
-        public string Text { get; set; }
-
-        public Sprite Icon { get; set; }
-    }
 }

@@ -75,16 +75,4 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
-
-    public class OfflineEarningsWindowOptions : IWindowOptions
-    {
-        public ICurrency Earned { get; set; }
-
-        public TimeSpan OfflineTime { get; set; }
-
-        /// <summary>
-        /// Percent above the usual offline productivity.
-        /// </summary>
-        public int ExtraProductivity { get; set; }
-    }
 }

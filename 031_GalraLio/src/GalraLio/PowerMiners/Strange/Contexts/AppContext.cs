@@ -75,7 +75,6 @@ using GalraLio.Utils;
 using Fenradex.Core.Time;
 using GalraLio.Advertising.IronSourcePlatform.Installers;
 using Framework.FilePersistence;
-using GalraLio.PowerMiners.Shop;
 using LanvoVel.Fairychef.Strange.Commands;
 using LanvoVel.Frame;
 using LanvoVel.Eldorado.Strange.Commands;

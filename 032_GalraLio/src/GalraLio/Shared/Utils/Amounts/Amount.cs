@@ -6,9 +6,10 @@ namespace GalraLio.Shared.Utils.Amounts
 {
     /// <summary>
     /// An amount of currency or production, which in an idle game grows past any integer type.
-    /// It converts to and from double implicitly and is written in short form: whole numbers
-    /// below a thousand, then three significant digits with K, M, B, T, then aa, ab and so on,
-    /// as in "950", "1.25K", "12.5M", "340aa". It is stored as a plain JSON number.
+    /// It converts to and from double implicitly and is written in short form: whole numbers as
+    /// they are below a thousand, otherwise three significant digits (cut, not rounded) with K,
+    /// M, B, T, then aa, ab and so on, as in "950", "2.5", "1.25K", "12.5M", "340aa". It is
+    /// stored as a plain JSON number.
     /// </summary>
     [JsonConverter(typeof(AmountJsonConverter))]
     public struct Amount : IEquatable<Amount>, IComparable<Amount>, IComparable
@@ -55,10 +56,10 @@ namespace GalraLio.Shared.Utils.Amounts
                 return value.ToString(CultureInfo.InvariantCulture);
 
             var magnitude = Math.Abs(value);
-            if (magnitude < 1000)
-                return Math.Truncate(value).ToString(CultureInfo.InvariantCulture);
+            if (magnitude == Math.Floor(magnitude) && magnitude < 1000)
+                return value.ToString(CultureInfo.InvariantCulture);
 
-            var tier = (int) Math.Floor(Math.Log10(magnitude) / 3);
+            var tier = magnitude < 1000 ? 0 : (int) Math.Floor(Math.Log10(magnitude) / 3);
             var scaled = magnitude / Math.Pow(1000, tier);
             if (scaled >= 1000)
             {
@@ -68,7 +69,7 @@ namespace GalraLio.Shared.Utils.Amounts
 
             var decimals = scaled >= 100 ? 0 : scaled >= 10 ? 1 : 2;
             var factor = Math.Pow(10, decimals);
-            scaled = Math.Truncate(scaled * factor) / factor;
+            scaled = Math.Truncate(scaled * factor + 1e-9) / factor;
 
             var text = scaled.ToString(decimals == 0 ? "0" : "0." + new string('#', decimals), CultureInfo.InvariantCulture);
             return (value < 0 ? "-" : "") + text + Suffix(tier);

@@ -4,7 +4,7 @@ namespace GalraLio.MyGym.Logic.Core.Saves
     /// Sent with a SaveBlockingContext through ChangeSaveBehaviour. The names differ by caller:
     /// Allow, EnableSaving, Save and Unblock lift the context's block; Block, BlockSaving and
     /// DoNotSave set it, and requests made meanwhile are written when the last block is lifted;
-    /// Cancel sets it and drops those requests.
+    /// Cancel sets it and also drops the requests still waiting.
     /// </summary>
     public enum SaveBehaviour
     {
