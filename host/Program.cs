@@ -27,6 +27,7 @@ namespace Host
             {
                 while (lines.TryDequeue(out var line))
                     if (Enum.TryParse(line.Trim(), true, out KeyCode key)) EngineLoop.PressKey(key);
+                    else if (!GameHost.Click(line.Trim())) Debug.LogWarning("Nothing to press or click: " + line);
                 EngineLoop.RunFrame();
                 Thread.Sleep((int) (EngineLoop.DeltaTime * 1000));
             }

@@ -2,6 +2,7 @@
 // binaries (else ./Resources); a prefab or other asset that is not there is a blank placeholder
 // (prefabs: an asset GameObject with a RectTransform that carries the requested component).
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
 
@@ -77,7 +78,7 @@ namespace UnityEngine
                 if (Directory.Exists(Path.Combine(Root, path))) return null;
                 return Placeholder(assetName, typeof(GameObject));
             }
-            return Placeholder(assetName, type);
+            return AssetData.Fill(Placeholder(assetName, type), FindTextFile(path));
         }
 
         private static Object Placeholder(string assetName, Type type)
@@ -87,8 +88,11 @@ namespace UnityEngine
                 GameObject g = new GameObject(assetName, true, true); // RectTransform: a Transform that also serves UI prefabs
                 if (type == typeof(GameObject) || type == typeof(Transform) || type == typeof(RectTransform))
                     return type == typeof(GameObject) ? (Object)g : g.transform;
+                type = ConcreteType(type);
                 if (type.IsAbstract) return null;
-                return g.AddComponent(type);
+                Component c = g.AddComponent(type);
+                FillBlankReferences(c, 0);
+                return c;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -123,6 +127,54 @@ namespace UnityEngine
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// A blank prefab has the shape of its component: every serialized GameObject or component
+        /// reference that the prefab would wire up is a blank child object (game components one level deep).
+        /// </summary>
+        private static void FillBlankReferences(Component owner, int depth)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = owner.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(flags))
+                {
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (field.IsInitOnly || field.GetValue(owner) != null) continue;
+                    Type ft = ConcreteType(field.FieldType);
+                    // Unity's serializer never leaves a serialized string, array, list or plain class null.
+                    object plain = BlankSerializedValue(ft, depth);
+                    if (plain != null) { field.SetValue(owner, plain); continue; }
+                    bool gameType = ft.Assembly != typeof(Object).Assembly;
+                    if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || (gameType && depth > 0))) continue;
+                    GameObject child = new GameObject(field.Name, true, true);
+                    child.transform.SetParent(owner.transform, false);
+                    if (ft == typeof(GameObject)) { field.SetValue(owner, child); continue; }
+                    Component part = ft == typeof(Transform) || ft == typeof(RectTransform) ? child.transform : child.AddComponent(ft);
+                    field.SetValue(owner, part);
+                    if (gameType) FillBlankReferences(part, depth + 1);
+                }
+            }
+        }
+
+        /// <summary>A reference of an abstract UI type holds, in a real scene, its usual concrete component.</summary>
+        private static Type ConcreteType(Type type)
+        {
+            if (type == typeof(TMPro.TMP_Text)) return typeof(TMPro.TextMeshProUGUI);
+            if (type == typeof(UI.Graphic) || type == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
+            return type;
+        }
+
+        private static object BlankSerializedValue(Type type, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (depth < 2 && type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsSerializable
+                && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                return Activator.CreateInstance(type);
+            return null;
         }
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

@@ -1,5 +1,6 @@
 // Working replacement for StrangeIoC: MVCSContext (injection, signal-command and implicit binders; the
-// cross-context binder shared with the first context; views are injected once the bindings are mapped).
+// cross-context binder shared with the first context; views are injected once the bindings are mapped, each with
+// the views below it that have not registered yet, inactive ones included, as Strange's mediation binder does).
 using System.Collections.Generic;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
@@ -8,6 +9,7 @@ using strange.extensions.implicitBind.api;
 using strange.extensions.implicitBind.impl;
 using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
+using strange.extensions.mediation.api;
 using UnityEngine;
 
 namespace strange.extensions.context.impl
@@ -59,7 +61,7 @@ namespace strange.extensions.context.impl
             bindingsMapped = true;
             object[] waiting = pendingViews.ToArray();
             pendingViews.Clear();
-            foreach (object view in waiting) injectionBinder.injector.Inject(view, false);
+            foreach (object view in waiting) InjectViewAndChildren(view);
         }
 
         /// <summary>Injects the view (then its [PostConstruct] runs); waits until the bindings are mapped.</summary>
@@ -69,6 +71,25 @@ namespace strange.extensions.context.impl
             {
                 if (!pendingViews.Contains(view)) pendingViews.Add(view);
                 return;
+            }
+            InjectViewAndChildren(view);
+        }
+
+        /// <summary>The views below the view (inactive ones too) that have not registered are injected first and
+        /// count as registered, so a child view enabled later is injected before its OnEnable.</summary>
+        private void InjectViewAndChildren(object view)
+        {
+            MonoBehaviour mono = view as MonoBehaviour;
+            if (mono != null)
+            {
+                Component[] views = mono.GetComponentsInChildren(typeof(IView), true);
+                for (int i = views.Length - 1; i >= 0; i--)
+                {
+                    IView child = (IView)(object)views[i];
+                    if (ReferenceEquals(child, view) || (child.autoRegisterWithContext && child.registeredWithContext)) continue;
+                    child.registeredWithContext = true;
+                    injectionBinder.injector.Inject(child, false);
+                }
             }
             injectionBinder.injector.Inject(view, false);
         }

@@ -74,6 +74,10 @@ namespace strange.extensions.injector.impl
         private object Resolve(InjectPoint point, object target)
         {
             IInjectionBinding binding = binder.GetBinding(point.Type, point.Name);
+            // The game's StrangeIoC fork fills a LazyInject<T> member with a fresh, injected holder
+            // without a binding (LanvoVel.FrameClient.StrangeIoC.scripts.strange.LazyInject<T>).
+            if (binding == null && point.Type.IsGenericType && point.Type.Name == "LazyInject`1")
+                return Inject(Activator.CreateInstance(point.Type), false);
             if (binding == null)
                 throw new InjectionException("Injection failed: no binding for " + point.Type.FullName +
                                              (point.Name != null ? " named '" + point.Name + "'" : "") + ", required by [Inject] member " +
