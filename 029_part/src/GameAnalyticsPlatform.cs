@@ -46,7 +46,7 @@ public class GameAnalyticsPlatform : IAnalyticsPlatform
                 // "true" as a string does not count.
                 if(object.Equals(true, parameters["isLastStage"]))
                 {
-                    GameAnalytics.NewDesignEvent(string.Format("BuildingCompleted{0}{1}",parameters["town"],parameters["name"]));
+                    GameAnalytics.NewDesignEvent(string.Format("BuildingCompleted{0}{1}",parameters["townNumber"],parameters["name"]));
                 }
                 
                 break;

@@ -25,7 +25,6 @@ using GalraLio.PowerMiners.Tutorial.Logic.Scriptable;
 using GalraLio.Shared.Data.Serialization;
 using GalraLio.Shared.Utils;
 using GalraLio.Shared.Views.Ui;
-using static GalraLio.Shared.Views.Ui.Icons;
 using strange.extensions.injector.api;
 using GalraLio.Modules;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;

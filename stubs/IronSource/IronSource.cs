@@ -28,6 +28,18 @@ public class IronSource
 
     public int InterstitialsShown { get; private set; }
 
+    /// <summary>Stand-in only: back to a fresh SDK, as at a new start of the app (not initialised, nothing
+    /// loaded or showing, no counts, no event handlers). EngineLoop.Reset calls it.</summary>
+    public static void ResetStandIn()
+    {
+        lock (agent.gate)
+        {
+            agent.initialized = agent.interstitialReady = agent.interstitialLoading = agent.showing = false;
+            agent.RewardedVideosShown = agent.InterstitialsShown = 0;
+        }
+        IronSourceEvents.RemoveHandlers();
+    }
+
     public void init(string appKey)
     {
         lock (gate)

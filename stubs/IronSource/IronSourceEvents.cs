@@ -17,6 +17,17 @@ public static class IronSourceEvents
     public static event Action onInterstitialAdOpenedEvent;
     public static event Action onInterstitialAdClosedEvent;
 
+    internal static void RemoveHandlers()
+    {
+        onRewardedVideoAdOpenedEvent = onRewardedVideoAdClosedEvent = null;
+        onRewardedVideoAvailabilityChangedEvent = null;
+        onRewardedVideoAdRewardedEvent = null;
+        onRewardedVideoAdShowFailedEvent = null;
+        onInterstitialAdReadyEvent = onInterstitialAdShowSucceededEvent = onInterstitialAdClickedEvent = null;
+        onInterstitialAdOpenedEvent = onInterstitialAdClosedEvent = null;
+        onInterstitialAdLoadFailedEvent = onInterstitialAdShowFailedEvent = null;
+    }
+
     internal static void RaiseRewardedVideoAdOpened() { onRewardedVideoAdOpenedEvent?.Invoke(); }
     internal static void RaiseRewardedVideoAdClosed() { onRewardedVideoAdClosedEvent?.Invoke(); }
     internal static void RaiseRewardedVideoAvailabilityChanged(bool available) { onRewardedVideoAvailabilityChangedEvent?.Invoke(available); }

@@ -201,6 +201,7 @@ namespace UnityEngine
             Collider2D.all.Clear();
             UnityEngine.EventSystems.EventSystem.ResetState();
             UnityEngine.Analytics.Analytics.Events.Clear();
+            global::IronSource.ResetStandIn();
             if (context != null) context.Clear();
             Install();
         }

@@ -169,12 +169,20 @@ namespace UnityEngine
         private static object BlankSerializedValue(Type type, int depth)
         {
             if (type == typeof(string)) return "";
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            // An array or list of a type Unity does not serialize (a plain class without [Serializable]) is not serialized: it stays null.
+            if (type.IsArray) return ElementSerialized(type.GetElementType()) ? Array.CreateInstance(type.GetElementType(), 0) : null;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return ElementSerialized(type.GetGenericArguments()[0]) ? Activator.CreateInstance(type) : null;
             if (depth < 2 && type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsSerializable
                 && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
                 return Activator.CreateInstance(type);
             return null;
+        }
+
+        private static bool ElementSerialized(Type type)
+        {
+            return type.IsSerializable || type.IsEnum || typeof(Object).IsAssignableFrom(type)
+                || (type.IsValueType && type.Assembly == typeof(Object).Assembly);
         }
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

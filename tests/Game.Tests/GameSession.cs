@@ -43,6 +43,22 @@ namespace Game.Tests
 
         public void RunSeconds(float seconds) => EngineLoop.RunSeconds(seconds);
 
+        /// <summary>
+        /// Runs frames paced on the wall clock, for what the game times with the device clock (IDateTime),
+        /// such as the save scheduler: true once the condition holds, false after the given real seconds.
+        /// </summary>
+        public bool RunUntilRealTime(Func<bool> condition, double realSeconds = 10)
+        {
+            var end = DateTime.UtcNow.AddSeconds(realSeconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > end) return false;
+                EngineLoop.RunFrame();
+                System.Threading.Thread.Sleep(10);
+            }
+            return true;
+        }
+
         public string SavePath => Path.Combine(DataDir, "Save.json");
 
         public void Dispose()

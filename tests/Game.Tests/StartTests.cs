@@ -1,10 +1,8 @@
-using System;
 using System.IO;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners;
-using GalraLio.Shared.Utils.Amounts;
-using GalraLio.Utils;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -15,25 +13,27 @@ namespace Game.Tests
         public void NewPlayerGetsTheInitialSaveAndReturningPlayerGetsItBack()
         {
             string dataDir;
-            Amount coinsLeft;
             using (var session = new GameSession())
             {
                 dataDir = session.DataDir;
                 var mines = session.Get<IMinesManager>();
                 Assert.Equal(3, mines.GetAllMines().Count);
                 Assert.Same(mines.GetAllMines()[0], mines.GetCurrentMine());
-
-                var wallet = session.Get<IWallet>();
-                Assert.True(wallet.GetAmountOf(CurrencyType.IdleCoins) > 0);
-                var spentAt = DateTime.UtcNow;
-                wallet.Spend(1.Of<IdleCoins>(), "test");
-                coinsLeft = wallet.GetAmountOf(CurrencyType.IdleCoins);
-                Assert.True(session.RunUntil(() => File.Exists(session.SavePath) && File.GetLastWriteTimeUtc(session.SavePath) >= spentAt));
+                Assert.Equal(10, (double) session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
+                Assert.True(session.RunUntilRealTime(() => File.Exists(session.SavePath)), "the initial save was not written");
             }
 
-            using (var session = new GameSession(dataDir, freshServer: false))
+            // The returning player's save holds 77 gems: the next start must load and apply it.
+            var path = Path.Combine(dataDir, "Save.json");
+            var save = JObject.Parse(File.ReadAllText(path));
+            Assert.NotNull(save["components"]["Mines"]);
+            foreach (var account in save["components"]["Wallet"]["accounts"])
+                if ((string) account["currency"] == "Gems") account["amount"] = 77;
+            File.WriteAllText(path, save.ToString());
+
+            using (var session = new GameSession(dataDir))
             {
-                Assert.Equal(coinsLeft, session.Get<IWallet>().GetAmountOf(CurrencyType.IdleCoins));
+                Assert.Equal(77, (double) session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
                 Assert.Equal(3, session.Get<IMinesManager>().GetAllMines().Count);
             }
         }

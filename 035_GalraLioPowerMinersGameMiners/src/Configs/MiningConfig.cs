@@ -112,6 +112,11 @@ namespace GalraLio.PowerMiners.Game.Miners.Configs
                 // Prices need the injected currency factory to resolve their currencies.
                 offer.Price.PostDeserialize(CurrencyFactory.Create);
             }
+
+            foreach (BasicOfferConfig offer in new BasicOfferConfig[] { CoolStuff.FirstCurrencyOffer, CoolStuff.SecondCurrencyOffer, CoolStuff.FreeMinerOffer })
+            {
+                offer.Price.PostDeserialize(CurrencyFactory.Create);
+            }
         }
     }
 

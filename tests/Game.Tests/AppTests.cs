@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using Fenradex.Localization.Views;
+using Fenradex.Rewards.Compensation;
+using GalraLio.Core.Wallet;
+using GalraLio.MyGym.Logic.Currencies;
+using GalraLio.MyGym.View.UI.Utils;
+using GalraLio.PowerMiners.Game.Flow;
+using GalraLio.PowerMiners.Game.Miners;
+using GalraLio.PowerMiners.RateUs;
+using GalraLio.Shared.Localization;
+using GalraLio.Shared.Saves.Data;
+using GalraLio.Shared.Utils.Amounts;
+using Host;
+using LanvoVel.Shared.Ui;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AppTests
+    {
+        [Fact]
+        public void Localisation_LanguageSwitchReloadsTheGame()
+        {
+            try
+            {
+                using (var session = new GameSession())
+                {
+                    Assert.Equal(SystemLanguage.English, L10n.Current);
+                    var panel = new GameObject("LocalizationSwitchPanel").AddComponent<LocalizationSwitchPanel>();
+                    session.RunUntil(() => panel.LocalizationSwitched != null, 5);
+                    var reloading = false;
+                    var started = false;
+                    session.Get<GameIsReloading>().AddOnce(() => reloading = true);
+                    session.Get<GameStarted>().AddOnce(() => started = true);
+
+                    panel.SwitchToLanguage(L10n.Languages.IndexOf(SystemLanguage.Russian));
+
+                    Assert.Equal(SystemLanguage.Russian, L10n.Current);
+                    Assert.Contains("шахт", L10n.Localize("loadingTip1"));
+                    Assert.True(session.RunUntil(() => started, 3000), "the game did not start again");
+                    Assert.True(reloading);
+                    Assert.Equal(3, session.Get<GalraLio.PowerMiners.Game.Miners.IMinesManager>().GetAllMines().Count);
+                }
+            }
+            finally
+            {
+                L10n.Prepare(SystemLanguage.English);
+            }
+        }
+
+        [Fact]
+        public void RateUsAndQuit_OpenTheStorePageAndEndTheApp()
+        {
+            using (var session = new GameSession())
+            {
+                var ui = session.Get<UiBuilder>();
+
+                // Rate us: the review request opens the game's store page.
+                ui.CreateWindow<RateUsWindow>(UiRootType.Popup);
+                Assert.True(GameHost.Click("RateUsWindow.RateUs"));
+                Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
+                Assert.False(ui.IsWindowOpened<RateUsWindow>());
+
+                // Quit: the exit window's Exit ends the application.
+                ui.CreateWindow<ExitWindow>();
+                Assert.False(EngineLoop.QuitRequested);
+                Assert.True(GameHost.Click("ExitWindow.Exit"));
+                Assert.True(EngineLoop.QuitRequested);
+            }
+        }
+
+        [Fact]
+        public void SaveConversionCompensation_GivenOnceWhenTheWindowCloses()
+        {
+            string dataDir;
+            using (var session = new GameSession())
+            {
+                dataDir = session.DataDir;
+                Assert.True(session.RunUntil(() => File.Exists(session.SavePath)));
+            }
+
+            var save = SaveSerializer.Deserialize(File.ReadAllBytes(Path.Combine(dataDir, "Save.json")));
+            save.Set(new SaveConversionCompensationData { Message = "compensation", Gems = 50 });
+            File.WriteAllBytes(Path.Combine(dataDir, "Save.json"), SaveSerializer.Serialize(save));
+
+            using (var session = new GameSession(dataDir))
+            {
+                var ui = session.Get<UiBuilder>();
+                var window = ui.CurrentWindows.OfType<SaveConversionCompensationWindow>().SingleOrDefault();
+                Assert.NotNull(window);
+                var wallet = session.Get<IWallet>();
+                Amount gems = wallet.GetAmountOf(CurrencyType.Gems);
+                window.Close();
+                session.RunUntil(() => !ui.IsWindowOpened<SaveConversionCompensationWindow>(), 60);
+                Assert.Equal(gems + 50, wallet.GetAmountOf(CurrencyType.Gems));
+
+                // The next save no longer holds the compensation.
+                var before = File.GetLastWriteTimeUtc(session.SavePath);
+                session.Get<GalraLio.MyGym.Logic.Core.Saves.SaveRequested>().Dispatch(GalraLio.MyGym.Logic.Core.Saves.SaveType.Commit);
+                Assert.True(session.RunUntil(() => File.GetLastWriteTimeUtc(session.SavePath) > before, 60));
+                var written = SaveSerializer.Deserialize(File.ReadAllBytes(session.SavePath));
+                Assert.Null(written.Get<SaveConversionCompensationData>()?.Message);
+            }
+        }
+    }
+}

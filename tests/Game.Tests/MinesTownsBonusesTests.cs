@@ -1,0 +1,301 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Fenradex.Core.Features;
+using GalraLio.Core.Shop;
+using GalraLio.Core.Wallet;
+using GalraLio.MyGym.Logic.Currencies;
+using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic;
+using GalraLio.PowerMiners.Game.Miners;
+using GalraLio.PowerMiners.Game.Miners.Bonuses;
+using GalraLio.PowerMiners.Game.Miners.Bonuses.Views.Ui;
+using GalraLio.PowerMiners.Game.Miners.Parameters;
+using GalraLio.PowerMiners.Game.Towns;
+using GalraLio.PowerMiners.Game.Towns.Logic;
+using GalraLio.PowerMiners.Game.Towns.Shop;
+using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
+using GalraLio.Shared.Utils.Clouds;
+using GalraLio.Utils;
+using Host;
+using LanvoVel.Shared.Ui;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MinesTownsBonusesTests
+    {
+        // ---- 9. Mines and towns ----
+
+        [Fact]
+        public void MinesAndTowns()
+        {
+            using (var session = new GameSession())
+            {
+                var towns = session.Get<ITownsManager>();
+                var mines = session.Get<IMinesManager>();
+                var wallet = session.Get<IWallet>();
+                var town1 = towns.GetCurrentTown();
+                Assert.Equal(1, town1.Index);
+                Assert.True(town1.Unlocked);
+                Assert.Equal(0, town1.Stars);
+                Town completed = null;
+                session.Get<TownCompleted>().AddListener(town => completed = town);
+                wallet.Add(1000000.Of<IdleCoins>(), "test");
+                wallet.Add(1000.Of<Gold>(), "test");
+
+                // The first level of a building is its first stage: one star, and its booster on sale.
+                var sawmill = town1.Buildings.First(b => b.Id == "sawmill");
+                Assert.True(Buy(session, BuildingItem(session, sawmill)));
+                Assert.Equal(1, sawmill.Level);
+                Assert.Equal(1, town1.Stars);
+                Assert.NotNull(sawmill.ActiveBonusShopItem);
+
+                // The booster bought in the town window is collected (activated) when the window closes.
+                var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
+                EngineLoop.RunFrames(3);
+                var booster = sawmill.ActiveBonusShopItem;
+                Assert.True(Buy(session, booster));
+                Assert.True(booster.IsPendingActivation);
+                Assert.False(booster.IsActive);
+                window.Close();
+                Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<BoosterActivationPopUp>(), 30));
+                Assert.False(booster.IsPendingActivation);
+                Assert.True(booster.IsActive);
+
+                // Every building upgraded to its top: all stars, the town is completed.
+                foreach (var building in town1.Buildings)
+                    while (!building.Completed)
+                        Assert.True(Buy(session, BuildingItem(session, building)));
+                Assert.True(town1.Completed);
+                Assert.Equal(town1.TotalStars, town1.Stars);
+                Assert.Same(town1, completed);
+
+                // The next town is bought for gold, which opens the map, and the player switches to it.
+                var town2 = towns.GetTownByIndex(2);
+                Assert.True(town2.AvailableToBuy);
+                var map = session.Get<IFeatureSet>().GetFeature<MapFeature>();
+                Assert.False(map.IsAvailable);
+                var goldBefore = wallet.GetAmountOf(CurrencyType.Gold);
+                Assert.True(Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
+                Assert.True(town2.Unlocked);
+                Assert.Equal(goldBefore - 300, wallet.GetAmountOf(CurrencyType.Gold));
+                Assert.True(map.IsAvailable);
+
+                Town loaded = null;
+                session.Get<TownLoaded>().AddListener(town => loaded = town);
+                session.Get<TownSwitchRequested>().Dispatch(town2);
+                Assert.True(session.RunUntil(() => loaded == town2, 300), "town 2 was not loaded");
+                Assert.Same(town2, towns.GetCurrentTown());
+                Assert.Equal(2, mines.GetCurrentMine().Index);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TownProgressKeepsItsLocksAndComesBackAfterRestart()
+        {
+            string dataDir = PastTheFirstTutorial();
+            DateTime boosterStart;
+            using (var session = new GameSession(dataDir, freshServer: false))
+            {
+                var towns = session.Get<ITownsManager>();
+                var wallet = session.Get<IWallet>();
+                wallet.Add(1000000.Of<IdleCoins>(), "test");
+                wallet.Add(1000.Of<Gold>(), "test");
+
+                // A building of a town not yet bought cannot be built.
+                var town2 = towns.GetTownByIndex(2);
+                var lockedItem = BuildingItem(session, town2.Buildings[0]);
+                var coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
+                Assert.False(Buy(session, lockedItem));
+                Assert.Equal(0, town2.Buildings[0].Level);
+                Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
+
+                // A building at its top level cannot be upgraded further.
+                var workshop = towns.GetCurrentTown().Buildings.First(b => b.Id == "workshop");
+                while (!workshop.Completed) Assert.True(Buy(session, BuildingItem(session, workshop)));
+                coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
+                Assert.False(Buy(session, BuildingItem(session, workshop)));
+                Assert.Equal(workshop.MaxLevel, workshop.Level);
+                Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
+
+                // A booster bought and collected keeps running; then the player goes to town 2.
+                var booster = workshop.ActiveBonusShopItem;
+                Assert.True(Buy(session, booster));
+                var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
+                EngineLoop.RunFrames(3);
+                window.Close();
+                EngineLoop.RunFrames(3);
+                Assert.True(booster.IsActive);
+                boosterStart = booster.GetActiveBonus().ActivationTime;
+
+                Assert.True(Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
+                var switched = towns.SwitchTo(town2);
+                Assert.True(session.RunUntil(() => switched.IsCompleted, 300));
+                var saved = DateTime.UtcNow;
+                // Saves wait a second (real time) for other requests to join them.
+                Assert.True(session.RunUntil(() => (System.IO.File.Exists(session.SavePath) && System.IO.File.GetLastWriteTimeUtc(session.SavePath) >= saved)
+                    || DateTime.UtcNow > saved.AddSeconds(5), 1000000), "no save after the switch");
+                Assert.True(System.IO.File.GetLastWriteTimeUtc(session.SavePath) >= saved, "no save after the switch");
+            }
+
+            using (var session = new GameSession(dataDir, freshServer: false))
+            {
+                var towns = session.Get<ITownsManager>();
+                Assert.Equal(2, towns.GetCurrentTown().Index);
+                Assert.Equal(2, session.Get<IMinesManager>().GetCurrentMine().Index);
+                Assert.True(towns.GetTownByIndex(2).Unlocked);
+                Assert.False(towns.GetTownByIndex(3).Unlocked);
+                var workshop = towns.GetTownByIndex(1).Buildings.First(b => b.Id == "workshop");
+                Assert.Equal(workshop.MaxLevel, workshop.Level);
+                Assert.Equal(3, towns.GetTownByIndex(1).Stars);
+                Assert.True(workshop.ActiveBonusShopItem.IsActive, "the running booster was not restored");
+                Assert.Equal(boosterStart, workshop.ActiveBonusShopItem.GetActiveBonus().ActivationTime);
+            }
+        }
+
+        // ---- 10. Bonuses ----
+
+        [Fact]
+        public void Bonuses()
+        {
+            using (var session = new GameSession())
+            {
+                var wallet = session.Get<IWallet>();
+                var activator = session.Get<IBonusActivator>();
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var miner = mine.PlaceMiner(1, mine.GetEmptyCell().Id);
+                BalloonOffer proposed = null;
+                session.Get<BalloonOfferProposed>().AddListener((offer, animate) => proposed = offer);
+
+                // A balloon at the start offers coins, given on a tap.
+                session.Get<IBalloonPlanner>().ForceBalloonProposition();
+                Assert.IsType<CoinsBalloonOffer>(proposed);
+                Assert.True(proposed.AutoGive);
+                var coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
+                session.Get<BalloonOfferAccepted>().Dispatch(proposed);
+                EngineLoop.RunFrames(3);
+                Assert.True(wallet.GetAmountOf(CurrencyType.IdleCoins) > coins);
+
+                // A bonus balloon (made as the balloon tutorial makes it) bought for gems in its window.
+                var basePerCycle = Production(session, miner);
+                var offer = BonusOffer(session, 2f, 120);
+                session.Get<IBalloonPlanner>().ForceBalloonProposition(offer, false);
+                Assert.Same(offer, proposed);
+                var gems = wallet.GetAmountOf(CurrencyType.Gems);
+                session.Get<UiBuilder>().CreateWindowWithOptions<BalloonBonusWindow>(new BonusWindowOptions { Offer = offer });
+                EngineLoop.RunFrames(3);
+                Assert.True(GameHost.Click("BalloonBonusWindow.Buy"));
+                Assert.True(session.RunUntil(() => activator.IsAnyActiveThat(b => b == offer.Bonus), 60));
+                Assert.Equal(gems - 10, wallet.GetAmountOf(CurrencyType.Gems));
+                Assert.Equal(basePerCycle * 2, Production(session, miner), 6);
+                Assert.False(session.Get<IBalloonOfferGenerator>().IsReadyToGenerate);
+                Assert.True(session.Get<UiBuilder>().IsWindowOpened<BoosterActivationPopUp>());
+
+                // Double income in every unlocked mine, for gems: the mine's income doubles once more.
+                wallet.Add(30.Of<Gems>(), "test");
+                var doubleIncome = session.Get<IDoubleIncomeProvider>();
+                var item = session.Get<IShop>().PrepareItem(new DoubleIncomeEverywhereShopItem());
+                Assert.True(Buy(session, item));
+                Assert.Equal(gems - 10, wallet.GetAmountOf(CurrencyType.Gems));
+                var state = doubleIncome.GetStateAt(mine);
+                Assert.True(state.IsActive);
+                Assert.InRange(state.TimeLeft.Value.TotalHours, 3.99, 4.0);
+                Assert.Equal(basePerCycle * 4, Production(session, miner), 6);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void BonusesExpireAndDoubleIncomeIsLengthened()
+        {
+            using (var session = new GameSession())
+            {
+                var wallet = session.Get<IWallet>();
+                var activator = session.Get<IBonusActivator>();
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var miner = mine.PlaceMiner(1, mine.GetEmptyCell().Id);
+                var basePerCycle = Production(session, miner);
+                var generator = session.Get<IBalloonOfferGenerator>();
+                var readyAgain = false;
+                generator.ReadyToPropose += () => readyAgain = true;
+                Bonus deactivated = null;
+                session.Get<BonusDeactivated>().AddListener((bonus, scope) => deactivated = bonus);
+
+                // A one-second balloon bonus blocks new balloons while it runs, then expires.
+                var offer = BonusOffer(session, 3f, 1);
+                session.Get<IBalloonPlanner>().ForceBalloonProposition(offer, false);
+                session.Get<BalloonOfferAccepted>().Dispatch(offer);
+                Assert.True(offer.Bonus.IsActive());
+                Assert.Equal(basePerCycle * 3, Production(session, miner), 6);
+                Assert.False(generator.IsReadyToGenerate);
+                var start = DateTime.UtcNow;
+                Assert.True(session.RunUntil(() => deactivated == offer.Bonus || DateTime.UtcNow > start.AddSeconds(5), 100000));
+                Assert.Same(offer.Bonus, deactivated);
+                Assert.False(offer.Bonus.IsActive());
+                Assert.False(activator.IsAnyActiveThat(b => b == offer.Bonus));
+                Assert.Equal(basePerCycle, Production(session, miner), 6);
+                Assert.True(generator.IsReadyToGenerate);
+                Assert.True(readyAgain);
+
+                // Double income bought again while it runs ends one duration later, not twice as strong.
+                wallet.Add(100.Of<Gems>(), "test");
+                var doubleIncome = session.Get<IDoubleIncomeProvider>();
+                var item = session.Get<IShop>().PrepareItem(new DoubleIncomeEverywhereShopItem());
+                Assert.True(Buy(session, item));
+                var firstEnd = doubleIncome.GetStateAt(mine).EndTime;
+                Assert.True(Buy(session, item));
+                var state = doubleIncome.GetStateAt(mine);
+                Assert.True(state.IsActive);
+                Assert.Equal(firstEnd.AddHours(4), state.EndTime);
+                Assert.Equal(basePerCycle * 2, Production(session, miner), 6);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        // ---- helpers ----
+
+        /// <summary>
+        /// A player past the first tutorial (which holds saving while it runs): a first start, then the save
+        /// marks that tutorial finished. Returns the data folder.
+        /// </summary>
+        private static string PastTheFirstTutorial()
+        {
+            string dataDir;
+            using (var session = new GameSession()) dataDir = session.DataDir;
+            var path = System.IO.Path.Combine(dataDir, "Save.json");
+            var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
+            ((Newtonsoft.Json.Linq.JArray) save["components"]["Tutorial"]["FinishedTutorials"]).Add("Tutorial.Initial");
+            save["saveTime"] = DateTime.UtcNow.ToString("o");
+            System.IO.File.WriteAllText(path, save.ToString());
+            return dataDir;
+        }
+
+        private static bool Buy(GameSession session, ShopItem item)
+        {
+            var task = session.Get<IShop>().TryBuy(item);
+            Assert.True(session.RunUntil(() => task.IsCompleted, 600), "purchase did not end");
+            return task.Result;
+        }
+
+        private static BuildingShopItem BuildingItem(GameSession session, Building building) =>
+            session.Get<IShop>().GetAll<BuildingShopItem>().First(i => i.Building == building);
+
+        private static double Production(GameSession session, Miner miner) =>
+            session.Get<IGameParameterProvider>().GetCurrent<MinerProductionPerCycle>().For(miner).Calculate();
+
+        /// <summary>An earnings balloon offer built and injected as SendBalloonTutorialStep builds its offer.</summary>
+        private static BonusBalloonOffer BonusOffer(GameSession session, float multiplier, double seconds)
+        {
+            var descriptor = new MultiplyEarningsBonusDescriptor
+            {
+                Multiplier = multiplier,
+                Duration = new DurationConfig { DurationSeconds = seconds }
+            };
+            var offer = new BonusBalloonOffer(descriptor.PrepareBonus(session.Get<IGameParameterProvider>()));
+            session.Binder.injector.Inject(offer, false);
+            return offer;
+        }
+    }
+}

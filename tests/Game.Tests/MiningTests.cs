@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GalraLio.Core.Shop;
+using GalraLio.Core.Wallet;
+using GalraLio.MyGym.Logic.Currencies;
+using GalraLio.PowerMiners.Game.Miners;
+using GalraLio.PowerMiners.Game.Miners.Crates;
+using GalraLio.PowerMiners.Game.Miners.Production;
+using GalraLio.PowerMiners.Game.Miners.Shop;
+using GalraLio.PowerMiners.Game.Miners.Views;
+using GalraLio.PowerMiners.Game.Miners.Views.Game;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
+using GalraLio.PowerMiners.Game.Logic;
+using GalraLio.Shared.Utils.Amounts;
+using GalraLio.Shared.Views.UI;
+using GalraLio.Utils;
+using Host;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    public class MiningTests
+    {
+        [Fact]
+        public void MinersComeInCratesMergeAndMine_TheConveyorPaysAndTapsAddMore()
+        {
+            using (var session = StartPastInitialTutorial())
+            {
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var wallet = session.Get<IWallet>();
+
+                // A level-1 miner bought in the shop comes in a crate; a tap on each crate opens it.
+                var item = session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1");
+                var coins = Coins(wallet);
+                var price = (double) item.CurrentPrice.Currency.Amount;
+                var crates = Crates().Length;
+                Assert.True(Buy(session, item));
+                Assert.Equal(coins - price, Coins(wallet));
+                Assert.Equal(crates + 1, Crates().Length);
+                OpenCrates();
+                Assert.Empty(Crates());
+                Assert.Contains(mine.Miners, m => m.Level == 1);
+                while (mine.Miners.Count(m => m.Level == 1) < 2)
+                {
+                    Assert.True(Buy(session, item));
+                    OpenCrates();
+                }
+
+                // A miner dropped on another of its level merges into one of the next level.
+                var dragged = mine.Miners.First(m => m.Level == 1);
+                var target = mine.Miners.Last(m => m.Level == 1);
+                var minersBefore = mine.Miners.Count;
+                Drag(dragged, CellView(target.Cell));
+                Assert.Equal(2, target.Level);
+                Assert.Equal(2, mine.MergedMaximum);
+                Assert.Equal(minersBefore - 1, mine.Miners.Count);
+                session.RunSeconds(1);
+
+                // Sent into the mine, it works: what it mines reaches the conveyor, which pays it into the wallet.
+                Drag(target, Object.FindObjectOfType<MiningZoneView>());
+                Assert.True(target.IsWorking);
+                Assert.Equal(new[] { target }, mine.MiningZone.Miners);
+                Assert.True(session.RunUntil(() => mine.Conveyor.Storage == 0), "the conveyor kept what it held");
+                coins = Coins(wallet);
+                var stored = 0.0;
+                mine.Conveyor.ConveyorStorageAmountChanged.AddListener(a => stored = Math.Max(stored, (double) a));
+                session.RunSeconds(20);
+                Assert.True(stored > 0, "the miner brought nothing to the conveyor");
+                Assert.True(Coins(wallet) > coins, "the conveyor paid nothing");
+
+                // A tap on the mine fills the conveyor; a tap on the conveyor pays at once.
+                var storage = mine.Conveyor.Storage;
+                Object.FindObjectOfType<MineView>().Tap();
+                Assert.True(mine.Conveyor.Storage > storage);
+                coins = Coins(wallet);
+                Object.FindObjectOfType<ConveyorView>().Tap();
+                Assert.True(Coins(wallet) > coins);
+            }
+        }
+
+        [Fact]
+        public void MinersAreMovedSwappedAndRecycled_AFullFieldQueuesCrates_CellsAreBoughtInOrder()
+        {
+            using (var session = StartPastInitialTutorial())
+            {
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var wallet = session.Get<IWallet>();
+                OpenCrates();
+
+                // The field is full: a crate sent with addToQueue (as the balloon bonus sends it) waits.
+                while (mine.HasEmptyCells()) mine.DropCrate(new Miner(1), CrateType.Gold, CrateOrigin.Balloon);
+                OpenCrates();
+                mine.DropCrate(new Miner(3), CrateType.Gold, CrateOrigin.Balloon, addToQueue: true);
+                EngineLoop.RunFrame();
+                Assert.Empty(Crates());
+
+                // A recycled miner leaves its cell, and the waiting crate lands there.
+                var recycled = mine.Miners[0];
+                var freed = recycled.Cell;
+                Drag(recycled, Object.FindObjectOfType<MinerRecycleView>());
+                Assert.True(GameHost.Click("DeleteMinerWindow.Yes"));
+                EngineLoop.RunFrames(2);
+                Assert.DoesNotContain(recycled, mine.Miners);
+                Assert.Null(freed.Miner);
+                Assert.Equal(3, freed.Crate?.Miner.Level);
+                OpenCrates();
+                var third = freed.Miner;
+                Assert.Equal(3, third.Level);
+
+                // A miner dropped on one of another level swaps places with it.
+                var a = mine.Miners.First(m => m.Level == 1);
+                var (cellA, cellB) = (a.Cell, third.Cell);
+                Drag(a, CellView(cellB));
+                Assert.Same(cellB, a.Cell);
+                Assert.Same(cellA, third.Cell);
+                Assert.Equal(1, a.Level);
+                Assert.Equal(3, third.Level);
+
+                // A miner moves to an empty cell; not onto a working miner's cell.
+                var worker = mine.Miners.First(m => m.Level == 1);
+                Drag(worker, Object.FindObjectOfType<MiningZoneView>());
+                var mover = mine.Miners.First(m => m.Level == 1 && !m.IsWorking);
+                var from = mover.Cell;
+                Drag(mover, CellView(worker.Cell));
+                Assert.Same(from, mover.Cell);
+                Assert.Equal(1, worker.Level);
+                mine.Recycle(mine.Miners.First(m => m != mover && m != worker && !m.IsWorking));
+                var empty = mine.PurchasedCells.First(c => c.IsEmpty);
+                Drag(mover, CellView(empty));
+                Assert.Same(empty, mover.Cell);
+                Assert.Same(mover, empty.Miner);
+                Assert.Null(from.Miner);
+
+                // Cells are bought in order, and only when the player can pay.
+                var next = mine.GetNextAvailableToPurchaseCell;
+                var price = (double) session.Get<IShop>().GetAll<CellShopItem>().Single(i => i.Cell == next).CurrentPrice.Currency.Amount;
+                Assert.True(price > 0);
+                wallet.Spend(wallet.GetAmountOf(CurrencyType.IdleCoins).Of<IdleCoins>(), "test");
+                Assert.False(TryBuyCell(next));
+                Assert.False(next.Purchased);
+                wallet.Add(price.Of<IdleCoins>(), "test");
+                Assert.True(TryBuyCell(next));
+                Assert.True(next.Purchased);
+                Assert.Equal(0, Coins(wallet));
+                Assert.True(next.IsEmpty);
+                Assert.Contains(session.Get<IShop>().GetAll<CellShopItem>(), i => i.Cell == mine.GetNextAvailableToPurchaseCell);
+            }
+        }
+
+        [Fact]
+        public void OfflineEarningsArePaidOnReturn()
+        {
+            var dataDir = SaveWithAWorkingMiner();
+
+            // Two hours later (the save's time moved back; the online copy is gone, so the local one is read).
+            MoveSaveTimeBack(dataDir, TimeSpan.FromHours(2));
+            using (var session = new GameSession(dataDir, freshServer: true))
+            {
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                Assert.Equal(2, mine.Miners.Single(m => m.IsWorking).Level);
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<OfflineEarningsWindow>() != null, 300), "no offline earnings window");
+                var window = Object.FindObjectOfType<OfflineEarningsWindow>();
+                var earned = (double) window.Earned;
+                Assert.True(earned > 0);
+                var expected = (double) session.Get<IOfflineEarningsCalculator>().CalculateOfflineEarningsFor(mine);
+                Assert.InRange(earned, expected * 0.99, expected * 1.0001);
+                Assert.StartsWith("2", window.OfflineTime);
+                var wallet = session.Get<IWallet>();
+                var coins = Coins(wallet);
+                Assert.True(GameHost.Click("OfflineEarningsWindow.Collect"));
+                EngineLoop.RunFrame();
+                Assert.Equal(coins + earned, Coins(wallet), 3);
+                Assert.Null(Object.FindObjectOfType<OfflineEarningsWindow>());
+            }
+        }
+
+        [Fact]
+        public void ShortAbsenceIsPaidSilently_AnIdleMineOnlyEmptiesItsConveyor()
+        {
+            var dataDir = SaveWithAWorkingMiner();
+
+            // Back after two minutes (under MinimumOfflineTimeSec): paid without a window.
+            MoveSaveTimeBack(dataDir, TimeSpan.FromMinutes(2));
+            using (var session = new GameSession(dataDir, freshServer: true))
+            {
+                var received = Received(session);
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                EngineLoop.RunFrames(30);
+                Assert.Null(Object.FindObjectOfType<OfflineEarningsWindow>());
+                var paid = received.Single(r => r.info == "offlineEarnings.silent").amount;
+                var expected = (double) session.Get<IOfflineEarningsCalculator>().CalculateOfflineEarningsFor(mine);
+                Assert.True(paid > 0);
+                Assert.InRange(paid, expected * 0.9, expected * 1.0001);
+
+                // The player takes the miner out of the mine and leaves.
+                var worker = mine.Miners.Single(m => m.IsWorking);
+                Object.FindObjectsOfType<MinerViewPlaceholder>().Single(p => p.Miner == worker).ReturnMiner();
+                Assert.False(worker.IsWorking);
+                EngineLoop.SendApplicationPause(true);
+                Assert.True(session.RunUntil(() => SavedMiners(dataDir).All(m => !(bool) m["IsWorking"])), "the returned miner was not saved");
+            }
+
+            // Two hours later with nobody in the mine: the conveyor pays what it held, no more, and no window shows.
+            MoveSaveTimeBack(dataDir, TimeSpan.FromHours(2));
+            var held = (double) ReadSave(dataDir)["components"]["Mines"]["Mines"][0]["LeftInConveyor"];
+            using (var session = new GameSession(dataDir, freshServer: true))
+            {
+                var received = Received(session);
+                EngineLoop.RunFrames(30);
+                Assert.Null(Object.FindObjectOfType<OfflineEarningsWindow>());
+                Assert.Equal(0, session.Get<IMinesManager>().GetCurrentMine().Conveyor.Storage);
+                var paid = received.Single(r => r.info == "offlineEarnings").amount;
+                Assert.InRange(paid, 0.001, held + 1);
+            }
+        }
+
+        private static string SaveWithAWorkingMiner()
+        {
+            using (var session = StartPastInitialTutorial())
+            {
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                MergeTwoAndSendToWork(session, mine);
+                // The player leaves: the game is paused, which saves.
+                EngineLoop.SendApplicationPause(true);
+                Assert.True(session.RunUntil(() => SavedMiners(session.DataDir).Any(m => (bool) m["IsWorking"])), "the working miner was not saved");
+                return session.DataDir;
+            }
+        }
+
+        /// <summary>What the wallet receives from now on (info, amount).</summary>
+        private static List<(string info, double amount)> Received(GameSession session)
+        {
+            var received = new List<(string info, double amount)>();
+            session.Get<AccountValueChanged>().AddListener(args =>
+            {
+                if (args.TransactionInfo?.Type == TransactionType.Received) received.Add((args.TransactionInfo.Info, (double) args.Delta));
+            });
+            return received;
+        }
+
+        private static void MoveSaveTimeBack(string dataDir, TimeSpan time) =>
+            EditSave(dataDir, save => save["saveTime"] = (DateTime) save["saveTime"] - time);
+
+        private static JObject ReadSave(string dataDir) => JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "Save.json")));
+
+        private static void MergeTwoAndSendToWork(GameSession session, Mine mine)
+        {
+            OpenCrates();
+            while (mine.Miners.Count(m => m.Level == 1) < 2)
+            {
+                Assert.True(Buy(session, session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1")));
+                OpenCrates();
+            }
+            var target = mine.Miners.Last(m => m.Level == 1);
+            Drag(mine.Miners.First(m => m.Level == 1), CellView(target.Cell));
+            session.RunSeconds(1);
+            Drag(target, Object.FindObjectOfType<MiningZoneView>());
+            Assert.True(target.IsWorking);
+        }
+
+        private static IEnumerable<JToken> SavedMiners(string dataDir)
+        {
+            if (!File.Exists(Path.Combine(dataDir, "Save.json"))) return Enumerable.Empty<JToken>();
+            return ReadSave(dataDir)["components"]["Mines"]["Mines"][0]["Cells"].Select(c => c["Miner"]).Where(m => m != null && m.Type != JTokenType.Null);
+        }
+
+        /// <summary>The player taps the locked cell and confirms in the window.</summary>
+        private static bool TryBuyCell(MineCell cell)
+        {
+            CellView(cell).TryBuyCell();
+            EngineLoop.RunFrame();
+            var clicked = GameHost.Click("TryBuyTileWindow.Buy");
+            EngineLoop.RunFrames(3);
+            return clicked && cell.Purchased;
+        }
+
+        private static double Coins(IWallet wallet) => (double) wallet.GetAmountOf(CurrencyType.IdleCoins);
+
+        private static CrateView[] Crates() => Object.FindObjectsOfType<CrateView>();
+
+        private static void OpenCrates()
+        {
+            EngineLoop.RunFrame();
+            foreach (var crate in Crates()) crate.TryOpen();
+            EngineLoop.RunFrames(2);
+        }
+
+        /// <summary>The player drags the miner out of its cell and drops it on the goal.</summary>
+        private static void Drag(Miner miner, IUiDragGoal goal)
+        {
+            var draggable = CellView(miner.Cell).MinerView.GetComponent<MinerDraggable>();
+            Assert.True(draggable.DragAllowed);
+            draggable.StartDrag(draggable.transform.position);
+            draggable.FinishDrag(goal);
+            EngineLoop.RunSeconds(0.5f);
+        }
+
+        private static MineCellView CellView(MineCell cell) => Object.FindObjectsOfType<MineCellView>().First(v => v.Id == cell.Id);
+
+        private static bool Buy<T>(GameSession session, T item) where T : ShopItem
+        {
+            var buying = session.Get<IShop>().TryBuy(item);
+            Assert.True(session.RunUntil(() => buying.IsCompleted, 100));
+            EngineLoop.RunFrame();
+            return buying.Result;
+        }
+
+        /// <summary>A returning player past the first tutorial (which holds miners in place and blocks saving).</summary>
+        private static GameSession StartPastInitialTutorial()
+        {
+            string dataDir;
+            using (var first = new GameSession()) dataDir = first.DataDir;
+            EditSave(dataDir, save =>
+            {
+                save["components"]["Tutorial"]["CurrentTutorial"] = null;
+                save["components"]["Tutorial"]["FinishedTutorials"] = new JArray("Tutorial.Initial");
+            });
+            return new GameSession(dataDir, freshServer: true);
+        }
+
+        private static void EditSave(string dataDir, Action<JObject> edit)
+        {
+            var path = Path.Combine(dataDir, "Save.json");
+            var save = JObject.Parse(File.ReadAllText(path));
+            edit(save);
+            File.WriteAllText(path, save.ToString());
+        }
+    }
+}
