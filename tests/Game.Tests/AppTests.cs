@@ -7,7 +7,6 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.View.UI.Utils;
 using GalraLio.PowerMiners.Game.Flow;
-using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.RateUs;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Saves.Data;
@@ -79,7 +78,7 @@ namespace Game.Tests
             using (var session = new GameSession())
             {
                 dataDir = session.DataDir;
-                Assert.True(session.RunUntil(() => File.Exists(session.SavePath)));
+                Assert.True(session.WaitForSave(DateTime.MinValue));
             }
 
             var save = SaveSerializer.Deserialize(File.ReadAllBytes(Path.Combine(dataDir, "Save.json")));
@@ -98,9 +97,7 @@ namespace Game.Tests
                 Assert.Equal(gems + 50, wallet.GetAmountOf(CurrencyType.Gems));
 
                 // The next save no longer holds the compensation.
-                var before = File.GetLastWriteTimeUtc(session.SavePath);
-                session.Get<GalraLio.MyGym.Logic.Core.Saves.SaveRequested>().Dispatch(GalraLio.MyGym.Logic.Core.Saves.SaveType.Commit);
-                Assert.True(session.RunUntil(() => File.GetLastWriteTimeUtc(session.SavePath) > before, 60));
+                session.SaveNow();
                 var written = SaveSerializer.Deserialize(File.ReadAllBytes(session.SavePath));
                 Assert.Null(written.Get<SaveConversionCompensationData>()?.Message);
             }

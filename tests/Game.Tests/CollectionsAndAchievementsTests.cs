@@ -1,24 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using Fenradex.Achievements;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Collections;
 using GalraLio.PowerMiners.Game.Miners.Configs;
-using GalraLio.PowerMiners.Game.Miners.Views;
-using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
-using GalraLio.Shared.Views.Ui;
 using GalraLio.PowerMiners.Game.Miners.Collections.Views;
 using Host;
 using LanvoVel.Shared.Ui;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -37,7 +29,13 @@ namespace Game.Tests
                 var newId = collection.GetMinerId(mine.Index, 2);
                 Assert.False(collection.GetSetByMinerId(newId).Items.Single(item => item.Id == newId).IsOpened);
 
-                MergeToNewLevel(session, mine, 1);
+                // The player merges two miners into a new one and sees it appear in its window.
+                var appeared = false;
+                session.Get<MergedMinerAppeared>().AddOnce(() => appeared = true);
+                Player.MergeUpTo(session, 2);
+                Assert.True(session.RunUntil(() => appeared, 300), "the merged miner did not appear");
+                Assert.True(GameHost.Click("MinerMergedWindow.Close"));
+                session.RunUntil(() => Object.FindObjectOfType<MinerMergedWindow>() == null, 60);
 
                 Assert.Equal(2, mine.MergedMaximum);
                 Assert.Contains(newId, collection.GetNewMiners());
@@ -71,18 +69,14 @@ namespace Game.Tests
                 Assert.False(collection.TryCompleteSet("set_diggers"));
                 Assert.False(collection.TryCompleteSet("no_such_set"));
                 Assert.Equal(gems, (double) wallet.GetAmountOf(CurrencyType.Gems));
-                Assert.True(WaitForSave(session, DateTime.MinValue), "no first save");
+                Assert.True(session.WaitForSave(DateTime.MinValue), "no first save");
             }
 
             // A returning player who has merged up to the mine's top miner.
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            save["components"]["Mines"]["Mines"][0]["MergedMaximum"] = maxLevel;
-            File.WriteAllText(path, save.ToString());
+            GameSession.EditSave(dataDir, save => save["components"]["Mines"]["Mines"][0]["MergedMaximum"] = maxLevel);
 
             using (var session = new GameSession(dataDir))
             {
-                CompleteCellIndicators();
                 var collection = session.Get<IMinersCollection>();
                 var wallet = session.Get<IWallet>();
                 // Each level of the mine shows its own miner of the collection.
@@ -140,7 +134,7 @@ namespace Game.Tests
         [Fact]
         public void AchievementClaimPaysOnlyAFinishedLevelAndProgressSurvivesARestart()
         {
-            var dataDir = PastInitialTutorial();
+            var dataDir = GameSession.PastInitialTutorial();
             using (var session = new GameSession(dataDir))
             {
                 var wallet = session.Get<IWallet>();
@@ -167,7 +161,7 @@ namespace Game.Tests
 
                 var tappedAt = DateTime.UtcNow;
                 GameHost.Click("ConveyorView.Tap");
-                Assert.True(WaitForSave(session, tappedAt), "the progress was not saved");
+                Assert.True(session.WaitForSave(tappedAt), "the progress was not saved");
             }
 
             using (var session = new GameSession(dataDir, freshServer: false))
@@ -179,101 +173,5 @@ namespace Game.Tests
                 Assert.Equal(102, tapConveyor.CurrentActions);
             }
         }
-
-        /// <summary>
-        /// A returning player past the first tutorial, which blocks saving while it runs: the first start's save
-        /// with the tutorial marked done.
-        /// </summary>
-        private static string PastInitialTutorial()
-        {
-            string dataDir;
-            using (var first = new GameSession())
-            {
-                dataDir = first.DataDir;
-                Assert.True(WaitForSave(first, DateTime.MinValue), "no first save");
-            }
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            save["components"]["Tutorial"]["CurrentTutorial"] = null;
-            save["components"]["Tutorial"]["FinishedTutorials"] = new JArray("Tutorial.Initial");
-            File.WriteAllText(path, save.ToString());
-            return dataDir;
-        }
-
-        /// <summary>The save scheduler waits on the real clock, so this runs frames for up to 10 real seconds.</summary>
-        private static bool WaitForSave(GameSession session, DateTime after)
-        {
-            var watch = Stopwatch.StartNew();
-            while (watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                if (File.Exists(session.SavePath) && File.GetLastWriteTimeUtc(session.SavePath) >= after) return true;
-                session.RunUntil(() => false, 1);
-                Thread.Sleep(5);
-            }
-            return false;
-        }
-
-        private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        /// <summary>
-        /// What the Game scene's cells hold and the host's blank scene lacks (as MiningTests, reported to the lead):
-        /// the cells' selection frames (CanvasGroup) that a merge fades out, and the merge effects of the mine's effects data.
-        /// </summary>
-        private static void CompleteMineField()
-        {
-            foreach (var cell in Object.FindObjectsOfType<MineCellView>())
-            {
-                var select = (GameObject) typeof(MineCellView).GetField("select", Fields).GetValue(cell);
-                if (select.GetComponent<CanvasGroup>() == null) select.AddComponent<CanvasGroup>();
-            }
-            var fx = Object.FindObjectOfType<MineFxProvider>();
-            if (fx.Data == null)
-            {
-                var data = ScriptableObject.CreateInstance<MineFxData>();
-                data.DropMinerFxPrefab = new GameObject("DropMinerFx");
-                data.DropMinerHappyFxPrefab = new GameObject("DropMinerHappyFx");
-                data.MergeFxPrefab = new GameObject("MergeFx");
-                data.MergeHappyFxPrefab = new GameObject("MergeHappyFx");
-                typeof(MineFxProvider).GetField("data", Fields).SetValue(fx, data);
-            }
-        }
-
-        /// <summary>
-        /// Host scene gap (as ServicesTests, reported): the cells' purchase indicators carry no arrow (a PrefabProxy)
-        /// that their wallet listener sets, so any wallet change throws once a cell is offered for sale.
-        /// </summary>
-        private static void CompleteCellIndicators()
-        {
-            foreach (var indicator in Object.FindObjectsOfType<PurchaseCellIndicator>(true))
-            {
-                var arrow = typeof(PurchaseCellIndicator).GetField("upgradeArrow", Fields);
-                if (arrow.GetValue(indicator) != null) continue;
-                var proxy = new GameObject("upgradeArrow").AddComponent<PrefabProxy>();
-                typeof(PrefabProxy).GetField("prefab", Fields).SetValue(proxy, new GameObject("arrow"));
-                proxy.transform.SetParent(indicator.transform, false);
-                arrow.SetValue(indicator, proxy);
-            }
-        }
-
-        /// <summary>The player drags a miner onto another of the same level, then closes the window showing the new miner.</summary>
-        private static void MergeToNewLevel(GameSession session, Mine mine, int level)
-        {
-            CompleteMineField();
-            var appeared = false;
-            session.Get<MergedMinerAppeared>().AddOnce(() => appeared = true);
-            var cells = mine.PurchasedCells.Where(c => c.IsEmpty).Take(2).ToList();
-            Assert.Equal(2, cells.Count);
-            var dragged = mine.PlaceMiner(level, cells[0].Id);
-            var target = mine.PlaceMiner(level, cells[1].Id);
-            session.RunSeconds(0.2f);
-            session.Get<TryMoveMinerToCell>().Dispatch(dragged, target.Cell);
-            Assert.Equal(level + 1, target.Level);
-            Assert.True(session.RunUntil(() => appeared, 300), "the merged miner did not appear " + (Object.FindObjectOfType<MinerMergedWindow>() != null) + string.Join("\n", EngineLoop.Exceptions));
-            Assert.True(GameHost.Click("MinerMergedWindow.Close"));
-            session.RunUntil(() => Object.FindObjectOfType<MinerMergedWindow>() == null, 60);
-            // The merged miner leaves the field free for the next merge.
-            mine.Recycle(target);
-        }
-
     }
 }

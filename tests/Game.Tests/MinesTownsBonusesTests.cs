@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Fenradex.Core.Features;
 using GalraLio.Core.Shop;
 using GalraLio.Core.Wallet;
@@ -14,7 +13,6 @@ using GalraLio.PowerMiners.Game.Towns;
 using GalraLio.PowerMiners.Game.Towns.Logic;
 using GalraLio.PowerMiners.Game.Towns.Shop;
 using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
-using GalraLio.Shared.Utils.Clouds;
 using GalraLio.Utils;
 using Host;
 using LanvoVel.Shared.Ui;
@@ -46,7 +44,7 @@ namespace Game.Tests
 
                 // The first level of a building is its first stage: one star, and its booster on sale.
                 var sawmill = town1.Buildings.First(b => b.Id == "sawmill");
-                Assert.True(Buy(session, BuildingItem(session, sawmill)));
+                Assert.True(Player.Buy(session, BuildingItem(session, sawmill)));
                 Assert.Equal(1, sawmill.Level);
                 Assert.Equal(1, town1.Stars);
                 Assert.NotNull(sawmill.ActiveBonusShopItem);
@@ -55,7 +53,7 @@ namespace Game.Tests
                 var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
                 EngineLoop.RunFrames(3);
                 var booster = sawmill.ActiveBonusShopItem;
-                Assert.True(Buy(session, booster));
+                Assert.True(Player.Buy(session, booster));
                 Assert.True(booster.IsPendingActivation);
                 Assert.False(booster.IsActive);
                 window.Close();
@@ -66,7 +64,7 @@ namespace Game.Tests
                 // Every building upgraded to its top: all stars, the town is completed.
                 foreach (var building in town1.Buildings)
                     while (!building.Completed)
-                        Assert.True(Buy(session, BuildingItem(session, building)));
+                        Assert.True(Player.Buy(session, BuildingItem(session, building)));
                 Assert.True(town1.Completed);
                 Assert.Equal(town1.TotalStars, town1.Stars);
                 Assert.Same(town1, completed);
@@ -77,7 +75,7 @@ namespace Game.Tests
                 var map = session.Get<IFeatureSet>().GetFeature<MapFeature>();
                 Assert.False(map.IsAvailable);
                 var goldBefore = wallet.GetAmountOf(CurrencyType.Gold);
-                Assert.True(Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
+                Assert.True(Player.Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
                 Assert.True(town2.Unlocked);
                 Assert.Equal(goldBefore - 300, wallet.GetAmountOf(CurrencyType.Gold));
                 Assert.True(map.IsAvailable);
@@ -95,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void TownProgressKeepsItsLocksAndComesBackAfterRestart()
         {
-            string dataDir = PastTheFirstTutorial();
+            string dataDir = GameSession.PastInitialTutorial();
             DateTime boosterStart;
             using (var session = new GameSession(dataDir, freshServer: false))
             {
@@ -108,21 +106,21 @@ namespace Game.Tests
                 var town2 = towns.GetTownByIndex(2);
                 var lockedItem = BuildingItem(session, town2.Buildings[0]);
                 var coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
-                Assert.False(Buy(session, lockedItem));
+                Assert.False(Player.Buy(session, lockedItem));
                 Assert.Equal(0, town2.Buildings[0].Level);
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
 
                 // A building at its top level cannot be upgraded further.
                 var workshop = towns.GetCurrentTown().Buildings.First(b => b.Id == "workshop");
-                while (!workshop.Completed) Assert.True(Buy(session, BuildingItem(session, workshop)));
+                while (!workshop.Completed) Assert.True(Player.Buy(session, BuildingItem(session, workshop)));
                 coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
-                Assert.False(Buy(session, BuildingItem(session, workshop)));
+                Assert.False(Player.Buy(session, BuildingItem(session, workshop)));
                 Assert.Equal(workshop.MaxLevel, workshop.Level);
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
 
                 // A booster bought and collected keeps running; then the player goes to town 2.
                 var booster = workshop.ActiveBonusShopItem;
-                Assert.True(Buy(session, booster));
+                Assert.True(Player.Buy(session, booster));
                 var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
                 EngineLoop.RunFrames(3);
                 window.Close();
@@ -130,14 +128,11 @@ namespace Game.Tests
                 Assert.True(booster.IsActive);
                 boosterStart = booster.GetActiveBonus().ActivationTime;
 
-                Assert.True(Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
-                var switched = towns.SwitchTo(town2);
-                Assert.True(session.RunUntil(() => switched.IsCompleted, 300));
+                Assert.True(Player.Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
+                session.Await(towns.SwitchTo(town2));
                 var saved = DateTime.UtcNow;
                 // Saves wait a second (real time) for other requests to join them.
-                Assert.True(session.RunUntil(() => (System.IO.File.Exists(session.SavePath) && System.IO.File.GetLastWriteTimeUtc(session.SavePath) >= saved)
-                    || DateTime.UtcNow > saved.AddSeconds(5), 1000000), "no save after the switch");
-                Assert.True(System.IO.File.GetLastWriteTimeUtc(session.SavePath) >= saved, "no save after the switch");
+                Assert.True(session.WaitForSave(saved), "no save after the switch");
             }
 
             using (var session = new GameSession(dataDir, freshServer: false))
@@ -197,7 +192,7 @@ namespace Game.Tests
                 wallet.Add(30.Of<Gems>(), "test");
                 var doubleIncome = session.Get<IDoubleIncomeProvider>();
                 var item = session.Get<IShop>().PrepareItem(new DoubleIncomeEverywhereShopItem());
-                Assert.True(Buy(session, item));
+                Assert.True(Player.Buy(session, item));
                 Assert.Equal(gems - 10, wallet.GetAmountOf(CurrencyType.Gems));
                 var state = doubleIncome.GetStateAt(mine);
                 Assert.True(state.IsActive);
@@ -243,9 +238,9 @@ namespace Game.Tests
                 wallet.Add(100.Of<Gems>(), "test");
                 var doubleIncome = session.Get<IDoubleIncomeProvider>();
                 var item = session.Get<IShop>().PrepareItem(new DoubleIncomeEverywhereShopItem());
-                Assert.True(Buy(session, item));
+                Assert.True(Player.Buy(session, item));
                 var firstEnd = doubleIncome.GetStateAt(mine).EndTime;
-                Assert.True(Buy(session, item));
+                Assert.True(Player.Buy(session, item));
                 var state = doubleIncome.GetStateAt(mine);
                 Assert.True(state.IsActive);
                 Assert.Equal(firstEnd.AddHours(4), state.EndTime);
@@ -255,29 +250,6 @@ namespace Game.Tests
         }
 
         // ---- helpers ----
-
-        /// <summary>
-        /// A player past the first tutorial (which holds saving while it runs): a first start, then the save
-        /// marks that tutorial finished. Returns the data folder.
-        /// </summary>
-        private static string PastTheFirstTutorial()
-        {
-            string dataDir;
-            using (var session = new GameSession()) dataDir = session.DataDir;
-            var path = System.IO.Path.Combine(dataDir, "Save.json");
-            var save = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
-            ((Newtonsoft.Json.Linq.JArray) save["components"]["Tutorial"]["FinishedTutorials"]).Add("Tutorial.Initial");
-            save["saveTime"] = DateTime.UtcNow.ToString("o");
-            System.IO.File.WriteAllText(path, save.ToString());
-            return dataDir;
-        }
-
-        private static bool Buy(GameSession session, ShopItem item)
-        {
-            var task = session.Get<IShop>().TryBuy(item);
-            Assert.True(session.RunUntil(() => task.IsCompleted, 600), "purchase did not end");
-            return task.Result;
-        }
 
         private static BuildingShopItem BuildingItem(GameSession session, Building building) =>
             session.Get<IShop>().GetAll<BuildingShopItem>().First(i => i.Building == building);

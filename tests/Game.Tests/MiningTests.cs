@@ -13,7 +13,6 @@ using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Logic;
-using GalraLio.Shared.Utils.Amounts;
 using GalraLio.Shared.Views.UI;
 using GalraLio.Utils;
 using Host;
@@ -29,7 +28,7 @@ namespace Game.Tests
         [Fact]
         public void MinersComeInCratesMergeAndMine_TheConveyorPaysAndTapsAddMore()
         {
-            using (var session = StartPastInitialTutorial())
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
                 var wallet = session.Get<IWallet>();
@@ -39,7 +38,7 @@ namespace Game.Tests
                 var coins = Coins(wallet);
                 var price = (double) item.CurrentPrice.Currency.Amount;
                 var crates = Crates().Length;
-                Assert.True(Buy(session, item));
+                Assert.True(Player.Buy(session, item));
                 Assert.Equal(coins - price, Coins(wallet));
                 Assert.Equal(crates + 1, Crates().Length);
                 OpenCrates();
@@ -47,7 +46,7 @@ namespace Game.Tests
                 Assert.Contains(mine.Miners, m => m.Level == 1);
                 while (mine.Miners.Count(m => m.Level == 1) < 2)
                 {
-                    Assert.True(Buy(session, item));
+                    Assert.True(Player.Buy(session, item));
                     OpenCrates();
                 }
 
@@ -86,7 +85,7 @@ namespace Game.Tests
         [Fact]
         public void MinersAreMovedSwappedAndRecycled_AFullFieldQueuesCrates_CellsAreBoughtInOrder()
         {
-            using (var session = StartPastInitialTutorial())
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
                 var wallet = session.Get<IWallet>();
@@ -221,7 +220,7 @@ namespace Game.Tests
 
         private static string SaveWithAWorkingMiner()
         {
-            using (var session = StartPastInitialTutorial())
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
                 MergeTwoAndSendToWork(session, mine);
@@ -244,7 +243,7 @@ namespace Game.Tests
         }
 
         private static void MoveSaveTimeBack(string dataDir, TimeSpan time) =>
-            EditSave(dataDir, save => save["saveTime"] = (DateTime) save["saveTime"] - time);
+            GameSession.EditSave(dataDir, save => save["saveTime"] = (DateTime) save["saveTime"] - time);
 
         private static JObject ReadSave(string dataDir) => JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "Save.json")));
 
@@ -253,7 +252,7 @@ namespace Game.Tests
             OpenCrates();
             while (mine.Miners.Count(m => m.Level == 1) < 2)
             {
-                Assert.True(Buy(session, session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1")));
+                Assert.True(Player.Buy(session, session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1")));
                 OpenCrates();
             }
             var target = mine.Miners.Last(m => m.Level == 1);
@@ -301,34 +300,5 @@ namespace Game.Tests
         }
 
         private static MineCellView CellView(MineCell cell) => Object.FindObjectsOfType<MineCellView>().First(v => v.Id == cell.Id);
-
-        private static bool Buy<T>(GameSession session, T item) where T : ShopItem
-        {
-            var buying = session.Get<IShop>().TryBuy(item);
-            Assert.True(session.RunUntil(() => buying.IsCompleted, 100));
-            EngineLoop.RunFrame();
-            return buying.Result;
-        }
-
-        /// <summary>A returning player past the first tutorial (which holds miners in place and blocks saving).</summary>
-        private static GameSession StartPastInitialTutorial()
-        {
-            string dataDir;
-            using (var first = new GameSession()) dataDir = first.DataDir;
-            EditSave(dataDir, save =>
-            {
-                save["components"]["Tutorial"]["CurrentTutorial"] = null;
-                save["components"]["Tutorial"]["FinishedTutorials"] = new JArray("Tutorial.Initial");
-            });
-            return new GameSession(dataDir, freshServer: true);
-        }
-
-        private static void EditSave(string dataDir, Action<JObject> edit)
-        {
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            edit(save);
-            File.WriteAllText(path, save.ToString());
-        }
     }
 }

@@ -26,17 +26,7 @@ namespace Game.Tests
         public void Saves_WrittenLocallyAndOnline_HeldWhileBlocked_ReloadBringsBackTheSavedGame()
         {
             // A returning player past the first tutorial (that tutorial blocks saving while it runs).
-            string dataDir;
-            using (var first = new GameSession())
-            {
-                dataDir = first.DataDir;
-                Assert.True(first.RunUntil(() => File.Exists(first.SavePath)));
-            }
-            var past = SaveSerializer.Deserialize(File.ReadAllBytes(Path.Combine(dataDir, "Save.json")));
-            past.Set(new TutorialSaveData { FinishedTutorials = { "Tutorial.Initial" } });
-            past.SaveTime = DateTime.UtcNow;
-            File.WriteAllBytes(Path.Combine(dataDir, "Save.json"), SaveSerializer.Serialize(past));
-
+            var dataDir = GameSession.PastInitialTutorial();
             using (var session = new GameSession(dataDir, freshServer: false))
             {
                 var wallet = session.Get<IWallet>();

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading.Tasks;
 using GalraLio.Core.Shop;
 using GalraLio.Core.Shop.Store;
 using GalraLio.Core.Shop.Views.Windows;
@@ -93,24 +92,24 @@ namespace Game.Tests
                 // A miner above the merged maximum is locked: refused with the lock's message, nothing spent.
                 var locked = shop.GetAll<MinerShopItem>().Single(i => i.Id == "1.Miner.2");
                 Assert.False(locked.AvailableToBuy);
-                Assert.False(Buy(session, locked));
+                Assert.False(Player.Buy(session, locked));
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
                 Assert.True(ui.IsWindowOpened<InfoPopUp>());
-                CloseAll(session);
+                Player.CloseAll(session);
 
                 // A town that is not unlocked yet: its buildings are locked.
                 var building = shop.GetAll<BuildingShopItem>().First(i => i.Building.Town.Index == 2);
-                Assert.False(Buy(session, building));
+                Assert.False(Player.Buy(session, building));
                 Assert.Equal(0, building.Building.Level);
 
                 // No free cell: a miner cannot be bought, and the player is told why.
                 while (mine.GetEmptyCell() != null)
                     mine.PlaceMiner(1, mine.GetEmptyCell().Id);
                 var miner = shop.GetAll<MinerShopItem>().Single(i => i.Id == "1.Miner.1");
-                Assert.False(Buy(session, miner));
+                Assert.False(Player.Buy(session, miner));
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
                 Assert.True(ui.IsWindowOpened<InfoPopUp>());
-                CloseAll(session);
+                Player.CloseAll(session);
 
                 // Gems cannot be exchanged for: the store's gems-priced pack fails with an error, nothing changes.
                 var gems = wallet.GetAmountOf(CurrencyType.Gems);
@@ -189,22 +188,8 @@ namespace Game.Tests
         {
             var wallet = session.Get<IWallet>();
             var coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
-            Assert.True(Buy(session, item), "could not buy " + item.Id);
+            Assert.True(Player.Buy(session, item), "could not buy " + item.Id);
             Assert.Equal((double) (coins - price), (double) wallet.GetAmountOf(CurrencyType.IdleCoins), 6d);
-        }
-
-        private static bool Buy(GameSession session, ShopItem item)
-        {
-            Task<bool> purchase = session.Get<IShop>().TryBuy(item);
-            Assert.True(session.RunUntil(() => purchase.IsCompleted, 30), "purchase of " + item.Id + " did not finish");
-            return purchase.Result;
-        }
-
-        private static void CloseAll(GameSession session)
-        {
-            foreach (var window in session.Get<UiBuilder>().CurrentWindows)
-                window.Close();
-            session.RunUntil(() => !session.Get<UiBuilder>().IsAnyWindowsOpened, 30);
         }
     }
 }

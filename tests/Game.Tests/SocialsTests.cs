@@ -1,21 +1,17 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Facebook.Unity;
 using Fenradex.Player;
 using Fenradex.Socials.Views;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PlayFabCustom;
-using GalraLio.PowerMiners.Game.Miners;
-using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Production;
 using GalraLio.PowerMiners.Leaderboards;
 using GalraLio.PowerMiners.Leaderboards.Domain;
 using GalraLio.PowerMiners.Statistics.Logic;
 using GalraLio.Shared.Player;
-using GalraLio.Shared.Utils.Amounts;
 using GalraLio.Utils;
 using LanvoVel.Player.Saves;
 using UnityEngine;
@@ -28,19 +24,6 @@ namespace Game.Tests
     /// <summary>Jobs 18 (socials), 19 (leaderboards) and 20 (statistics).</summary>
     public class SocialsTests
     {
-        private static T Await<T>(GameSession session, Task<T> task)
-        {
-            Assert.True(session.RunUntil(() => task.IsCompleted, 300), "task did not complete");
-            return task.GetAwaiter().GetResult();
-        }
-
-        /// <summary>Raises mine 1's merged maximum to the level by merging two miners of the level below, as the player does.</summary>
-        private static void MergeUpTo(GameSession session, int level)
-        {
-            OffersAndTutorialsTests.CompleteMineScene();
-            OffersAndTutorialsTests.MergeUpTo(session, level);
-        }
-
         [Fact]
         public void Socials()
         {
@@ -57,11 +40,11 @@ namespace Game.Tests
                     playFabId = sessionData.Id;
                     Assert.False(string.IsNullOrEmpty(playFabId));
                     var names = session.Get<IPlayerNameProvider>();
-                    var guestName = Await(session, names.LoadName());
+                    var guestName = session.Await(names.LoadName());
                     Assert.StartsWith("Guest", guestName);
-                    Assert.Equal(guestName, Await(session, PlayFabAsync.GetDisplayName()));
+                    Assert.Equal(guestName, session.Await(PlayFabAsync.GetDisplayName()));
                     var avatars = session.Get<IPlayerAvatarProvider>();
-                    Assert.Null(Await(session, avatars.GetAvatar()));
+                    Assert.Null(session.Await(avatars.GetAvatar()));
 
                     // The player links Facebook with the button: the Facebook account is joined to this PlayFab
                     // account, whose name and avatar now come from Facebook.
@@ -78,17 +61,17 @@ namespace Game.Tests
                     Assert.True(FB.IsLoggedIn);
                     Assert.False(go.activeSelf);
                     Assert.Equal(playFabId, sessionData.Id);
-                    Assert.Equal("Local Player", Await(session, names.LoadName()));
-                    Assert.Equal("Local Player", Await(session, PlayFabAsync.GetDisplayName()));
-                    Assert.Equal("local-user", Await(session, PlayFabAsync.GetDisplayUrl()));
-                    Assert.NotNull(Await(session, avatars.GetAvatar()));
+                    Assert.Equal("Local Player", session.Await(names.LoadName()));
+                    Assert.Equal("Local Player", session.Await(PlayFabAsync.GetDisplayName()));
+                    Assert.Equal("local-user", session.Await(PlayFabAsync.GetDisplayUrl()));
+                    Assert.NotNull(session.Await(avatars.GetAvatar()));
                 }
 
                 // Next launch, still logged in to Facebook: PlayFab is reached through Facebook, same account.
                 using (var session = new GameSession(dataDir, freshServer: false))
                 {
                     Assert.Equal(playFabId, session.Get<SessionData>().Id);
-                    Assert.Equal("Local Player", Await(session, session.Get<IPlayerNameProvider>().LoadName()));
+                    Assert.Equal("Local Player", session.Await(session.Get<IPlayerNameProvider>().LoadName()));
                 }
             }
             finally
@@ -103,18 +86,18 @@ namespace Game.Tests
             using (var session = new GameSession())
             {
                 var names = session.Get<IPlayerNameProvider>();
-                var guestName = Await(session, names.LoadName());
+                var guestName = session.Await(names.LoadName());
 
-                var empty = Await(session, names.UpdateName("   "));
-                var tooShort = Await(session, names.UpdateName("Al"));
+                var empty = session.Await(names.UpdateName("   "));
+                var tooShort = session.Await(names.UpdateName("Al"));
                 Assert.False(empty.IsSuccessful);
                 Assert.False(tooShort.IsSuccessful);
                 Assert.NotEqual(empty.ErrorMessage, tooShort.ErrorMessage);
-                Assert.Equal(guestName, Await(session, PlayFabAsync.GetDisplayName()));
+                Assert.Equal(guestName, session.Await(PlayFabAsync.GetDisplayName()));
 
-                Assert.True(Await(session, names.UpdateName("Bob")).IsSuccessful);
-                Assert.Equal("Bob", Await(session, names.LoadName()));
-                Assert.Equal("Bob", Await(session, PlayFabAsync.GetDisplayName()));
+                Assert.True(session.Await(names.UpdateName("Bob")).IsSuccessful);
+                Assert.Equal("Bob", session.Await(names.LoadName()));
+                Assert.Equal("Bob", session.Await(PlayFabAsync.GetDisplayName()));
             }
         }
 
@@ -126,17 +109,17 @@ namespace Game.Tests
                 var leaderboard = session.Get<ILeaderboard>();
                 var wallet = session.Get<IWallet>();
                 // Locked below the unlock level: nothing is sent or read.
-                MergeUpTo(session, 3);
+                Player.MergeUpTo(session, 3);
                 session.RunSeconds(2);
                 Assert.Equal(LeaderboardState.Loading, leaderboard.State);
                 Assert.Null(leaderboard.Player);
 
-                MergeUpTo(session, 4);
+                Player.MergeUpTo(session, 4);
                 var account = wallet.GetAccount(CurrencyType.IdleCoins);
                 var lifetimeBefore = (double) (account.Spent + account.Amount);
                 Assert.True(session.RunUntil(() => leaderboard.State == LeaderboardState.Loaded, 300), "leaderboard not loaded");
                 var lifetimeAfter = (double) (account.Spent + account.Amount);
-                var name = Await(session, session.Get<IPlayerNameProvider>().LoadName());
+                var name = session.Await(session.Get<IPlayerNameProvider>().LoadName());
                 Assert.NotNull(leaderboard.Player);
                 Assert.Equal(session.Get<SessionData>().Id, leaderboard.Player.Id);
                 Assert.Equal(name, leaderboard.Player.PlayerName);
@@ -146,7 +129,7 @@ namespace Game.Tests
                 Assert.Contains(top, item => item.Id == leaderboard.Player.Id);
 
                 // The board as PlayFab holds it.
-                var board = Await(session, PlayFabAsync.GetLeaderboardTop("LifeTimeProfit", 10));
+                var board = session.Await(PlayFabAsync.GetLeaderboardTop("LifeTimeProfit", 10));
                 Assert.Contains(board.Leaderboard, entry => entry.PlayFabId == leaderboard.Player.Id);
             }
         }
@@ -155,7 +138,7 @@ namespace Game.Tests
         public void Statistics()
         {
             string dataDir;
-            using (var session = OffersAndTutorialsTests.StartPastInitialTutorial())
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 dataDir = session.DataDir;
                 var statistics = session.Get<IGameStatistics>();
@@ -167,7 +150,7 @@ namespace Game.Tests
                 session.Get<Tapped>().Dispatch(TapType.Mine);
                 session.Get<Tapped>().Dispatch(TapType.Mine);
                 Object.FindObjectOfType<ConveyorView>().Tap();
-                MergeUpTo(session, 2);
+                Player.MergeUpTo(session, 2);
                 session.RunSeconds(1);
 
                 Assert.Equal(2, statistics.TotalMineTaps);
@@ -176,7 +159,7 @@ namespace Game.Tests
                 Assert.True(statistics.TotalSpentTime >= TimeSpan.Zero && statistics.TotalSpentTime < TimeSpan.FromMinutes(5));
                 var savedAt = DateTime.UtcNow;
                 session.Get<IWallet>().Spend(1.Of<IdleCoins>(), "test");
-                Assert.True(OffersAndTutorialsTests.RunUntilSaved(session, savedAt), "not saved");
+                Assert.True(session.WaitForSave(savedAt), "not saved");
             }
 
             // They are kept in the save.

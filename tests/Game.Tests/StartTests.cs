@@ -1,8 +1,7 @@
-using System.IO;
+using System;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -20,16 +19,16 @@ namespace Game.Tests
                 Assert.Equal(3, mines.GetAllMines().Count);
                 Assert.Same(mines.GetAllMines()[0], mines.GetCurrentMine());
                 Assert.Equal(10, (double) session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
-                Assert.True(session.RunUntilRealTime(() => File.Exists(session.SavePath)), "the initial save was not written");
+                Assert.True(session.WaitForSave(DateTime.MinValue), "the initial save was not written");
             }
 
             // The returning player's save holds 77 gems: the next start must load and apply it.
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            Assert.NotNull(save["components"]["Mines"]);
-            foreach (var account in save["components"]["Wallet"]["accounts"])
-                if ((string) account["currency"] == "Gems") account["amount"] = 77;
-            File.WriteAllText(path, save.ToString());
+            GameSession.EditSave(dataDir, save =>
+            {
+                Assert.NotNull(save["components"]["Mines"]);
+                foreach (var account in save["components"]["Wallet"]["accounts"])
+                    if ((string) account["currency"] == "Gems") account["amount"] = 77;
+            });
 
             using (var session = new GameSession(dataDir))
             {

@@ -40,7 +40,7 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => wallet.GetAmountOf(CurrencyType.Gold) > gold, 120), "the pack's gold was not given");
                 Assert.Equal((double) (gold + pack.Currency.Amount), (double) wallet.GetAmountOf(CurrencyType.Gold));
                 Assert.Equal((double) (gems - pack.SoftPrice.Currency.Amount), (double) wallet.GetAmountOf(CurrencyType.Gems));
-                CloseAll(session);
+                Player.CloseAll(session);
 
                 // An in-app product: the store answers unpaid, the purchase fails and gives nothing.
                 var failures = Record(session.Get<InAppItemBuyFailed>());
@@ -160,13 +160,6 @@ namespace Game.Tests
             var list = new List<InAppItemBuyFailedArgs>();
             signal.AddListener(list.Add);
             return list;
-        }
-
-        private static void CloseAll(GameSession session)
-        {
-            foreach (var window in session.Get<UiBuilder>().CurrentWindows)
-                window.Close();
-            session.RunUntil(() => !session.Get<UiBuilder>().IsAnyWindowsOpened, 30);
         }
     }
 }

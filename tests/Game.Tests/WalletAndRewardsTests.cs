@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using GalraLio.Core.Wallet;
 using GalraLio.Core.Wallet.Remote.Views.Windows;
 using GalraLio.MyGym.Logic.Currencies;
@@ -12,10 +9,8 @@ using GalraLio.MyGym.View.Rewards;
 using GalraLio.Shared.Wallet.Currencies.Rewards;
 using GalraLio.Utils;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -122,7 +117,7 @@ namespace Game.Tests
         [Fact]
         public void RewardLeftPendingWhenTheGameStopsIsGivenAtTheNextStart()
         {
-            var dataDir = PastInitialTutorial();
+            var dataDir = GameSession.PastInitialTutorial();
             double gems;
             using (var session = new GameSession(dataDir))
             {
@@ -130,46 +125,13 @@ namespace Game.Tests
                 var savedAt = DateTime.UtcNow;
                 session.Get<IRewarder>().SaveDelayReward(new CurrencyReward(7.Of<Gems>(), "pending"));
                 Assert.Equal(gems, (double) session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
-                Assert.True(WaitForSave(session, savedAt), "the pending reward was not saved");
+                Assert.True(session.WaitForSave(savedAt), "the pending reward was not saved");
             }
 
             using (var session = new GameSession(dataDir, freshServer: false))
             {
                 Assert.Equal(gems + 7, (double) session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
             }
-        }
-
-        /// <summary>
-        /// A returning player past the first tutorial, which blocks saving while it runs: the first start's save
-        /// with the tutorial marked done.
-        /// </summary>
-        private static string PastInitialTutorial()
-        {
-            string dataDir;
-            using (var first = new GameSession())
-            {
-                dataDir = first.DataDir;
-                Assert.True(WaitForSave(first, DateTime.MinValue), "no first save");
-            }
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            save["components"]["Tutorial"]["CurrentTutorial"] = null;
-            save["components"]["Tutorial"]["FinishedTutorials"] = new JArray("Tutorial.Initial");
-            File.WriteAllText(path, save.ToString());
-            return dataDir;
-        }
-
-        /// <summary>The save scheduler waits on the real clock, so this runs frames for up to 10 real seconds.</summary>
-        private static bool WaitForSave(GameSession session, DateTime after)
-        {
-            var watch = Stopwatch.StartNew();
-            while (watch.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                if (File.Exists(session.SavePath) && File.GetLastWriteTimeUtc(session.SavePath) >= after) return true;
-                session.RunUntil(() => false, 1);
-                Thread.Sleep(5);
-            }
-            return false;
         }
     }
 }
