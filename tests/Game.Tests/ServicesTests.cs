@@ -1,29 +1,21 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using Fenradex.Advertising;
 using Fenradex.DailyLogin;
 using Firebase.Analytics;
 using GameAnalyticsSDK;
 using GalraLio.Core.Wallet;
-using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.DailyLogin.Views;
-using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
-using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Flow;
-using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.Utils;
 using LanvoVel.Shared.Ui;
 using PlayFab;
-using GalraLio.Shared.Views.Ui;
 using Host;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,26 +23,24 @@ namespace Game.Tests
 {
     public class ServicesTests
     {
-        private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
-
         [Fact]
         public void DailyLogin()
         {
-            var dataDir = NewPlayerPastInitialTutorial();
+            var dataDir = GameSession.PastInitialTutorial();
             using (var session = new GameSession(dataDir, freshServer: false))
             {
                 // Locked until the first mine holds a miner of the configured level (3).
                 var dailyLogin = session.Get<IDailyLogin>();
                 Assert.False(dailyLogin.IsNextRewardAvailable);
-                MergeUpTo(session.Get<IMinesManager>().GetMineById(1), 3);
+                Player.MergeUpTo(session, 3);
                 Assert.True(dailyLogin.IsNextRewardAvailable);
-                SaveNow(session);
+                session.SaveNow();
             }
 
             // On return the window opens at start; its claim gives day 1 (500 coins), and not twice the same day.
             ClaimInWindow(dataDir, CurrencyType.IdleCoins, 500, claimedDays: 1);
             // A day later (the last claim moved back a day in the save) the streak goes on: day 2 (10 gems).
-            EditSave(dataDir, save =>
+            GameSession.EditSave(dataDir, save =>
             {
                 var dailyLogin = save["components"]["DailyLogin"];
                 dailyLogin["LastRewardDate"] = dailyLogin.Value<DateTime>("LastRewardDate").AddDays(-1);
@@ -62,8 +52,8 @@ namespace Game.Tests
         public void DailyLoginBonusLastsOverARestart()
         {
             // Day 5 is due (4 days claimed, the last a day ago) for a player with a level 3 miner.
-            var dataDir = NewPlayerPastInitialTutorial();
-            EditSave(dataDir, save =>
+            var dataDir = GameSession.PastInitialTutorial();
+            GameSession.EditSave(dataDir, save =>
             {
                 save["components"]["Mines"]["Mines"][0]["MergedMaximum"] = 3;
                 save["components"]["DailyLogin"]["LastRewardNumber"] = 4;
@@ -72,14 +62,13 @@ namespace Game.Tests
             Func<Bonus, bool> doubleEarnings = bonus => bonus is MultiplyEarningsBonus;
             using (var session = new GameSession(dataDir, freshServer: false))
             {
-                CompleteCellIndicators();
                 Assert.True(session.RunUntil(() => UnityEngine.Object.FindObjectOfType<DailyLoginWindow>() != null, 300), "the daily login window did not open");
                 var bonuses = session.Get<IBonusActivator>();
                 Assert.False(bonuses.IsAnyActiveThat(doubleEarnings));
                 Assert.True(GameHost.Click("DailyLoginWindow.GiveReward"));
                 Assert.True(session.RunUntil(() => UnityEngine.Object.FindObjectOfType<DailyLoginWindow>() == null, 300), "the window did not close");
                 Assert.True(bonuses.IsAnyActiveThat(doubleEarnings));
-                SaveNow(session);
+                session.SaveNow();
             }
 
             // The claimed bonus (30 minutes of double earnings) is active again after a restart.
@@ -94,7 +83,6 @@ namespace Game.Tests
         {
             using (var session = new GameSession(dataDir, freshServer: false))
             {
-                CompleteCellIndicators();
                 var dailyLogin = session.Get<IDailyLogin>();
                 Assert.True(session.RunUntil(() => UnityEngine.Object.FindObjectOfType<DailyLoginWindow>() != null, 300), "the daily login window did not open");
                 var received = new List<double>();
@@ -113,7 +101,7 @@ namespace Game.Tests
                 var again = dailyLogin.GiveReward();
                 session.RunUntil(() => again.IsCompleted, 60);
                 Assert.Single(received);
-                SaveNow(session);
+                session.SaveNow();
             }
         }
 
@@ -180,11 +168,10 @@ namespace Game.Tests
         [Fact]
         public void InterstitialsNeedALevel5MinerAndKeepToTheHourlyCap()
         {
-            var dataDir = NewPlayerPastInitialTutorial();
-            EditSave(dataDir, save => save["components"]["Mines"]["Mines"][0]["MergedMaximum"] = 4);
+            var dataDir = GameSession.PastInitialTutorial();
+            GameSession.EditSave(dataDir, save => save["components"]["Mines"]["Mines"][0]["MergedMaximum"] = 4);
             using (var session = new GameSession(dataDir, freshServer: false))
             {
-                CompleteCellIndicators();
                 var interstitials = new List<string>();
                 session.Get<InterstitialAdWatched>().AddListener((result, placement) => interstitials.Add(result + " " + placement));
                 Assert.True(session.RunUntil(() => session.Get<IAdvertiser>().HasInterstitialVideos, 60), "no interstitial loaded");
@@ -194,7 +181,7 @@ namespace Game.Tests
                 Assert.Empty(interstitials);
 
                 var shown = IronSource.Agent.InterstitialsShown;
-                MergeUpTo(session.Get<IMinesManager>().GetMineById(1), 5);
+                Player.MergeUpTo(session, 5);
                 CollectOfflineEarnings(session);
                 CollectOfflineEarnings(session);
                 Assert.Equal(new[] { "Watched OfflineEarnings", "Watched OfflineEarnings" }, interstitials);
@@ -235,7 +222,7 @@ namespace Game.Tests
                 GameAnalytics.ClearRecorded();
                 var facebookBefore = FB.LoggedAppEvents.Count;
                 var playFabBefore = PlayFabLocalServer.CurrentPlayerEvents.Count;
-                MergeUpTo(session.Get<IMinesManager>().GetMineById(1), 2);
+                Player.MergeUpTo(session, 2);
 
                 Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == "MinerUnlocked" && e.Parameters.Any(p => p.Name == "level" && Equals(p.Value, 2L)));
                 Assert.Contains(AppsFlyer.TrackedEvents, e => e.Name == "MinerUnlocked" && e.Values["level"] == "2");
@@ -246,84 +233,6 @@ namespace Game.Tests
                 Assert.Contains(PlayFabLocalServer.CurrentPlayerEvents.Skip(playFabBefore), e => e.EventName == "MinerUnlocked" && Equals(e.Body["level"], "2"));
                 Assert.DoesNotContain(GameAnalytics.RecordedEvents, e => e.Name.StartsWith("MinerUnlocked"));
             }
-        }
-
-        /// <summary>A new player's data folder (the game's initial save), with the initial tutorial finished in the save.</summary>
-        private static string NewPlayerPastInitialTutorial()
-        {
-            string dataDir;
-            using (var session = new GameSession()) dataDir = session.DataDir;
-            EditSave(dataDir, save =>
-            {
-                save["components"]["Tutorial"]["CurrentTutorial"] = null;
-                save["components"]["Tutorial"]["FinishedTutorials"] = new JArray("Tutorial.Initial");
-            });
-            return dataDir;
-        }
-
-        /// <summary>Asks for a full save, as the game does when it goes to the background, and waits for the file.</summary>
-        private static void SaveNow(GameSession session)
-        {
-            // The file's time is compared with its last one: the file system's clock is coarser than DateTime.UtcNow.
-            var before = File.GetLastWriteTimeUtc(session.SavePath);
-            session.Get<SaveRequested>().Dispatch(SaveType.Full);
-            Assert.True(session.RunUntil(() => File.GetLastWriteTimeUtc(session.SavePath) != before, 100), "the save was not written");
-        }
-
-        private static void EditSave(string dataDir, Action<JObject> edit)
-        {
-            var path = Path.Combine(dataDir, "Save.json");
-            var save = JObject.Parse(File.ReadAllText(path));
-            edit(save);
-            File.WriteAllText(path, save.ToString());
-        }
-
-        /// <summary>
-        /// Host scene gap (reported): the cells' purchase indicators carry no arrow (a PrefabProxy), which their
-        /// wallet listener sets; a wallet change then throws out of Wallet.Add (e.g. the returning player's
-        /// offline earnings, which halts the after-start chain before the daily login).
-        /// </summary>
-        private static void CompleteCellIndicators()
-        {
-            foreach (var indicator in UnityEngine.Object.FindObjectsOfType<PurchaseCellIndicator>(true))
-            {
-                var arrow = typeof(PurchaseCellIndicator).GetField("upgradeArrow", Fields);
-                if (arrow.GetValue(indicator) != null) continue;
-                var proxy = new GameObject("upgradeArrow").AddComponent<PrefabProxy>();
-                typeof(PrefabProxy).GetField("prefab", Fields).SetValue(proxy, new GameObject("arrow"));
-                proxy.transform.SetParent(indicator.transform, false);
-                arrow.SetValue(indicator, proxy);
-            }
-        }
-
-        /// <summary>Raises the mine's merged maximum to the level by a merge, as the player drags one miner onto another.</summary>
-        private static void MergeUpTo(Mine mine, int level)
-        {
-            // Host scene gap (as in the other job tests): the cells' selection frames carry no CanvasGroup
-            // and the mine's effects provider no effects data, which a merge uses.
-            foreach (var cellView in UnityEngine.Object.FindObjectsOfType<MineCellView>())
-            {
-                var select = (GameObject) typeof(MineCellView).GetField("select", Fields).GetValue(cellView);
-                if (select != null && select.GetComponent<CanvasGroup>() == null) select.AddComponent<CanvasGroup>();
-            }
-            var fx = UnityEngine.Object.FindObjectOfType<MineFxProvider>();
-            var fxData = typeof(MineFxProvider).GetField("data", Fields);
-            if (fx != null && fxData.GetValue(fx) == null)
-            {
-                var data = ScriptableObject.CreateInstance<MineFxData>();
-                data.MergeFxPrefab = new GameObject("MergeFx");
-                data.MergeHappyFxPrefab = new GameObject("MergeHappyFx");
-                data.DropMinerFxPrefab = new GameObject("DropMinerFx");
-                data.DropMinerHappyFxPrefab = new GameObject("DropMinerHappyFx");
-                fxData.SetValue(fx, data);
-            }
-            // Two miners of the level below, dragged one onto the other (a frame apart, as the player sees them first).
-            var cells = mine.PurchasedCells.Where(cell => cell.IsEmpty).Take(2).ToList();
-            var miner = mine.PlaceMiner(level - 1, cells[0].Id);
-            var other = mine.PlaceMiner(level - 1, cells[1].Id);
-            EngineLoop.RunFrame();
-            Assert.True(miner.TryMergeWith(other));
-            Assert.Equal(level, mine.MergedMaximum);
         }
     }
 }
