@@ -26,7 +26,7 @@ namespace GalraLio.Shared.Localization
 	/// </summary>
 	public class L10n
 	{
-		const string LocKitName = "Localization/Lockit";
+		const string LocKitName = "Lockit";
     
 		private static IDictionary<string, string> texts = new Dictionary<string, string>();
         
