@@ -229,7 +229,7 @@ internal static class IronSourceFrames
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("[IronSource] Exception in an event handler: " + e);
+                UnityEngine.Debug.LogException(e);
             }
             Next(context, queue);
         };

@@ -116,7 +116,7 @@ namespace UnityEngine.Purchasing
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("[Purchasing] Exception in a store listener: " + e);
+                UnityEngine.Debug.LogException(e);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace PlayFab.Internal
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("[PlayFab] Exception in a callback: " + e);
+                UnityEngine.Debug.LogException(e);
             }
         }
     }
