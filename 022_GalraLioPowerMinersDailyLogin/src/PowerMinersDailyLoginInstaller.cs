@@ -7,7 +7,6 @@ using GalraLio.PowerMiners.DailyLogin.Rewards.View.Animation;
 using GalraLio.PowerMiners.Game.Logic;
 using GalraLio.Shared.Data;
 using GalraLio.Shared.Data.Serialization;
-using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.Modules;
 using GalraLio.Shared.Views.Ui;
 using UnityEngine;
@@ -35,10 +34,10 @@ namespace GalraLio.PowerMiners.DailyLogin
 
             // These names are the type tags written into saves for each reward class. Changing a
             // name breaks loading of rewards saved under the old one.
-            saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginCurrencyReward", typeof(DailyLoginCurrencyReward)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginTimeWarpReward", typeof(DailyLoginTimeWarpReward)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginBonusReward", typeof(DailyLoginBonusReward)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginGiftBoxReward", typeof(DailyLoginGiftBoxReward)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginCurrencyReward", typeof(DailyLoginCurrencyReward)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginTimeWarpReward", typeof(DailyLoginTimeWarpReward)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginBonusReward", typeof(DailyLoginBonusReward)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping(string.Empty, "DailyLoginGiftBoxReward", typeof(DailyLoginGiftBoxReward)));
 
             InjectionBinder.Bind<IDailyLoginAnimationFactory>().To<DailyLoginAnimationFactory>().ToSingleton();
             // Current time is UTC, so stored bonus activation times and expiry checks do not

@@ -9,7 +9,6 @@ using GalraLio.PowerMiners.Achievements.Towns;
 using GalraLio.PowerMiners.Game.Achievements.Views.Commands;
 using GalraLio.PowerMiners.Tutorial.Logic;
 using GalraLio.Shared.Data.Serialization;
-using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.Modules;
 
 namespace GalraLio.PowerMiners.Achievements
@@ -26,14 +25,14 @@ namespace GalraLio.PowerMiners.Achievements
 
             // These names are written into save files, so renaming one or removing a mapping stops
             // existing saves from loading that task data.
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementMinerReceived", typeof(AchievementMinerReceivedTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementTownUnlock", typeof(AchievementTownUnlockTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementFirstTownUnlock", typeof(AchievementFirstTownUnlockTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementBuildingUpgrade", typeof(AchievementBuildingUpgradeTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementActivateBonus", typeof(AchievementActivateBonusTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementTapOn", typeof(AchievementTapOnTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementDoubleIncome", typeof(AchievementDoubleIncomeTaskData)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementConnectToSocialNetwork", typeof(AchievementConnectToSocialNetworkTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementMinerReceived", typeof(AchievementMinerReceivedTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementTownUnlock", typeof(AchievementTownUnlockTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementFirstTownUnlock", typeof(AchievementFirstTownUnlockTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementBuildingUpgrade", typeof(AchievementBuildingUpgradeTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementActivateBonus", typeof(AchievementActivateBonusTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementTapOn", typeof(AchievementTapOnTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementDoubleIncome", typeof(AchievementDoubleIncomeTaskData)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "AchievementConnectToSocialNetwork", typeof(AchievementConnectToSocialNetworkTaskData)));
 
             // Every completed achievement shows a notification through this command.
             CommandBinder.Bind<AchievementCompleted>().To<ShowAchievementNotificationCommand>();

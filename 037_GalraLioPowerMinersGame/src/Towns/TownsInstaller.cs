@@ -16,7 +16,6 @@ using GalraLio.PowerMiners.Game.Towns.Tutorial;
 using GalraLio.PowerMiners.Game.Towns.Views;
 using GalraLio.PowerMiners.Tutorial.Logic;
 using GalraLio.Shared.Data.Serialization;
-using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.Utils;
 using Fenradex.Core.Features;
 
@@ -67,7 +66,7 @@ public class TownsInstaller : AddonInstaller
 
         // Maps the saved type name "MergeEarningsBonus" to its descriptor class so saved bonuses
         // deserialize.
-        saveGameTypeMapping.Add(new SerializationTypeMapping("", "MergeEarningsBonus",
+        SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "MergeEarningsBonus",
             typeof(MergeEarningsBonusDescriptor)));
 
         // Adds TownsSaveData to the save data handled through SaveInjector.

@@ -5,7 +5,6 @@ using Fenradex.StarterPack.Views;
 using GalraLio.Modules;
 using GalraLio.PowerMiners.Tutorial.Logic.Commands;
 using GalraLio.Shared.Data.Serialization;
-using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 using GalraLio.MyGym.Logic.Common.Triggers;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.PowerMiners.Game.Logic;
@@ -41,9 +40,9 @@ namespace Fenradex.SpecialOffers
 
             // These names are stored in save files to restore triggers; renaming them would break
             // loading existing saves.
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "LevelTrigger", typeof(LevelTrigger)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "StarterPackCompletedTrigger", typeof(StarterPackCompletedTrigger)));
-            saveGameTypeMapping.Add(new SerializationTypeMapping("", "TimeTrigger", typeof(TimeTrigger)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "LevelTrigger", typeof(LevelTrigger)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "StarterPackCompletedTrigger", typeof(StarterPackCompletedTrigger)));
+            SerializationMappings.saveGameTypeMapping.Add(new SerializationTypeMapping("", "TimeTrigger", typeof(TimeTrigger)));
 
             RegisterObjectToConfigure<SpecialOffersConfigs>();
 

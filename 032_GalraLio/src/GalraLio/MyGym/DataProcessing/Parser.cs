@@ -8,7 +8,6 @@ using Newtonsoft.Json.Converters;
 using GalraLio.Data.RemoteConfiguration;
 using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.Shared.Data.Serialization;
-using static GalraLio.Shared.Data.Serialization.SerializationMappings;
 
 namespace GalraLio.MyGym.DataProcessing
 {
@@ -23,7 +22,7 @@ namespace GalraLio.MyGym.DataProcessing
     {
         public T ParseJson<T>(string text)
         {
-            var typeMapping = saveGameTypeMapping.ToArray();
+            var typeMapping = SerializationMappings.saveGameTypeMapping.ToArray();
                 var jsonSettings = new JsonSerializerSettings
                 {
                 
