@@ -26,7 +26,7 @@ namespace GalraLio.PowerMiners.Achievements.Bonuses
         private void OnShopItemBought(ShopItemBoughtArgs shopItemBoughtArgs)
         {
             // Every double-income purchase counts; the args are not null-checked here.
-            if (shopItemBoughtArgs.Item is DoubleIncomeShopItem)
+            if (shopItemBoughtArgs.Item is DoubleIncomeEverywhereShopItem)
             {
                 IncrementProgress();
             }
