@@ -9,14 +9,16 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     {
         private readonly DurationConfig duration;
 
+        private double? activeDuration;
+
         public DateTime? ActivationTime { get; private set; }
 
         public bool IsPermanent => duration == null;
 
         /// <summary>
-        /// Zero for a permanent bonus.
+        /// Zero for a permanent bonus; once activated with a computed duration, that duration.
         /// </summary>
-        public double DurationSeconds => duration?.DurationSeconds ?? 0d;
+        public double DurationSeconds => IsPermanent ? 0d : activeDuration ?? duration.DurationSeconds;
 
         public bool IsActive => ActivationTime.HasValue && (IsPermanent || DateTime.UtcNow < EndTime);
 
@@ -34,5 +36,14 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         public void Activate() => Activate(DateTime.UtcNow);
 
         public void Activate(DateTime time) => ActivationTime = time;
+
+        /// <summary>
+        /// Activates with the duration as modified at that time (BonusDuration).
+        /// </summary>
+        public void Activate(DateTime time, double durationSeconds)
+        {
+            activeDuration = durationSeconds;
+            Activate(time);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using GalraLio.PowerMiners.Game.Bonuses.General.Tags;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
 
 namespace GalraLio.PowerMiners.Game.Miners.Bonuses
@@ -46,7 +47,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         /// </summary>
         public void ActivateAt(DateTime time)
         {
-            limit.Activate(time);
+            limit.Activate(time, GameParameterProvider.GetAt<BonusDuration>(time, Scope).For(this).Calculate());
             // A fresh modifier is built per activation and kept so Deactivate unregisters that
             // same instance.
             modifier = GetCoefficient();
