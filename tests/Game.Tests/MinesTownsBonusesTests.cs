@@ -205,13 +205,16 @@ namespace Game.Tests
         [Fact]
         public void BonusesExpireAndDoubleIncomeIsLengthened()
         {
-            using (var session = new GameSession())
+            string dataDir = GameSession.PastInitialTutorial();
+            double basePerCycle;
+            DateTime endTime;
+            using (var session = new GameSession(dataDir, freshServer: false))
             {
                 var wallet = session.Get<IWallet>();
                 var activator = session.Get<IBonusActivator>();
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
                 var miner = mine.PlaceMiner(1, mine.GetEmptyCell().Id);
-                var basePerCycle = Production(session, miner);
+                basePerCycle = Production(session, miner);
                 var generator = session.Get<IBalloonOfferGenerator>();
                 var readyAgain = false;
                 generator.ReadyToPropose += () => readyAgain = true;
@@ -245,6 +248,19 @@ namespace Game.Tests
                 Assert.True(state.IsActive);
                 Assert.Equal(firstEnd.AddHours(4), state.EndTime);
                 Assert.Equal(basePerCycle * 2, Production(session, miner), 6);
+                Assert.Empty(EngineLoop.Exceptions);
+                endTime = state.EndTime;
+                Assert.True(session.WaitForSave(DateTime.UtcNow), "no save after the purchase");
+            }
+
+            // Double income comes back after a restart, with the same end, still doubling the mine.
+            using (var session = new GameSession(dataDir, freshServer: false))
+            {
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var state = session.Get<IDoubleIncomeProvider>().GetStateAt(mine);
+                Assert.True(state.IsActive, "double income was not restored");
+                Assert.Equal(endTime, state.EndTime);
+                Assert.Equal(basePerCycle * 2, Production(session, mine.Miners.First(m => m.Level == 1)), 6);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

@@ -1,5 +1,6 @@
 using Fenradex.Core.Features;
 using GalraLio.Modules;
+using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Config;
 using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic;
 using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Tutorial;
@@ -22,15 +23,19 @@ namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome
             InjectionBinder.Bind<DoubleIncomeStatusChanged>().ToSingleton();
 
             RegisterObjectToConfigure<DoubleIncomeConfig>();
+
+            SaveInjector.Register<DoubleIncomeSaveData>();
         }
 
         private class DoubleIncomeInitializer : ILogicComponentInitializer
         {
             [Inject] public IFeatureSet FeatureSet { get; set; }
             [Inject] public ITutor Tutor { get; set; }
+            [Inject] public IDoubleIncomeProvider DoubleIncomeProvider { get; set; }
 
             public void Prepare()
             {
+                ((DoubleIncomeProvider) DoubleIncomeProvider).Prepare();
                 FeatureSet.RegisterFeature(new DoubleIncomeFeature());
                 Tutor.RegisterTutorial(new DoubleIncomeTutorial());
             }

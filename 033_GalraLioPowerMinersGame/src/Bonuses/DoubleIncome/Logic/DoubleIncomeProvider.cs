@@ -1,18 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Config;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
 using GalraLio.PowerMiners.Game.Miners.Parameters.Scopes;
 using GalraLio.Shared.Core;
+using GalraLio.Shared.Data;
 
 namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic
 {
     /// <summary>
     /// Multiplies what the miners and the conveyor of a mine produce, in that mine's scope, for the
-    /// configured time, and reports when it starts and ends.
+    /// configured time, reports when it starts and ends, and saves the running windows.
     /// </summary>
-    public class DoubleIncomeProvider : IDoubleIncomeProvider
+    public class DoubleIncomeProvider : SaveableComponent<DoubleIncomeSaveData>, IDoubleIncomeProvider
     {
         private readonly Dictionary<int, DoubleIncomeState> states = new Dictionary<int, DoubleIncomeState>();
         private readonly Dictionary<int, ScheduledAction> endings = new Dictionary<int, ScheduledAction>();
@@ -22,6 +24,7 @@ namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic
         [Inject] public IParametersScopeProvider ScopeProvider { get; set; }
         [Inject] public IScheduler Scheduler { get; set; }
         [Inject] public DoubleIncomeStatusChanged DoubleIncomeStatusChanged { get; set; }
+        [Inject] public IMinesManager MinesManager { get; set; }
 
         public void ActivateAt(Mine mine)
         {
@@ -43,6 +46,12 @@ namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic
                 state.EndTime = now + duration;
             }
 
+            Run(mine, state, now);
+            ScheduleSave();
+        }
+
+        private void Run(Mine mine, DoubleIncomeState state, DateTime from)
+        {
             var scope = ScopeProvider.GetScopeFor(mine);
             state.Modifiers = new List<IGameParameterModifier>
             {
@@ -50,7 +59,7 @@ namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic
                 new GameParameterModifier<ConveyorProductionPerCycle> {Multiplier = Config.General.Multiplier}
             };
             foreach (var modifier in state.Modifiers)
-                GameParameterProvider.RegisterModifier(modifier, now, state.EndTime, scope);
+                GameParameterProvider.RegisterModifier(modifier, from, state.EndTime, scope);
 
             endings[mine.Index] = Scheduler.ScheduleTo(state.EndTime, () => Finish(mine));
             DoubleIncomeStatusChanged.Dispatch(mine, true);
@@ -74,6 +83,37 @@ namespace GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic
             state.IsActive = false;
             endings.Remove(mine.Index);
             DoubleIncomeStatusChanged.Dispatch(mine, false);
+            ScheduleSave();
+        }
+
+        public override DoubleIncomeSaveData Serialize()
+        {
+            return new DoubleIncomeSaveData
+            {
+                Mines = states.Where(t => t.Value.IsActive).Select(t => new DoubleIncomeMineData
+                {
+                    MineIndex = t.Key, StartTime = t.Value.StartTime, EndTime = t.Value.EndTime
+                }).ToList()
+            };
+        }
+
+        /// <summary>
+        /// Runs again each saved window that has not ended, from its saved start; ended ones are dropped.
+        /// </summary>
+        public override bool Deserialize(DoubleIncomeSaveData save, DateTime lastSaveTime)
+        {
+            states.Clear();
+            endings.Clear();
+            foreach (var data in save.Mines.Where(t => t.EndTime > DateTime.UtcNow))
+            {
+                var mine = MinesManager.GetMineById(data.MineIndex);
+                var state = GetStateAt(mine);
+                state.IsActive = true;
+                state.StartTime = data.StartTime;
+                state.EndTime = data.EndTime;
+                Run(mine, state, data.StartTime);
+            }
+            return true;
         }
 
         private void Stop(DoubleIncomeState state)
