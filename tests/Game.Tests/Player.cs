@@ -3,6 +3,8 @@ using GalraLio.Core.Shop;
 using GalraLio.PowerMiners.Game.Miners;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Game.Tests
@@ -29,6 +31,17 @@ namespace Game.Tests
             Assert.True(session.RunUntil(() => purchase.IsCompleted, 600), "purchase of " + item.Id + " did not finish");
             EngineLoop.RunFrame();
             return purchase.Result;
+        }
+
+        /// <summary>The player presses the button of the view of the given type that is on screen (false when none is),
+        /// and a frame runs for what it opens.</summary>
+        public static bool Press<T>() where T : Component
+        {
+            var view = Object.FindObjectOfType<T>();
+            if (view == null) return false;
+            view.GetComponent<Button>().OnPointerClick(null);
+            EngineLoop.RunFrame();
+            return true;
         }
 
         /// <summary>The player closes every open window.</summary>
