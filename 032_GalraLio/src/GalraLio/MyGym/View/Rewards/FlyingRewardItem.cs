@@ -2,6 +2,7 @@ using DG.Tweening;
 using JetBrains.Annotations;
 using Shared.Utils;
 using GalraLio.MyGym.Logic.Rewards;
+using GalraLio.Shared.Audio;
 using LanvoVel.Shared.Utils;
 using UnityEngine;
 using UnityEngine.UI;

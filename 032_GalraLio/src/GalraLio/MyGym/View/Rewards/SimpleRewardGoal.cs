@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using GalraLio.MyGym.Logic.Rewards;
+using GalraLio.Shared.Audio;
 using UnityEngine;
 
 namespace GalraLio.MyGym.View.Rewards

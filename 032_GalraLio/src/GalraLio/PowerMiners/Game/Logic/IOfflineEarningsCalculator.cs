@@ -1,7 +1,11 @@
 using System;
 using System.Threading.Tasks;
 using galralio.MyGym.Logic.SignalsAndCommands.Rewards;
+using GalraLio.MyGym.Logic.Config;
+using GalraLio.MyGym.Logic.GameState.DeviceTime;
 using GalraLio.MyGym.Logic.Gyms;
+using GalraLio.MyGym.Logic.Settings;
+using GalraLio.Shared.Popups;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using UnityEngine;
 
