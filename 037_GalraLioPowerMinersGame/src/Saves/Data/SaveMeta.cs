@@ -5,8 +5,6 @@ namespace GalraLio.PowerMiners.Game.Saves.Data
     /// </summary>
     public abstract class SaveMeta
     {
-        public abstract bool IsEqualTo(SaveMeta other);
-
         /// <summary>
         /// Either AreEqual is set, or BestOne is this meta or the other one.
         /// </summary>

@@ -7,11 +7,6 @@ namespace GalraLio.PowerMiners.Game.Saves.Data
     /// </summary>
     public abstract class SaveMeta<T> : SaveMeta where T : SaveMeta<T>
     {
-        public override bool IsEqualTo(SaveMeta other)
-        {
-            return other is T typed && IsEqualToInternal(typed);
-        }
-
         public override CompareResult CompareTo(SaveMeta other)
         {
             if (!(other is T typed))

@@ -31,9 +31,6 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows
         [Binding]
         public int ExtraProductivity { get; private set; }
 
-        [Binding]
-        public bool HasExtraProductivity => ExtraProductivity > 0;
-
         public override bool CloseOnBackgroundClick => true;
 
         protected override OfflineEarningsWindowOptions DefaultOptions => new OfflineEarningsWindowOptions();

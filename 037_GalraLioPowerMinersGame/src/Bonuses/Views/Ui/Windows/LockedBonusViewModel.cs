@@ -9,9 +9,6 @@ namespace GalraLio.PowerMiners.Game.Bonuses.Views.Ui.Windows
     [Binding]
     public class LockedBonusViewModel : BonusViewModel
     {
-        [Binding]
-        public bool Locked => true;
-
         public LockedBonusViewModel(Bonus bonus) : base(bonus)
         {
         }

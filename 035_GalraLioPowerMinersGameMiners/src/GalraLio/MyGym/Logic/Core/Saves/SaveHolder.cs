@@ -26,8 +26,6 @@ namespace GalraLio.MyGym.Logic.Core.Saves
 
         public SaveModel LastAppliedSave { get; private set; }
 
-        public bool HasPendingSave => pendingSave.Task.IsCompleted;
-
         public void SetSave(SaveModel save)
         {
             if (save == null)

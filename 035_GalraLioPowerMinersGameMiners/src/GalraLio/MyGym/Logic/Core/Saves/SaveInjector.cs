@@ -12,8 +12,6 @@ namespace GalraLio.MyGym.Logic.Core.Saves
     {
         private static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
 
-        public static IEnumerable<Type> RegisteredTypes => typesByName.Values;
-
         public static void Register<T>() where T : IComponentSave
         {
             Register(typeof(T));

@@ -39,8 +39,6 @@ namespace GalraLio.MyGym.Logic.Core.Saves
 
         public bool IsSavingBlocked => blocks.Count > 0;
 
-        public bool HasPendingSave => pending;
-
         [PostConstruct]
         public void Init()
         {
