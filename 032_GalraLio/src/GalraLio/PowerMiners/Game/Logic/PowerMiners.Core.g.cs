@@ -365,7 +365,15 @@ namespace LanvoVel.Shared.Ui {
     public enum UiRootType  {
         Global = 0,
         Local = 1,
-        AboveUi = Global, Overlay = Global, Main = Global,
-        Windows = Local, Window = Local, Gameplay = Local, Popup = Local, Common = Local, MAIN_UI = Local, StaticPopupLow = Local,
+        AboveUi = Global,
+        Overlay = Global,
+        Main = Global,
+        Windows = Local,
+        Window = Local,
+        Gameplay = Local,
+        Popup = Local,
+        Common = Local,
+        MAIN_UI = Local,
+        StaticPopupLow = Local,
     }
 }
