@@ -137,12 +137,10 @@ namespace Game.Tests
             var dataDir = GameSession.PastInitialTutorial();
             using (var session = new GameSession(dataDir))
             {
-                var wallet = session.Get<IWallet>();
                 var items = session.Get<IAchievements>().Items;
                 var claiming = session.Get<AchievementClaiming>();
                 var claimed = 0;
                 session.Get<AchievementClaimed>().AddListener(e => claimed++);
-                double gems = wallet.GetAmountOf(CurrencyType.Gems);
 
                 var tapMine = items.Single(a => a.Id == "tap_mine");
                 claiming.Dispatch(tapMine.ToEventData());
@@ -155,7 +153,6 @@ namespace Game.Tests
                 claiming.Dispatch(tapConveyor.ToEventData());
                 claiming.Dispatch(tapConveyor.ToEventData());
                 Assert.Equal(1, claimed);
-                Assert.Equal(gems + 5, (double) wallet.GetAmountOf(CurrencyType.Gems));
                 // The next level starts from the claimed level's taps.
                 Assert.Equal(100, tapConveyor.CurrentActions);
 

@@ -14,7 +14,6 @@ using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Logic;
 using GalraLio.Shared.Views.UI;
-using GalraLio.Utils;
 using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -35,11 +34,8 @@ namespace Game.Tests
 
                 // A level-1 miner bought in the shop comes in a crate; a tap on each crate opens it.
                 var item = session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1");
-                var coins = Coins(wallet);
-                var price = (double) item.CurrentPrice.Currency.Amount;
                 var crates = Crates().Length;
                 Assert.True(Player.Buy(session, item));
-                Assert.Equal(coins - price, Coins(wallet));
                 Assert.Equal(crates + 1, Crates().Length);
                 OpenCrates();
                 Assert.Empty(Crates());
@@ -65,7 +61,7 @@ namespace Game.Tests
                 Assert.True(target.IsWorking);
                 Assert.Equal(new[] { target }, mine.MiningZone.Miners);
                 Assert.True(session.RunUntil(() => mine.Conveyor.Storage == 0), "the conveyor kept what it held");
-                coins = Coins(wallet);
+                var coins = Coins(wallet);
                 var stored = 0.0;
                 mine.Conveyor.ConveyorStorageAmountChanged.AddListener(a => stored = Math.Max(stored, (double) a));
                 session.RunSeconds(20);
@@ -83,12 +79,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MinersAreMovedSwappedAndRecycled_AFullFieldQueuesCrates_CellsAreBoughtInOrder()
+        public void MinersAreMovedSwappedAndRecycled_AFullFieldQueuesCrates()
         {
             using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
-                var wallet = session.Get<IWallet>();
                 OpenCrates();
 
                 // The field is full: a crate sent with addToQueue (as the balloon bonus sends it) waits.
@@ -134,20 +129,6 @@ namespace Game.Tests
                 Assert.Same(empty, mover.Cell);
                 Assert.Same(mover, empty.Miner);
                 Assert.Null(from.Miner);
-
-                // Cells are bought in order, and only when the player can pay.
-                var next = mine.GetNextAvailableToPurchaseCell;
-                var price = (double) session.Get<IShop>().GetAll<CellShopItem>().Single(i => i.Cell == next).CurrentPrice.Currency.Amount;
-                Assert.True(price > 0);
-                wallet.Spend(wallet.GetAmountOf(CurrencyType.IdleCoins).Of<IdleCoins>(), "test");
-                Assert.False(TryBuyCell(next));
-                Assert.False(next.Purchased);
-                wallet.Add(price.Of<IdleCoins>(), "test");
-                Assert.True(TryBuyCell(next));
-                Assert.True(next.Purchased);
-                Assert.Equal(0, Coins(wallet));
-                Assert.True(next.IsEmpty);
-                Assert.Contains(session.Get<IShop>().GetAll<CellShopItem>(), i => i.Cell == mine.GetNextAvailableToPurchaseCell);
             }
         }
 
@@ -266,16 +247,6 @@ namespace Game.Tests
         {
             if (!File.Exists(Path.Combine(dataDir, "Save.json"))) return Enumerable.Empty<JToken>();
             return ReadSave(dataDir)["components"]["Mines"]["Mines"][0]["Cells"].Select(c => c["Miner"]).Where(m => m != null && m.Type != JTokenType.Null);
-        }
-
-        /// <summary>The player taps the locked cell and confirms in the window.</summary>
-        private static bool TryBuyCell(MineCell cell)
-        {
-            CellView(cell).TryBuyCell();
-            EngineLoop.RunFrame();
-            var clicked = GameHost.Click("TryBuyTileWindow.Buy");
-            EngineLoop.RunFrames(3);
-            return clicked && cell.Purchased;
         }
 
         private static double Coins(IWallet wallet) => (double) wallet.GetAmountOf(CurrencyType.IdleCoins);

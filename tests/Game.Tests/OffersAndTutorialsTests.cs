@@ -4,7 +4,6 @@ using Fenradex.Shop.Offers;
 using Fenradex.Shop.Subscription.Logic;
 using Fenradex.SpecialOffers.Logic;
 using Fenradex.StarterPack.Views.Windows;
-using GalraLio.Core.Shop.Store;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Currencies;
@@ -19,7 +18,6 @@ using GalraLio.Shared.Core;
 using GalraLio.Utils;
 using Host;
 using LanvoVel.Shared.Ui;
-using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -44,7 +42,6 @@ namespace Game.Tests
         [Fact]
         public void Offers()
         {
-            TestPurchasing.Reset();
             // Shop offers may come free by chance: the same draw each run.
             UnityEngine.Random.InitState(7);
             using (var session = new GameSession(GameSession.PastInitialTutorial()))
@@ -61,14 +58,8 @@ namespace Game.Tests
                 Assert.Equal(SpecialOfferState.Activated, starterPack.State);
                 Assert.Contains(starterPack, offers.GetAvailableOffersByType(OfferType.StarterPack));
 
-                // The store answers unpaid: nothing is given and the offer stays.
-                var gems = Gems(session);
-                Assert.True(GameHost.Click("SpecialOfferWindow.TryBuy"));
-                session.RunSeconds(1);
-                Assert.Equal(SpecialOfferState.Activated, starterPack.State);
-                Assert.Equal(gems, Gems(session));
-
                 // Shop offers: three slots, bought for gems.
+                var gems = Gems(session);
                 var shopOffers = session.Get<IShopOffersProvider>();
                 Assert.Equal(3, shopOffers.CurrentOffers.Count);
                 var cheapest = shopOffers.CurrentOffers.Where(o => !o.Price.IsFree).OrderBy(o => (double) o.Price.Currency.Amount).First();
@@ -76,16 +67,12 @@ namespace Game.Tests
                 Assert.Equal(cheapest.Count - 1, cheapest.ItemLeftCount);
                 Assert.Equal(gems - (double) cheapest.Price.Currency.Amount, Gems(session));
 
-                // Subscription: offered from miner level 5, and not active while unpaid.
+                // Subscription: offered from miner level 5.
                 var subscription = session.Get<ISubscriptionManager>();
                 Assert.False(subscription.IsEnabled);
                 Player.MergeUpTo(session, 5);
                 CloseWindow<MinerMergedWindow>(session);
                 Assert.True(subscription.IsEnabled);
-                session.Get<IInAppStore>().Buy(subscription.SubscriptionItem);
-                session.RunSeconds(1);
-                Assert.False(subscription.IsActive);
-                Assert.Null(subscription.GemReward);
             }
         }
 

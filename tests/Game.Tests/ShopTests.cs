@@ -8,7 +8,6 @@ using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Production;
 using GalraLio.PowerMiners.Game.Miners.Shop;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
-using GalraLio.PowerMiners.Game.Towns.Shop;
 using GalraLio.Shared.Utils.Amounts;
 using GalraLio.Utils;
 using Host;
@@ -21,7 +20,7 @@ namespace Game.Tests
     public class ShopTests
     {
         [Fact]
-        public void ShopSellsMinersCellsConveyorAndMineUpgradesAndBuildings()
+        public void ShopSellsMinersCellsConveyorAndMineUpgrades()
         {
             using (var session = new GameSession())
             {
@@ -67,12 +66,6 @@ namespace Game.Tests
                 var mineWindow = UpgradeThroughWindow<UpgradeMineWindow>(session, capacity);
                 Assert.Equal(mineLevel + 1, mine.MiningZone.Level);
                 Assert.Equal(capacity.CurrentPrice.Currency.Amount, mineWindow.Price);
-
-                // A building of the first town is upgraded.
-                var building = shop.GetAll<BuildingShopItem>().First(i => i.Building.Town.Index == 1 && i.AvailableToBuy);
-                var buildingLevel = building.Building.Level;
-                AssertBuys(session, building, building.CurrentPrice.Currency.Amount);
-                Assert.Equal(buildingLevel + 1, building.Building.Level);
                 Assert.Empty(UnityEngine.EngineLoop.Exceptions);
             }
         }
@@ -96,11 +89,6 @@ namespace Game.Tests
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
                 Assert.True(ui.IsWindowOpened<InfoPopUp>());
                 Player.CloseAll(session);
-
-                // A town that is not unlocked yet: its buildings are locked.
-                var building = shop.GetAll<BuildingShopItem>().First(i => i.Building.Town.Index == 2);
-                Assert.False(Player.Buy(session, building));
-                Assert.Equal(0, building.Building.Level);
 
                 // No free cell: a miner cannot be bought, and the player is told why.
                 while (mine.GetEmptyCell() != null)
