@@ -1,8 +1,8 @@
 // Plain stand-in for the ironSource ads SDK (global namespace, as the SDK): after init a rewarded video
 // and, once loaded, an interstitial are always available. Showing a rewarded video raises the opened,
-// rewarded and closed events on the next frames; showing an interstitial raises opened, show-succeeded
-// and closed. Events are posted to the caller's SynchronizationContext (the Unity main thread), or,
-// without one, raised from a timer a frame's time later.
+// rewarded and closed events on the next frames (no rewarded event after a test's SkipNextRewardedVideo);
+// showing an interstitial raises opened, show-succeeded and closed. Events are posted to the caller's
+// SynchronizationContext (the Unity main thread), or, without one, raised from a timer a frame's time later.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -16,6 +16,7 @@ public class IronSource
     private bool interstitialReady;
     private bool interstitialLoading;
     private bool showing;
+    private bool skipNextRewardedVideo;
 
     public static IronSource Agent => agent;
 
@@ -23,10 +24,18 @@ public class IronSource
 
     public bool TrackNetworkState { get; private set; }
 
-    /// <summary>Stand-in only: how many rewarded videos and interstitials were shown.</summary>
-    public int RewardedVideosShown { get; private set; }
-
+    /// <summary>Stand-in only: how many interstitials were shown.</summary>
     public int InterstitialsShown { get; private set; }
+
+    /// <summary>Stand-in only: the next rewarded video is closed before its end, without the rewarded event,
+    /// as when the player skips it.</summary>
+    public void SkipNextRewardedVideo()
+    {
+        lock (gate)
+        {
+            skipNextRewardedVideo = true;
+        }
+    }
 
     /// <summary>Stand-in only: back to a fresh SDK, as at a new start of the app (not initialised, nothing
     /// loaded or showing, no counts, no event handlers). EngineLoop.Reset calls it.</summary>
@@ -34,8 +43,8 @@ public class IronSource
     {
         lock (agent.gate)
         {
-            agent.initialized = agent.interstitialReady = agent.interstitialLoading = agent.showing = false;
-            agent.RewardedVideosShown = agent.InterstitialsShown = 0;
+            agent.initialized = agent.interstitialReady = agent.interstitialLoading = agent.showing = agent.skipNextRewardedVideo = false;
+            agent.InterstitialsShown = 0;
         }
         IronSourceEvents.RemoveHandlers();
     }
@@ -115,6 +124,7 @@ public class IronSource
     public void showRewardedVideo(string placementName)
     {
         string failure = null;
+        var skipped = false;
         lock (gate)
         {
             if (!initialized)
@@ -128,7 +138,8 @@ public class IronSource
             else
             {
                 showing = true;
-                RewardedVideosShown++;
+                skipped = skipNextRewardedVideo;
+                skipNextRewardedVideo = false;
             }
         }
         if (failure != null)
@@ -140,7 +151,13 @@ public class IronSource
         var placement = new IronSourcePlacement(placementName ?? "DefaultRewardedVideo", "Reward", 1);
         IronSourceFrames.Run(
             IronSourceEvents.RaiseRewardedVideoAdOpened,
-            () => IronSourceEvents.RaiseRewardedVideoAdRewarded(placement),
+            () =>
+            {
+                if (!skipped)
+                {
+                    IronSourceEvents.RaiseRewardedVideoAdRewarded(placement);
+                }
+            },
             () =>
             {
                 lock (gate)

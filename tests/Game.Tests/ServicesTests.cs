@@ -6,9 +6,12 @@ using Fenradex.Advertising;
 using Fenradex.DailyLogin;
 using Firebase.Analytics;
 using GameAnalyticsSDK;
+using GalraLio.Core.Shop;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.DailyLogin.Views;
+using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic;
+using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
 using GalraLio.PowerMiners.Game.Flow;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
@@ -152,16 +155,21 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => advertiser.HasRewardedVideos, 60), "no rewarded video available");
                 var watched = new List<string>();
                 session.Get<RewardedAdWatched>().AddListener((result, placement) => watched.Add(result + " " + placement));
-                var shown = IronSource.Agent.RewardedVideosShown;
+                var shop = session.Get<IShop>();
+                var doubleIncome = session.Get<IDoubleIncomeProvider>();
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+                var gems = session.Get<IWallet>().GetAmountOf(CurrencyType.Gems);
 
-                var ad = advertiser.ShowRewardedAd("DoubleIncome");
-                Assert.False(advertiser.HasRewardedVideos);
-                Assert.True(session.RunUntil(() => ad.IsCompleted, 60), "the ad did not end");
+                // Double income for an ad, as the boost button buys it: an ad closed before its end gives nothing.
+                IronSource.Agent.SkipNextRewardedVideo();
+                Assert.False(session.Await(shop.TryBuy(shop.PrepareItem(new DoubleIncomeEverywhereShopItem()), true)));
+                Assert.False(doubleIncome.GetStateAt(mine).IsActive);
 
-                Assert.Equal(AdWatchResult.Watched, ad.Result);
-                Assert.Equal(shown + 1, IronSource.Agent.RewardedVideosShown);
-                Assert.Equal(new[] { "Watched DoubleIncome" }, watched);
-                Assert.True(advertiser.HasRewardedVideos);
+                // A watched ad gives it, for no gems.
+                Assert.True(session.Await(shop.TryBuy(shop.PrepareItem(new DoubleIncomeEverywhereShopItem()), true)));
+                Assert.True(doubleIncome.GetStateAt(mine).IsActive);
+                Assert.Equal(gems, session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
+                Assert.Equal(new[] { "Closed DoubleIncomeEverywhere", "Watched DoubleIncomeEverywhere" }, watched);
             }
         }
 
