@@ -69,7 +69,7 @@ namespace DG.Tweening
             {
                 started = true;
                 Startup();
-                onStart?.Invoke();
+                SafeCall(onStart);
             }
 
             position = time - delay;
@@ -77,7 +77,7 @@ namespace DG.Tweening
             {
                 position = duration * Math.Max(loops, 1);
                 ApplyAt(duration, Math.Max(loops, 1) - 1);
-                onUpdate?.Invoke();
+                SafeCall(onUpdate);
                 Finish();
                 return;
             }
@@ -85,7 +85,7 @@ namespace DG.Tweening
             int loopIndex = duration > 0f ? (int)(position / duration) : 0;
             float loopTime = duration > 0f ? position - loopIndex * duration : 0f;
             ApplyAt(loopTime, loopIndex);
-            onUpdate?.Invoke();
+            SafeCall(onUpdate);
         }
 
         internal float EasedFraction(float loopTime, int loopIndex)
@@ -101,8 +101,8 @@ namespace DG.Tweening
         private void Finish()
         {
             isComplete = true;
-            onStepComplete?.Invoke();
-            onComplete?.Invoke();
+            SafeCall(onStepComplete);
+            SafeCall(onComplete);
             if (autoKill && sequenceParent == null)
                 KillTween(false);
         }
@@ -123,7 +123,7 @@ namespace DG.Tweening
             isPlaying = false;
             TweenManager.Remove(this);
             OnKilled();
-            onKill?.Invoke();
+            SafeCall(onKill);
         }
 
         internal virtual void OnKilled()
@@ -142,6 +142,18 @@ namespace DG.Tweening
         }
 
         /// <summary>True when the tween's target is a destroyed Unity object (DOTween's safe mode kills these).</summary>
+        /// <summary>Safe mode (DOTween's default): an error inside a callback, as one that reaches a destroyed object,
+        /// is logged as a warning and kills the tween instead of reaching the frame loop.</summary>
+        internal void SafeCall(TweenCallback callback)
+        {
+            try { callback?.Invoke(); }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning("DOTween safe mode: an error inside a tween callback was taken care of: " + e);
+                KillTween(false);
+            }
+        }
+
         internal bool TargetDestroyed()
         {
             var unityObject = target as UnityEngine.Object;
@@ -384,7 +396,7 @@ namespace DG.Tweening
                     if (!cb.Fired)
                     {
                         cb.Fired = true;
-                        cb.Callback();
+                        SafeCall(cb.Callback);
                     }
                 }
             }

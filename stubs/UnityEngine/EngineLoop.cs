@@ -387,12 +387,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs Awake/OnEnable on a freshly built hierarchy (Instantiate).</summary>
+        /// <summary>Runs Awake/OnEnable on a freshly built hierarchy (Instantiate): each object's children wake before
+        /// it, so an Awake that reaches into its children finds them awake.</summary>
         internal static void ActivateNew(GameObject root, List<MonoBehaviour> newBehaviours)
         {
             behaviours.AddRange(newBehaviours);
             ActivitySnapshot s = new ActivitySnapshot { items = new List<KeyValuePair<GameObject, bool>>() };
             Collect(root, s.items);
+            s.items.Reverse();
             for (int i = 0; i < s.items.Count; i++) s.items[i] = new KeyValuePair<GameObject, bool>(s.items[i].Key, false);
             ApplyActivityChange(s);
         }

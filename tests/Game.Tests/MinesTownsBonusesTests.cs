@@ -43,7 +43,7 @@ namespace Game.Tests
                 wallet.Add(1000.Of<Gold>(), "test");
 
                 // The first level of a building is its first stage: one star, and its booster on sale.
-                var sawmill = town1.Buildings.First(b => b.Id == "sawmill");
+                var sawmill = town1.Buildings.First(b => b.Id == "building.101");
                 Assert.True(Player.Buy(session, BuildingItem(session, sawmill)));
                 Assert.Equal(1, sawmill.Level);
                 Assert.Equal(1, town1.Stars);
@@ -111,7 +111,7 @@ namespace Game.Tests
                 Assert.Equal(coins, wallet.GetAmountOf(CurrencyType.IdleCoins));
 
                 // A building at its top level cannot be upgraded further.
-                var workshop = towns.GetCurrentTown().Buildings.First(b => b.Id == "workshop");
+                var workshop = towns.GetCurrentTown().Buildings.First(b => b.Id == "building.102");
                 while (!workshop.Completed) Assert.True(Player.Buy(session, BuildingItem(session, workshop)));
                 coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
                 Assert.False(Player.Buy(session, BuildingItem(session, workshop)));
@@ -142,7 +142,7 @@ namespace Game.Tests
                 Assert.Equal(2, session.Get<IMinesManager>().GetCurrentMine().Index);
                 Assert.True(towns.GetTownByIndex(2).Unlocked);
                 Assert.False(towns.GetTownByIndex(3).Unlocked);
-                var workshop = towns.GetTownByIndex(1).Buildings.First(b => b.Id == "workshop");
+                var workshop = towns.GetTownByIndex(1).Buildings.First(b => b.Id == "building.102");
                 Assert.Equal(workshop.MaxLevel, workshop.Level);
                 Assert.Equal(3, towns.GetTownByIndex(1).Stars);
                 Assert.True(workshop.ActiveBonusShopItem.IsActive, "the running booster was not restored");

@@ -1,6 +1,8 @@
 using System.Linq;
 using GalraLio.Core.Shop;
 using GalraLio.PowerMiners.Game.Miners;
+using GalraLio.PowerMiners.Game.Miners.Views;
+using GalraLio.Shared.Views.UI;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,6 +45,18 @@ namespace Game.Tests
             EngineLoop.RunFrame();
             return true;
         }
+
+        /// <summary>The player drags the miner out of its cell and drops it on the goal (a cell, the mining zone, the recycler).</summary>
+        public static void Drag(Miner miner, IUiDragGoal goal)
+        {
+            var draggable = CellView(miner.Cell).MinerView.GetComponent<MinerDraggable>();
+            Assert.True(draggable.DragAllowed);
+            draggable.StartDrag(draggable.transform.position);
+            draggable.FinishDrag(goal);
+            EngineLoop.RunSeconds(0.5f);
+        }
+
+        public static MineCellView CellView(MineCell cell) => Object.FindObjectsOfType<MineCellView>().First(v => v.Id == cell.Id);
 
         /// <summary>The player closes every open window.</summary>
         public static void CloseAll(GameSession session)

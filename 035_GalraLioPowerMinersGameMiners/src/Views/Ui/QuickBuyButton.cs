@@ -141,6 +141,14 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui
             GameStarted.AddListener(OnGameStarted);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            CrateDropped?.RemoveListener(OnMinerCrateDropped);
+            GameStarted?.RemoveListener(OnGameStarted);
+            AccountValueChanged?.RemoveListener(OnAccountValueChanged);
+        }
+
         private void OnAccountValueChanged(AccountChangedArgs args)
         {
             Refresh();

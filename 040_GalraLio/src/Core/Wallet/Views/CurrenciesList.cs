@@ -18,6 +18,11 @@ namespace GalraLio.Core.Wallet.Views {
 		[Binding]
 		public ObservableList<CurrencyViewModel> Currencies { get; private set; } = new ObservableList<CurrencyViewModel>();
 
+		/// <summary>
+		/// The list's item view, copied for each currency shown.
+		/// </summary>
+		[SerializeField, EditorAssigned] private CurrencyView template;
+
 		private readonly List<string> delayRewardIds = new List<string>();
 		
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -38,7 +43,11 @@ namespace GalraLio.Core.Wallet.Views {
 			foreach (ICurrency currency in currencies) {
 				// The returned ids are kept so the pending rewards can be removed later.
 				delayRewardIds.Add(rewarder.SaveDelayReward(new CurrencyRewards.CurrencyReward(currency, info)));
-				Currencies.Add(new CurrencyViewModel(currency));
+				var model = new CurrencyViewModel(currency);
+				Currencies.Add(model);
+				var view = Instantiate(template, template.transform.parent);
+				view.gameObject.SetActive(true);
+				view.Currency = model;
 			}
 		}
 

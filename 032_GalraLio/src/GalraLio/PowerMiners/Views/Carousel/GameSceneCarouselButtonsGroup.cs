@@ -20,8 +20,8 @@ namespace GalraLio.PowerMiners.Views.Carousel {
         private GameSceneCarouselButton activeButton;
 
         [UsedImplicitly]
-        protected override void Start() {
-            base.Start();
+        protected override void Awake() {
+            base.Awake();
             // Buttons are ordered left to right by screen x, and that index is used as the plate
             // type, so button order must match the enum order.
             buttons = GetComponentsInChildren<GameSceneCarouselButton>().OrderBy(button => button.transform.position.x).ToList();
@@ -30,6 +30,10 @@ namespace GalraLio.PowerMiners.Views.Carousel {
                     carousel.SwitchTo((CarouselPlateType) buttons.IndexOf(button));
                 });
             }
+        }
+
+        protected override void Start() {
+            base.Start();
             GameStarted.OnGameStarted(() => {
                 SwitchTo(1);
                 // Snaps the selection frame at start; SwitchTo would otherwise tween it there.
