@@ -131,6 +131,7 @@ namespace Fenradex.Rewards.Compensation
             };
             
             await tcs.Task;
+            data = null;
         }
 
         /// <summary>

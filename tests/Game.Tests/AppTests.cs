@@ -100,6 +100,15 @@ namespace Game.Tests
                 session.SaveNow();
                 var written = SaveSerializer.Deserialize(File.ReadAllBytes(session.SavePath));
                 Assert.Null(written.Get<SaveConversionCompensationData>()?.Message);
+
+                // A reload in the session (a language switch, a Facebook link) does not pay it again.
+                var started = false;
+                session.Get<GameStarted>().AddOnce(() => started = true);
+                session.Get<ReloadGameCompletely>().Dispatch();
+                Assert.True(session.RunUntil(() => started, 3000), "the game did not start again");
+                session.RunUntil(() => ui.IsWindowOpened<SaveConversionCompensationWindow>(), 60);
+                Assert.False(ui.IsWindowOpened<SaveConversionCompensationWindow>());
+                Assert.Equal(gems + 50, session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
             }
         }
     }
