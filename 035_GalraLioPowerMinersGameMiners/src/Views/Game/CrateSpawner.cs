@@ -43,6 +43,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Game
                 case CrateOrigin.Debug:
                 case CrateOrigin.Balloon:
                 case CrateOrigin.CoolStuff:
+                case CrateOrigin.DailyLogin:
                     view = FallFromClouds(prefab, crate);
                     break;
             }
