@@ -57,8 +57,11 @@ namespace Game.Tests
             {
                 var ui = session.Get<UiBuilder>();
 
-                // Rate us: the review request opens the game's store page.
-                ui.CreateWindow<RateUsWindow>(UiRootType.Popup);
+                // Rate us: the prompt opens once the player merges a level 12 miner in mine 1 (after the unlock window);
+                // its review request opens the game's store page.
+                Player.MergeUpTo(session, 12);
+                Player.CloseAll(session);
+                Assert.True(session.RunUntil(() => ui.IsWindowOpened<RateUsWindow>(), 60), "the rate-us window did not open");
                 Assert.True(GameHost.Click("RateUsWindow.RateUs"));
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
