@@ -7,6 +7,7 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.View.UI.Utils;
 using GalraLio.PowerMiners.Game.Flow;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.RateUs;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Saves.Data;
@@ -51,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RateUsAndQuit_OpenTheStorePageAndEndTheApp()
+        public void RateUsSupportAndQuit_OpenTheirPagesAndEndTheApp()
         {
             using (var session = new GameSession())
             {
@@ -65,6 +66,12 @@ namespace Game.Tests
                 Assert.True(GameHost.Click("RateUsWindow.RateUs"));
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
+
+                // Support, from the settings window: a mail to the support address.
+                ui.CreateWindow<SettingsWindow>();
+                Assert.True(GameHost.Click("SettingsWindow.ContactSupport"));
+                Assert.Contains(Application.OpenedUrls, url => url.StartsWith("mailto:support@localhost?subject="));
+                Player.CloseAll(session);
 
                 // Quit: the exit window's Exit ends the application.
                 ui.CreateWindow<ExitWindow>();
