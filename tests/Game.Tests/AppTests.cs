@@ -67,10 +67,12 @@ namespace Game.Tests
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
 
-                // Support, from the settings window: a mail to the support address.
+                // Support and terms, from the settings window: a mail to the support address, and the terms page.
                 ui.CreateWindow<SettingsWindow>();
                 Assert.True(GameHost.Click("SettingsWindow.ContactSupport"));
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("mailto:support@localhost?subject="));
+                Assert.True(GameHost.Click("SettingsWindow.ShowTermsOfUse"));
+                Assert.Equal("http://localhost/terms", Application.OpenedUrls.Last());
                 Player.CloseAll(session);
 
                 // Quit: the exit window's Exit ends the application.
