@@ -84,6 +84,7 @@ namespace GalraLio.PowerMiners.Game.Miners
             Tutor.RegisterTutorial(new BuyTileTutorial());
             Tutor.RegisterTutorial(new UpgradeMineTutorial());
             Tutor.RegisterTutorial(new UpgradeConveyorTutorial());
+            Tutor.RegisterTutorial(new CoolStuffTutorial());
 
             OffersProvider.RegisterGenerator(new MineBonusShopOffersGenerator());
             // Features are registered last, so ShopFeature's unlock check can read mine 1 from a

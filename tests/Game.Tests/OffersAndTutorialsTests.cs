@@ -96,7 +96,7 @@ namespace Game.Tests
             // Past the tutorials of miner level 4 too (they hold saving while they run).
             // Shop offers may come free by chance: the same draw each run.
             UnityEngine.Random.InitState(7);
-            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters", "Tutorial.Leaderboard")))
+            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters", "Tutorial.Leaderboard", "Tutorial.CoolStuff")))
             {
                 dataDir = session.DataDir;
                 Player.MergeUpTo(session, 4);
@@ -159,7 +159,7 @@ namespace Game.Tests
             // starts when the leaderboard unlocks, and runs to its end.
             // Shop offers may come free by chance: the same draw each run.
             UnityEngine.Random.InitState(7);
-            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters")))
+            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters", "Tutorial.CoolStuff")))
             {
                 var tutor = session.Get<ITutor>();
                 Assert.False(session.Get<ITutorialChecker>().IsAnyTutorialRunning);
