@@ -16,6 +16,7 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
         internal bool registered;
+        internal Scene sceneOf;
         private string goName;
 
         public GameObject() : this("New Game Object", false) { }
@@ -33,6 +34,7 @@ namespace UnityEngine
             transformComponent = rect ? new RectTransform() : new Transform();
             transformComponent.go = this;
             components.Add(transformComponent);
+            sceneOf = SceneManager.SceneOfNewObjects;
             if (!asset) EngineLoop.RegisterGameObject(this);
         }
 
@@ -44,7 +46,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool isStatic { get; set; }
-        public Scene scene { get { return SceneManager.GetActiveScene(); } }
+        public Scene scene { get { return sceneOf; } }
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 

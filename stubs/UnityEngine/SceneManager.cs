@@ -1,5 +1,6 @@
-// Plain stand-in for the Unity engine: UnityEngine.SceneManagement (scenes are names; loading destroys the
-// old scene's objects, runs the host's scene builder and raises sceneLoaded).
+// Plain stand-in for the Unity engine: UnityEngine.SceneManagement (scenes are names; a new object belongs to the
+// scene being built, else to the active one; loading destroys the old scene's objects, runs the host's scene builder
+// and raises sceneLoaded; unloading destroys the scene's root objects).
 using System;
 using System.Collections.Generic;
 
@@ -54,6 +55,7 @@ namespace UnityEngine.SceneManagement
         private static int nextHandle;
         private static readonly List<Scene> loaded = new List<Scene>();
         private static Scene active;
+        private static Scene building;
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
@@ -75,6 +77,7 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static bool IsLoaded(Scene s) { return loaded.Contains(s); }
+        internal static Scene SceneOfNewObjects { get { return building.IsValid() ? building : active; } }
 
         public static int sceneCount { get { return loaded.Count; } }
         public static int sceneCountInBuildSettings { get { return EngineLoop.BuildScenes.Count; } }
@@ -138,7 +141,9 @@ namespace UnityEngine.SceneManagement
                 loaded.Add(scene);
             }
             Action<Scene> builder;
+            building = scene;
             if (EngineLoop.SceneBuilders.TryGetValue(name, out builder) && builder != null) builder(scene);
+            building = default(Scene);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
             return scene;
         }
@@ -175,6 +180,8 @@ namespace UnityEngine.SceneManagement
                 Scene s = GetSceneByName(sceneName);
                 if (s.IsValid())
                 {
+                    foreach (GameObject g in EngineLoop.RootGameObjects())
+                        if (g.sceneOf == s && !g.dontDestroyOnLoad) EngineLoop.DestroyNow(g);
                     loaded.Remove(s);
                     if (sceneUnloaded != null) sceneUnloaded(s);
                 }

@@ -43,6 +43,9 @@ namespace Game.Tests
                     Assert.True(session.RunUntil(() => started, 3000), "the game did not start again");
                     Assert.True(reloading);
                     Assert.Equal(3, session.Get<GalraLio.PowerMiners.Game.Miners.IMinesManager>().GetAllMines().Count);
+                    // The unloaded Game scene's objects went with it: the reloaded scene's are the only ones.
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<GalraLio.PowerMiners.Game.Miners.Views.PauseChecker>());
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<GalraLio.PowerMiners.Game.Miners.Views.MineFieldView>());
                 }
             }
             finally
