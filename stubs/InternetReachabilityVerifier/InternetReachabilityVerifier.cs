@@ -1,6 +1,7 @@
-// Working replacement for InternetReachabilityVerifier: the component that tells whether the internet is reachable.
-// Its verdict is SimulatedVerdict (NetVerified = reachable by default); setting status to PendingVerification
-// re-verifies at once and reports Pending then the verdict through statusChangedDelegate.
+// Plain stand-in for InternetReachabilityVerifier (for the device's network): the component that tells whether the
+// internet is reachable. It checks nothing: its verdict is SimulatedVerdict (NetVerified = reachable by default);
+// setting status to PendingVerification re-verifies at once and reports Pending then the verdict through
+// statusChangedDelegate.
 using UnityEngine;
 
 public class InternetReachabilityVerifier : MonoBehaviour
