@@ -68,6 +68,8 @@ namespace Game.Tests
                 Assert.True(town1.Completed);
                 Assert.Equal(town1.TotalStars, town1.Stars);
                 Assert.Same(town1, completed);
+                // Three seconds later the town completed window opens.
+                Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<TownCompletedWindow>(), 300), "the town completed window did not open");
 
                 // The next town is bought for gold, which opens the map, and the player switches to it.
                 var town2 = towns.GetTownByIndex(2);

@@ -1,4 +1,5 @@
 using GalraLio.PowerMiners.Game.Towns.Views.Ui.Components;
+using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
 using strange.extensions.command.impl;
 using LanvoVel.FrameClient.StrangeIoC.scripts.strange;
 using LanvoVel.Shared.Ui;
@@ -6,7 +7,8 @@ using LanvoVel.Shared.Ui;
 namespace GalraLio.PowerMiners.Game.Towns.Logic
 {
     /// <summary>
-    /// Waits 3 s after a town completes, then resolves the progress indicator.
+    /// Waits 3 s after a town completes, then resolves the progress indicator and opens the town
+    /// completed window.
     /// </summary>
     public class TownCompletedCommand : Command
     {
@@ -27,6 +29,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
             await 3;
             
             var indicator = TownIndicator.Value;
+            UiBuilder.CreateWindow<TownCompletedWindow>();
         }
     }
 }
