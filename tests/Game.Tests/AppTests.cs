@@ -7,6 +7,7 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.View.UI.Utils;
 using GalraLio.PowerMiners.Game.Flow;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.RateUs;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Saves.Data;
@@ -42,6 +43,9 @@ namespace Game.Tests
                     Assert.True(session.RunUntil(() => started, 3000), "the game did not start again");
                     Assert.True(reloading);
                     Assert.Equal(3, session.Get<GalraLio.PowerMiners.Game.Miners.IMinesManager>().GetAllMines().Count);
+                    // The unloaded Game scene's objects went with it: the reloaded scene's are the only ones.
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<GalraLio.PowerMiners.Game.Miners.Views.PauseChecker>());
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<GalraLio.PowerMiners.Game.Miners.Views.MineFieldView>());
                 }
             }
             finally
@@ -51,17 +55,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RateUsAndQuit_OpenTheStorePageAndEndTheApp()
+        public void RateUsSupportAndQuit_OpenTheirPagesAndEndTheApp()
         {
             using (var session = new GameSession())
             {
                 var ui = session.Get<UiBuilder>();
 
-                // Rate us: the review request opens the game's store page.
-                ui.CreateWindow<RateUsWindow>(UiRootType.Popup);
+                // Rate us: the prompt opens once the player merges a level 12 miner in mine 1 (after the unlock window);
+                // its review request opens the game's store page.
+                Player.MergeUpTo(session, 12);
+                Player.CloseAll(session);
+                Assert.True(session.RunUntil(() => ui.IsWindowOpened<RateUsWindow>(), 60), "the rate-us window did not open");
                 Assert.True(GameHost.Click("RateUsWindow.RateUs"));
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
+
+                // Support and terms, from the settings window: a mail to the support address, and the terms page.
+                ui.CreateWindow<SettingsWindow>();
+                Assert.True(GameHost.Click("SettingsWindow.ContactSupport"));
+                Assert.Contains(Application.OpenedUrls, url => url.StartsWith("mailto:support@localhost?subject="));
+                Assert.True(GameHost.Click("SettingsWindow.ShowTermsOfUse"));
+                Assert.Equal("http://localhost/terms", Application.OpenedUrls.Last());
+                Player.CloseAll(session);
 
                 // Quit: the exit window's Exit ends the application.
                 ui.CreateWindow<ExitWindow>();
@@ -100,6 +115,15 @@ namespace Game.Tests
                 session.SaveNow();
                 var written = SaveSerializer.Deserialize(File.ReadAllBytes(session.SavePath));
                 Assert.Null(written.Get<SaveConversionCompensationData>()?.Message);
+
+                // A reload in the session (a language switch, a Facebook link) does not pay it again.
+                var started = false;
+                session.Get<GameStarted>().AddOnce(() => started = true);
+                session.Get<ReloadGameCompletely>().Dispatch();
+                Assert.True(session.RunUntil(() => started, 3000), "the game did not start again");
+                session.RunUntil(() => ui.IsWindowOpened<SaveConversionCompensationWindow>(), 60);
+                Assert.False(ui.IsWindowOpened<SaveConversionCompensationWindow>());
+                Assert.Equal(gems + 50, session.Get<IWallet>().GetAmountOf(CurrencyType.Gems));
             }
         }
     }
