@@ -37,27 +37,27 @@ namespace Game.Tests
                 var crates = Crates().Length;
                 Assert.True(Player.Buy(session, item));
                 Assert.Equal(crates + 1, Crates().Length);
-                OpenCrates();
+                Player.OpenCrates();
                 Assert.Empty(Crates());
                 Assert.Contains(mine.Miners, m => m.Level == 1);
                 while (mine.Miners.Count(m => m.Level == 1) < 2)
                 {
                     Assert.True(Player.Buy(session, item));
-                    OpenCrates();
+                    Player.OpenCrates();
                 }
 
                 // A miner dropped on another of its level merges into one of the next level.
                 var dragged = mine.Miners.First(m => m.Level == 1);
                 var target = mine.Miners.Last(m => m.Level == 1);
                 var minersBefore = mine.Miners.Count;
-                Drag(dragged, CellView(target.Cell));
+                Player.Drag(dragged, Player.CellView(target.Cell));
                 Assert.Equal(2, target.Level);
                 Assert.Equal(2, mine.MergedMaximum);
                 Assert.Equal(minersBefore - 1, mine.Miners.Count);
                 session.RunSeconds(1);
 
                 // Sent into the mine, it works: what it mines reaches the conveyor, which pays it into the wallet.
-                Drag(target, Object.FindObjectOfType<MiningZoneView>());
+                Player.Drag(target, Object.FindObjectOfType<MiningZoneView>());
                 Assert.True(target.IsWorking);
                 Assert.Equal(new[] { target }, mine.MiningZone.Miners);
                 Assert.True(session.RunUntil(() => mine.Conveyor.Storage == 0), "the conveyor kept what it held");
@@ -84,11 +84,11 @@ namespace Game.Tests
             using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
-                OpenCrates();
+                Player.OpenCrates();
 
                 // The field is full: a crate sent with addToQueue (as the balloon bonus sends it) waits.
                 while (mine.HasEmptyCells()) mine.DropCrate(new Miner(1), CrateType.Gold, CrateOrigin.Balloon);
-                OpenCrates();
+                Player.OpenCrates();
                 mine.DropCrate(new Miner(3), CrateType.Gold, CrateOrigin.Balloon, addToQueue: true);
                 EngineLoop.RunFrame();
                 Assert.Empty(Crates());
@@ -96,20 +96,20 @@ namespace Game.Tests
                 // A recycled miner leaves its cell, and the waiting crate lands there.
                 var recycled = mine.Miners[0];
                 var freed = recycled.Cell;
-                Drag(recycled, Object.FindObjectOfType<MinerRecycleView>());
+                Player.Drag(recycled, Object.FindObjectOfType<MinerRecycleView>());
                 Assert.True(GameHost.Click("DeleteMinerWindow.Yes"));
                 EngineLoop.RunFrames(2);
                 Assert.DoesNotContain(recycled, mine.Miners);
                 Assert.Null(freed.Miner);
                 Assert.Equal(3, freed.Crate?.Miner.Level);
-                OpenCrates();
+                Player.OpenCrates();
                 var third = freed.Miner;
                 Assert.Equal(3, third.Level);
 
                 // A miner dropped on one of another level swaps places with it.
                 var a = mine.Miners.First(m => m.Level == 1);
                 var (cellA, cellB) = (a.Cell, third.Cell);
-                Drag(a, CellView(cellB));
+                Player.Drag(a, Player.CellView(cellB));
                 Assert.Same(cellB, a.Cell);
                 Assert.Same(cellA, third.Cell);
                 Assert.Equal(1, a.Level);
@@ -117,15 +117,15 @@ namespace Game.Tests
 
                 // A miner moves to an empty cell; not onto a working miner's cell.
                 var worker = mine.Miners.First(m => m.Level == 1);
-                Drag(worker, Object.FindObjectOfType<MiningZoneView>());
+                Player.Drag(worker, Object.FindObjectOfType<MiningZoneView>());
                 var mover = mine.Miners.First(m => m.Level == 1 && !m.IsWorking);
                 var from = mover.Cell;
-                Drag(mover, CellView(worker.Cell));
+                Player.Drag(mover, Player.CellView(worker.Cell));
                 Assert.Same(from, mover.Cell);
                 Assert.Equal(1, worker.Level);
                 mine.Recycle(mine.Miners.First(m => m != mover && m != worker && !m.IsWorking));
                 var empty = mine.PurchasedCells.First(c => c.IsEmpty);
-                Drag(mover, CellView(empty));
+                Player.Drag(mover, Player.CellView(empty));
                 Assert.Same(empty, mover.Cell);
                 Assert.Same(mover, empty.Miner);
                 Assert.Null(from.Miner);
@@ -230,16 +230,16 @@ namespace Game.Tests
 
         private static void MergeTwoAndSendToWork(GameSession session, Mine mine)
         {
-            OpenCrates();
+            Player.OpenCrates();
             while (mine.Miners.Count(m => m.Level == 1) < 2)
             {
                 Assert.True(Player.Buy(session, session.Get<IShop>().GetAll<MinerShopItem>().First(i => i.Id == "1.Miner.1")));
-                OpenCrates();
+                Player.OpenCrates();
             }
             var target = mine.Miners.Last(m => m.Level == 1);
-            Drag(mine.Miners.First(m => m.Level == 1), CellView(target.Cell));
+            Player.Drag(mine.Miners.First(m => m.Level == 1), Player.CellView(target.Cell));
             session.RunSeconds(1);
-            Drag(target, Object.FindObjectOfType<MiningZoneView>());
+            Player.Drag(target, Object.FindObjectOfType<MiningZoneView>());
             Assert.True(target.IsWorking);
         }
 
@@ -252,24 +252,5 @@ namespace Game.Tests
         private static double Coins(IWallet wallet) => (double) wallet.GetAmountOf(CurrencyType.IdleCoins);
 
         private static CrateView[] Crates() => Object.FindObjectsOfType<CrateView>();
-
-        private static void OpenCrates()
-        {
-            EngineLoop.RunFrame();
-            foreach (var crate in Crates()) crate.TryOpen();
-            EngineLoop.RunFrames(2);
-        }
-
-        /// <summary>The player drags the miner out of its cell and drops it on the goal.</summary>
-        private static void Drag(Miner miner, IUiDragGoal goal)
-        {
-            var draggable = CellView(miner.Cell).MinerView.GetComponent<MinerDraggable>();
-            Assert.True(draggable.DragAllowed);
-            draggable.StartDrag(draggable.transform.position);
-            draggable.FinishDrag(goal);
-            EngineLoop.RunSeconds(0.5f);
-        }
-
-        private static MineCellView CellView(MineCell cell) => Object.FindObjectsOfType<MineCellView>().First(v => v.Id == cell.Id);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Fenradex.Shop.Offers;
 using Fenradex.Shop.Subscription.Logic;
@@ -8,17 +9,36 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.Logic.SpecialOffers;
+using GalraLio.PowerMiners.Game.Miners;
+using GalraLio.PowerMiners.Game.Miners.Bonuses;
+using GalraLio.PowerMiners.Game.Miners.Bonuses.Views;
+using GalraLio.PowerMiners.Game.Miners.Bonuses.Views.Ui;
 using GalraLio.PowerMiners.Game.Miners.Tutorial;
+using GalraLio.PowerMiners.Game.Miners.Views;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Leaderboards.Tutorial;
 using GalraLio.PowerMiners.Leaderboards.View;
+using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic;
+using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Tutorial;
+using GalraLio.PowerMiners.Game.Bonuses.Shop.Offers;
+using GalraLio.PowerMiners.Game.Miners.Views.Game;
+using GalraLio.PowerMiners.Game.Towns.Logic;
+using GalraLio.PowerMiners.Game.Towns.Tutorial;
+using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
 using GalraLio.PowerMiners.Tutorial.Logic;
+using GalraLio.PowerMiners.Tutorial.Views;
 using GalraLio.PowerMiners.Tutorial.Views.Windows;
 using GalraLio.Shared.Core;
 using GalraLio.Utils;
 using Host;
 using LanvoVel.Shared.Ui;
+using Fenradex.Shop.Offers.Views;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -133,39 +153,169 @@ namespace Game.Tests
         [Fact]
         public void Tutorials()
         {
-            // A new player: the first tutorial starts and holds saving while it runs.
+            // A new player plays the first tutorial through what it points at; saving is held while it runs.
             using (var session = new GameSession())
             {
                 var tutor = session.Get<ITutor>();
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
                 Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<InitialTutorial>(), 300), "first tutorial not started");
-                Assert.True(session.RunUntil(() => IsOpen<HostWindow>(session), 300));
-                Assert.True(session.Get<SaveScheduler>().IsSavingBlocked);
-            }
-
-            // Past it (and past the other tutorials of miner level 4, which come first), the leaderboard tutorial
-            // starts when the leaderboard unlocks, and runs to its end.
-            // Shop offers may come free by chance: the same draw each run.
-            UnityEngine.Random.InitState(7);
-            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters", "Tutorial.CoolStuff")))
-            {
-                var tutor = session.Get<ITutor>();
-                Assert.False(session.Get<ITutorialChecker>().IsAnyTutorialRunning);
-
-                Player.MergeUpTo(session, 4);
-                CloseWindow<MinerMergedWindow>(session);
-                // The starter pack unlocked at the same level is shown first.
-                CloseWindow<SpecialOfferWindow>(session);
-                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<LeaderboardTutorial>(), 300), "leaderboard tutorial not started");
                 Assert.True(session.Get<SaveScheduler>().IsSavingBlocked);
                 CloseWindow<HostWindow>(session);
+
+                // Two level-1 miners bought: with the quick-buy button, then in the miners shop; their crates tapped open.
+                Assert.True(Player.Press<QuickBuyButton>());
+                session.RunSeconds(1.5f);
+                Assert.True(Player.Press<MinersShopButton>());
+                Assert.True(session.RunUntil(() => IsOpen<MinersShopWindow>(session)));
+                Object.FindObjectsOfType<MinersShopItemDraggable>().First(item => item.ItemViewModel.MinerLevel == 1).ItemViewModel.OnClick();
+                CloseWindow<MinersShopWindow>(session);
+                Player.OpenCrates();
                 session.RunSeconds(1);
-                // The player taps the leaderboard button the finger points at: the leaderboard window opens.
-                session.Get<UiBuilder>().CreateWindow<LeaderboardWindow>();
+
+                // Two merged on their cells, the level-2 miner sent into the mine.
                 CloseWindow<HostWindow>(session);
-                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<LeaderboardTutorial>(), 300), "leaderboard tutorial not complete");
-                Assert.False(session.Get<ITutorialChecker>().IsAnyTutorialRunning);
+                var level1 = mine.Miners.Where(miner => miner.Level == 1).ToList();
+                Player.Drag(level1[0], Player.CellView(level1[1].Cell));
+                session.RunSeconds(3);
+                CloseWindow<MinerMergedWindow>(session);
+                CloseWindow<HostWindow>(session);
+                Player.Drag(mine.Miners.Single(miner => miner.Level == 2), Object.FindObjectOfType<MiningZoneView>());
+
+                // The gift crate opened, the working miner called back from the mine and merged with the gift.
+                CloseWindow<HostWindow>(session);
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<CrateView>() != null), "no gift crate");
+                Player.OpenCrates();
+                CloseWindow<HostWindow>(session);
+                Object.FindObjectOfType<MinerViewPlaceholder>().ReturnMiner();
+                session.RunSeconds(0.5f);
+                var level2 = mine.Miners.Where(miner => miner.Level == 2).ToList();
+                Player.Drag(level2[0], Player.CellView(level2[1].Cell));
+                session.RunSeconds(3);
+                CloseWindow<MinerMergedWindow>(session);
+                Player.Drag(mine.Miners.Single(miner => miner.Level == 3), Object.FindObjectOfType<MiningZoneView>());
+
+                // At its end saving resumes, and the save records it.
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<InitialTutorial>(), 300), "first tutorial not complete");
+                Assert.False(session.Get<SaveScheduler>().IsSavingBlocked);
+                session.SaveNow();
+                Assert.Contains("Tutorial.Initial", JObject.Parse(File.ReadAllText(session.SavePath))["components"]["Tutorial"]["FinishedTutorials"].Values<string>());
+
+                // A level-4 miner starts the balloon tutorial: the player taps the balloon and takes its offer for gems.
+                Player.MergeUpTo(session, 4);
+                session.RunSeconds(3);
+                CloseWindow<MinerMergedWindow>(session);
+                CloseWindow<SpecialOfferWindow>(session);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<BalloonTutorial>(), 300), "balloon tutorial not started");
+                CloseWindow<HostWindow>(session);
+                Assert.True(session.RunUntil(() => Object.FindObjectOfType<BonusBalloonView>() != null), "no balloon");
+                session.RunSeconds(1.5f);
+                Object.FindObjectOfType<BonusBalloonView>().OnTap();
+                Assert.True(session.RunUntil(() => IsOpen<BalloonBonusWindow>(session)));
+                session.RunSeconds(0.5f);
+                var dropped = 0;
+                session.Get<MinerReceived>().AddListener((level, source, info) => dropped += source == "adWatchedBalloon" ? 1 : 0);
+                Assert.True(GameHost.Click("BalloonBonusWindow.Buy"));
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<BalloonTutorial>(), 300), "balloon tutorial not complete");
+                Assert.True(session.RunUntil(() => dropped == 4), "the balloon's crates did not drop");
                 Assert.False(session.Get<SaveScheduler>().IsSavingBlocked);
             }
+        }
+
+        [Fact]
+        public void FeatureTutorialsRunOneAtATimeAsMinersUnlock()
+        {
+            UnityEngine.Random.InitState(7);
+            using (var session = new GameSession(GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.Supportive.Tile")))
+            {
+                var tutor = session.Get<ITutor>();
+                var mine = session.Get<IMinesManager>().GetCurrentMine();
+
+                // Level 4 opens the shop, the towns, double income and the leaderboard: the shop's tutorial runs alone.
+                UnlockLevel(session, 4);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<CoolStuffTutorial>(), 300), "shop tutorial not started");
+                PressPointed("ShopButton");
+                CloseWindow<HostWindow>(session);
+                Object.FindObjectOfType<ShopOfferView>().Items.First().TryBuy();
+                session.RunSeconds(1);
+                Player.OpenCrates();
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<CoolStuffTutorial>(), 300), "shop tutorial not complete");
+                session.RunSeconds(1);
+                Assert.False(session.Get<ITutorialChecker>().IsAnyTutorialRunning);
+
+                // The next miner level starts the next one: double income, bought in the boosters window the x2 button opens.
+                UnlockLevel(session, 5);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<DoubleIncomeTutorial>(), 300), "double income tutorial not started");
+                session.RunSeconds(1);
+                Player.Drag(mine.Miners.First(miner => !miner.IsWorking), Object.FindObjectOfType<MiningZoneView>());
+                CloseWindow<HostWindow>(session);
+                PressPointed("X2Button");
+                Assert.True(session.RunUntil(() => IsOpen<TownWindow>(session)));
+                session.RunSeconds(0.5f);
+                PressPointed("X2GemsButton");
+                session.RunSeconds(0.5f);
+                Assert.True(session.Get<IDoubleIncomeProvider>().GetStateAt(mine).IsActive);
+                CloseWindow<TownWindow>(session);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<DoubleIncomeTutorial>(), 300), "double income tutorial not complete");
+
+                // The town: a building upgraded on the town plate, a booster used from the boosters window, the mine tapped
+                // until the booster (10 s in the tutorial) is over.
+                UnlockLevel(session, 6);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<TownTutorial>(), 300), "town tutorial not started");
+                CloseWindow<HostWindow>(session);
+                PressPointed("TownButton");
+                session.RunSeconds(1);
+                var building = session.Get<ITownsManager>().GetCurrentTown().Buildings.First(b => b.Id == "building.101");
+                Assert.Equal(0, building.Level);
+                Object.FindObjectOfType<BuildingDetailsPanel>().Building.OnClick();
+                Assert.True(session.RunUntil(() => building.Level == 1), "the building was not built");
+                CloseWindow<HostWindow>(session);
+                PressPointed("MineButton");
+                CloseWindow<HostWindow>(session);
+                PressPointed("BoostersButton");
+                CloseWindow<HostWindow>(session);
+                ((TownBonusesPanel) Object.FindObjectOfType<TownWindow>().CurrentPanel).Buildings.First().TryActivateBonus();
+                Assert.True(session.RunUntil(() => !IsOpen<TownWindow>(session)), "the boosters window stayed open");
+                CloseWindow<HostWindow>(session);
+                for (var tap = 0; tap < 5; tap++) Object.FindObjectOfType<MineView>().Tap();
+                Assert.False(tutor.IsTutorialComplete<TownTutorial>());
+                Assert.True(session.RunUntilRealTime(() =>
+                {
+                    Object.FindObjectOfType<MineView>().Tap();
+                    return tutor.IsTutorialComplete<TownTutorial>();
+                }, 15), "town tutorial not complete");
+
+                // The map, then the leaderboard, each at its own next level.
+                UnlockLevel(session, 7);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<MapTutorial>(), 300), "map tutorial not started");
+                PressPointed("MapButton");
+                CloseWindow<HostWindow>(session);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<MapTutorial>(), 300), "map tutorial not complete");
+
+                UnlockLevel(session, 8);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<LeaderboardTutorial>(), 300), "leaderboard tutorial not started");
+                CloseWindow<HostWindow>(session);
+                Assert.True(Player.Press<LeaderboardButton>());
+                CloseWindow<HostWindow>(session);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<LeaderboardTutorial>(), 300), "leaderboard tutorial not complete");
+                Assert.False(session.Get<SaveScheduler>().IsSavingBlocked);
+            }
+        }
+
+        /// <summary>The player merges up to the level and closes the new miner's window and the offers that come with it.</summary>
+        private static void UnlockLevel(GameSession session, int level)
+        {
+            Player.MergeUpTo(session, level);
+            session.RunSeconds(3);
+            CloseWindow<MinerMergedWindow>(session);
+            session.RunSeconds(1);
+            foreach (var window in session.Get<UiBuilder>().CurrentWindows.Where(window => !(window is HostWindow)).ToList()) window.Close();
+        }
+
+        /// <summary>The player presses the button that the tutorial points at.</summary>
+        private static void PressPointed(string anchor)
+        {
+            Object.FindObjectsOfType<TutorialAnchor>().First(view => view.WithId(anchor)).GetComponent<Button>().OnPointerClick(null);
+            EngineLoop.RunFrames(2);
         }
     }
 }

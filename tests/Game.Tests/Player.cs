@@ -46,6 +46,14 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>The player taps every crate on the field open.</summary>
+        public static void OpenCrates()
+        {
+            EngineLoop.RunFrame();
+            foreach (var crate in Object.FindObjectsOfType<CrateView>()) crate.TryOpen();
+            EngineLoop.RunFrames(2);
+        }
+
         /// <summary>The player drags the miner out of its cell and drops it on the goal (a cell, the mining zone, the recycler).</summary>
         public static void Drag(Miner miner, IUiDragGoal goal)
         {
