@@ -53,7 +53,8 @@ namespace Game.Tests
         [Fact]
         public void RateUsAndQuit_OpenTheStorePageAndEndTheApp()
         {
-            using (var session = new GameSession())
+            // Past the first tutorial: the back key does nothing while a tutorial runs.
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var ui = session.Get<UiBuilder>();
 
@@ -63,8 +64,13 @@ namespace Game.Tests
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("http://play.google.com/store/apps/details?id="));
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
 
-                // Quit: the exit window's Exit ends the application.
-                ui.CreateWindow<ExitWindow>();
+                // Quit: the back key opens the exit window, and closes it; the exit window's Exit ends the application.
+                EngineLoop.PressKey(KeyCode.Escape);
+                Assert.True(session.RunUntil(() => ui.IsWindowOpened<ExitWindow>(), 5), "the back key opened no exit window");
+                EngineLoop.PressKey(KeyCode.Escape);
+                Assert.True(session.RunUntil(() => !ui.IsWindowOpened<ExitWindow>(), 60), "the back key did not close the exit window");
+                EngineLoop.PressKey(KeyCode.Escape);
+                Assert.True(session.RunUntil(() => ui.IsWindowOpened<ExitWindow>(), 5));
                 Assert.False(EngineLoop.QuitRequested);
                 Assert.True(GameHost.Click("ExitWindow.Exit"));
                 Assert.True(EngineLoop.QuitRequested);

@@ -215,6 +215,8 @@ namespace Game.Tests
                 Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == "GameStarted" && e.Parameters.Single().Name == "time_ms");
                 Assert.Contains(GameAnalytics.RecordedEvents, e => e.Kind == "design" && e.Name == "GameStarted");
                 Assert.Contains(PlayFabLocalServer.CurrentPlayerEvents, e => e.EventName == "GameStarted");
+                // The session tracker's session start, with the play times that events carry from then on.
+                Assert.Contains(FirebaseAnalytics.LoggedEvents, e => e.Name == "StartSession" && e.Parameters.Any(p => p.Name == "totalPlaytime"));
 
                 // A new miner level (a merge) is routed to every platform; GameAnalytics takes no such event.
                 FirebaseAnalytics.ClearRecorded();
