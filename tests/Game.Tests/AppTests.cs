@@ -7,6 +7,7 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.View.UI.Utils;
 using GalraLio.PowerMiners.Game.Flow;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.RateUs;
 using GalraLio.Shared.Localization;
 using GalraLio.Shared.Saves.Data;
@@ -15,6 +16,7 @@ using Host;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -28,8 +30,9 @@ namespace Game.Tests
                 using (var session = new GameSession())
                 {
                     Assert.Equal(SystemLanguage.English, L10n.Current);
-                    var panel = new GameObject("LocalizationSwitchPanel").AddComponent<LocalizationSwitchPanel>();
-                    session.RunUntil(() => panel.LocalizationSwitched != null, 5);
+                    // The player opens the settings, whose language panel switches the language.
+                    Assert.True(Player.Press<SettingsButton>());
+                    var panel = Object.FindObjectOfType<LocalizationSwitchPanel>();
                     var reloading = false;
                     var started = false;
                     session.Get<GameIsReloading>().AddOnce(() => reloading = true);

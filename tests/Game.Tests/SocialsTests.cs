@@ -2,20 +2,24 @@ using System;
 using System.Linq;
 using Facebook.Unity;
 using Fenradex.Player;
+using Fenradex.Player.Views;
 using Fenradex.Socials.Views;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PlayFabCustom;
 using GalraLio.PowerMiners.Game.Miners.Views.Game;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Miners.Production;
 using GalraLio.PowerMiners.Leaderboards;
 using GalraLio.PowerMiners.Leaderboards.Domain;
 using GalraLio.PowerMiners.Statistics.Logic;
+using GalraLio.PowerMiners.Statistics.Views;
 using GalraLio.Shared.Player;
 using GalraLio.Utils;
 using LanvoVel.Player.Saves;
+using PowerMiners.Views.Ui.Windows;
+using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -46,25 +50,25 @@ namespace Game.Tests
                     var avatars = session.Get<IPlayerAvatarProvider>();
                     Assert.Null(session.Await(avatars.GetAvatar()));
 
-                    // The player links Facebook with the button: the Facebook account is joined to this PlayFab
+                    // The player links Facebook with the settings' button: the Facebook account is joined to this PlayFab
                     // account, whose name and avatar now come from Facebook.
-                    var go = new GameObject("LinkFacebook");
-                    var button = go.AddComponent<Button>();
-                    go.AddComponent<LinkFacebookButton>();
-                    session.RunUntil(() => false, 2);
-                    Assert.True(go.activeSelf);
+                    Assert.True(Player.Press<SettingsButton>());
+                    var link = Object.FindObjectOfType<LinkFacebookButton>();
                     bool nameUpdated = false, avatarUpdated = false;
                     names.Updated += () => nameUpdated = true;
                     avatars.Updated += () => avatarUpdated = true;
-                    button.onClick.Invoke();
+                    Assert.True(Player.Press<LinkFacebookButton>());
                     Assert.True(session.RunUntil(() => nameUpdated && avatarUpdated, 300), "name or avatar not updated after the Facebook link");
                     Assert.True(FB.IsLoggedIn);
-                    Assert.False(go.activeSelf);
+                    Assert.False(link.gameObject.activeSelf);
                     Assert.Equal(playFabId, sessionData.Id);
                     Assert.Equal("Local Player", session.Await(names.LoadName()));
                     Assert.Equal("Local Player", session.Await(PlayFabAsync.GetDisplayName()));
                     Assert.Equal("local-user", session.Await(PlayFabAsync.GetDisplayUrl()));
                     Assert.NotNull(session.Await(avatars.GetAvatar()));
+                    // The profile window shows the name.
+                    Assert.True(Player.Press<ProfileWindowOpener>());
+                    Assert.True(session.RunUntil(() => Object.FindObjectOfType<PlayerNameIndicator>().GetComponent<TMP_Text>().text == "Local Player", 30));
                 }
 
                 // Next launch, still logged in to Facebook: PlayFab is reached through Facebook, same account.
@@ -146,9 +150,8 @@ namespace Game.Tests
                 Assert.Equal(0, statistics.TotalConveyorTaps);
                 Assert.Equal(0, statistics.TotalMerges);
 
-                // The mine's view comes with the town's mine prefab, a blank placeholder here: its tap signal is sent as MineView.Tap does.
-                session.Get<Tapped>().Dispatch(TapType.Mine);
-                session.Get<Tapped>().Dispatch(TapType.Mine);
+                Object.FindObjectOfType<MineView>().Tap();
+                Object.FindObjectOfType<MineView>().Tap();
                 Object.FindObjectOfType<ConveyorView>().Tap();
                 Player.MergeUpTo(session, 2);
                 session.RunSeconds(1);
@@ -157,6 +160,10 @@ namespace Game.Tests
                 Assert.Equal(1, statistics.TotalConveyorTaps);
                 Assert.Equal(1, statistics.TotalMerges);
                 Assert.True(statistics.TotalSpentTime >= TimeSpan.Zero && statistics.TotalSpentTime < TimeSpan.FromMinutes(5));
+                // The profile window shows them.
+                Assert.True(Player.Press<ProfileWindowOpener>());
+                Assert.Equal("2", Object.FindObjectOfType<TotalMineTapsIndicator>().GetComponent<TMP_Text>().text);
+                Assert.Equal("1", Object.FindObjectOfType<TotalMergesIndicator>().GetComponent<TMP_Text>().text);
                 var savedAt = DateTime.UtcNow;
                 session.Get<IWallet>().Spend(1.Of<IdleCoins>(), "test");
                 Assert.True(session.WaitForSave(savedAt), "not saved");
