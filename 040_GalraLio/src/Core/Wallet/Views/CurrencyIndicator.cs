@@ -47,6 +47,7 @@ namespace GalraLio.Core.Wallet.Views {
 			
 			// Load refreshes set the text at once with no animation.
 			if (args.IsInitialization) {
+				DOTween.Kill(gameObject);
 				counter.SetText(newValue.ToString());
 				value = (double) newValue;
 				return;
@@ -61,6 +62,7 @@ namespace GalraLio.Core.Wallet.Views {
 					counter.SetText(((Amount) value).ToString());
 				}, (double) newValue, duration)
 				.SetEase(Ease.OutQuint)
+				.SetTarget(gameObject)
 				.OnComplete(() => counter.SetText(newValue.ToString()));
 
 			// Value and text are set to the target right after starting the tween, so the counter
