@@ -9,6 +9,8 @@ using GalraLio.PowerMiners.Game.Miners.Collections;
 using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Miners.Collections.Views;
+using GalraLio.PowerMiners.Game.Achievements.Views;
+using GalraLio.Shared.Ui.Components;
 using Host;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
@@ -119,6 +121,9 @@ namespace Game.Tests
                 Assert.True(GameHost.Click("ConveyorView.Tap"));
                 Assert.Equal(new[] { "tap_conveyor" }, completed);
                 Assert.True(item.ReadyToClaim);
+                // The side menu button's badge counts it.
+                var badge = Object.FindObjectOfType<AchievementsIndicator>().GetComponent<NotificationIcon>();
+                Assert.Equal(1, badge.Total);
 
                 // The achievements window's claim button.
                 double gems = wallet.GetAmountOf(CurrencyType.Gems);
@@ -128,6 +133,7 @@ namespace Game.Tests
                 Assert.Equal(5, Assert.Single(claimed).GemsReceived);
                 Assert.False(item.ReadyToClaim);
                 Assert.Equal(1000, item.ActionsForCurrentLevel);
+                Assert.Equal(0, badge.Total);
             }
         }
 

@@ -9,6 +9,7 @@ using LanvoVel.Shared.Ui;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -42,15 +43,16 @@ namespace Game.Tests
                 Assert.Equal((double) (gems - pack.SoftPrice.Currency.Amount), (double) wallet.GetAmountOf(CurrencyType.Gems));
                 Player.CloseAll(session);
 
-                // An in-app product: the store answers unpaid, the purchase fails and gives nothing.
+                // An in-app product, the store panel's first gem pack: the store answers unpaid, the purchase fails and gives nothing.
                 var failures = Record(session.Get<InAppItemBuyFailed>());
                 var bought = new List<Product>();
                 session.Get<InAppItemBought>().AddListener(bought.Add);
                 gems = wallet.GetAmountOf(CurrencyType.Gems);
-                store.Buy(inApps.Single(i => i.Id == GemsProduct));
+                Object.FindObjectOfType<GemsGridStorePanelItem>().Items.First().TryBuy();
                 Assert.True(ui.IsWindowOpened<InAppProcessingWindow>());
                 Assert.True(session.RunUntil(() => failures.Count > 0, 60));
                 Assert.Equal(InAppPurchaseFailureReason.PaymentDeclined, failures.Single().Reason);
+                Assert.Equal(GemsProduct, failures.Single().Product.definition.id);
                 session.RunUntil(() => false, 5);
                 Assert.False(ui.IsWindowOpened<InAppProcessingWindow>());
                 Assert.True(ui.IsWindowOpened<InAppProcessingFailedWindow>());

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GalraLio.Core.Wallet;
 using GalraLio.Core.Wallet.Remote.Views.Windows;
+using GalraLio.Core.Wallet.Views;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.MyGym.View.Rewards;
@@ -11,6 +12,7 @@ using GalraLio.Utils;
 using Newtonsoft.Json;
 using PlayFab;
 using PlayFab.ClientModels;
+using TMPro;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -29,6 +31,9 @@ namespace Game.Tests
                 session.Get<AccountValueChanged>().AddListener(changes.Add);
                 double gems = wallet.GetAmountOf(CurrencyType.Gems);
                 Assert.Equal(10d, gems);
+                // The gems indicator shows the balance.
+                var counter = Object.FindObjectsOfType<CurrencyIndicator>().Single(i => i.name.StartsWith("Gems")).transform.Find("counter").GetComponent<TMP_Text>();
+                Assert.Equal("10", counter.text);
 
                 wallet.Add(40.Of<Gems>(), "test_add");
                 Assert.Equal(gems + 40, (double) wallet.GetAmountOf(CurrencyType.Gems));
@@ -41,6 +46,8 @@ namespace Game.Tests
                 var account = wallet.GetAccount(CurrencyType.Gems);
                 Assert.Equal(20d, (double) account.Amount);
                 Assert.Equal(30d, (double) account.Spent);
+                session.RunSeconds(0.5f);
+                Assert.Equal("20", counter.text);
 
                 Assert.Equal(2, changes.Count);
                 Assert.All(changes, c => Assert.Equal(CurrencyType.Gems, c.Type));
