@@ -16,6 +16,7 @@ using Host;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -29,8 +30,9 @@ namespace Game.Tests
                 using (var session = new GameSession())
                 {
                     Assert.Equal(SystemLanguage.English, L10n.Current);
-                    var panel = new GameObject("LocalizationSwitchPanel").AddComponent<LocalizationSwitchPanel>();
-                    session.RunUntil(() => panel.LocalizationSwitched != null, 5);
+                    // The player opens the settings, whose language panel switches the language.
+                    Assert.True(Player.Press<SettingsButton>());
+                    var panel = Object.FindObjectOfType<LocalizationSwitchPanel>();
                     var reloading = false;
                     var started = false;
                     session.Get<GameIsReloading>().AddOnce(() => reloading = true);
@@ -57,9 +59,16 @@ namespace Game.Tests
         [Fact]
         public void RateUsSupportAndQuit_OpenTheirPagesAndEndTheApp()
         {
-            using (var session = new GameSession())
+            // Past the first tutorial: the back key does nothing while a tutorial runs.
+            using (var session = new GameSession(GameSession.PastInitialTutorial()))
             {
                 var ui = session.Get<UiBuilder>();
+
+                // The back key opens the exit window, and closes it.
+                EngineLoop.PressKey(KeyCode.Escape);
+                Assert.True(session.RunUntil(() => ui.IsWindowOpened<ExitWindow>(), 5), "the back key opened no exit window");
+                EngineLoop.PressKey(KeyCode.Escape);
+                Assert.True(session.RunUntil(() => !ui.IsWindowOpened<ExitWindow>(), 60), "the back key did not close the exit window");
 
                 // Rate us: the prompt opens once the player merges a level 12 miner in mine 1 (after the unlock window);
                 // its review request opens the game's store page.
@@ -71,7 +80,7 @@ namespace Game.Tests
                 Assert.False(ui.IsWindowOpened<RateUsWindow>());
 
                 // Support and terms, from the settings window: a mail to the support address, and the terms page.
-                ui.CreateWindow<SettingsWindow>();
+                Assert.True(Player.Press<SettingsButton>());
                 Assert.True(GameHost.Click("SettingsWindow.ContactSupport"));
                 Assert.Contains(Application.OpenedUrls, url => url.StartsWith("mailto:support@localhost?subject="));
                 Assert.True(GameHost.Click("SettingsWindow.ShowTermsOfUse"));

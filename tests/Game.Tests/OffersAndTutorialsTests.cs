@@ -284,14 +284,28 @@ namespace Game.Tests
                     return tutor.IsTutorialComplete<TownTutorial>();
                 }, 15), "town tutorial not complete");
 
-                // The map, then the leaderboard, each at its own next level.
+                // The map at the next level.
                 UnlockLevel(session, 7);
                 Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<MapTutorial>(), 300), "map tutorial not started");
                 PressPointed("MapButton");
                 CloseWindow<HostWindow>(session);
                 Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<MapTutorial>(), 300), "map tutorial not complete");
 
+                // The mine upgrade, once the player can pay for it: bought in the window its level indicator opens.
                 UnlockLevel(session, 8);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<UpgradeMineTutorial>(), 300), "mine upgrade tutorial not started");
+                CloseWindow<HostWindow>(session);
+                var mineLevel = mine.MiningZone.Level;
+                Object.FindObjectOfType<MineLevelIndicator>().Upgrade();
+                Assert.True(session.RunUntil(() => IsOpen<UpgradeMineWindow>(session)));
+                session.RunSeconds(0.5f);
+                Assert.True(GameHost.Click("UpgradeMineWindow.Buy"));
+                session.RunSeconds(0.5f);
+                Assert.Equal(mineLevel + 1, mine.MiningZone.Level);
+                CloseWindow<UpgradeMineWindow>(session);
+                Assert.True(session.RunUntil(() => tutor.IsTutorialComplete<UpgradeMineTutorial>(), 300), "mine upgrade tutorial not complete");
+
+                UnlockLevel(session, 9);
                 Assert.True(session.RunUntil(() => tutor.IsTutorialRunning<LeaderboardTutorial>(), 300), "leaderboard tutorial not started");
                 CloseWindow<HostWindow>(session);
                 Assert.True(Player.Press<LeaderboardButton>());
