@@ -54,7 +54,15 @@ namespace Game.Tests
                 Assert.Equal(2, target.Level);
                 Assert.Equal(2, mine.MergedMaximum);
                 Assert.Equal(minersBefore - 1, mine.Miners.Count);
-                session.RunSeconds(1);
+
+                // The level's first merge shows its prize (coins and gems), paid when the new miner's window closes.
+                var gems = wallet.GetAmountOf(CurrencyType.Gems);
+                var coinsBeforePrize = Coins(wallet);
+                session.RunSeconds(3);
+                Assert.True(GameHost.Click("MinerMergedWindow.Close"));
+                Assert.True(session.RunUntil(() => wallet.GetAmountOf(CurrencyType.Gems) > gems, 60), "the merge prize was not paid");
+                Assert.Equal(gems + 4, wallet.GetAmountOf(CurrencyType.Gems));
+                Assert.InRange(Coins(wallet), coinsBeforePrize + 250, coinsBeforePrize + 260);
 
                 // Sent into the mine, it works: what it mines reaches the conveyor, which pays it into the wallet.
                 Player.Drag(target, Object.FindObjectOfType<MiningZoneView>());
