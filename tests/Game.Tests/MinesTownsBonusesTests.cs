@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Fenradex.Core.Features;
+using Fenradex.Shared.Popups;
 using GalraLio.Core.Shop;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
@@ -9,15 +10,20 @@ using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
 using GalraLio.PowerMiners.Game.Miners.Bonuses.Views.Ui;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
+using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Towns;
 using GalraLio.PowerMiners.Game.Towns.Logic;
 using GalraLio.PowerMiners.Game.Towns.Shop;
+using GalraLio.PowerMiners.Game.Towns.Views;
+using GalraLio.PowerMiners.Game.Towns.Views.Ui.Components;
 using GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows;
 using GalraLio.Utils;
 using Host;
 using LanvoVel.Shared.Ui;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -42,16 +48,21 @@ namespace Game.Tests
                 wallet.Add(1000000.Of<IdleCoins>(), "test");
                 wallet.Add(1000.Of<Gold>(), "test");
 
-                // The first level of a building is its first stage: one star, and its booster on sale.
+                // The first level of a building, built in the town shop the town plate's build button opens, is its first
+                // stage: one star, and its booster on sale.
                 var sawmill = town1.Buildings.First(b => b.Id == "building.101");
-                Assert.True(Player.Buy(session, BuildingItem(session, sawmill)));
+                Assert.True(Player.Press<BuildButton>());
+                Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<TownShopWindow>(), 30));
+                Object.FindObjectOfType<TownShopWindow>().Items.First(item => item.Building == sawmill).OnClick();
+                Assert.True(session.RunUntil(() => !session.Get<UiBuilder>().IsWindowOpened<TownShopWindow>(), 30));
                 Assert.Equal(1, sawmill.Level);
                 Assert.Equal(1, town1.Stars);
                 Assert.NotNull(sawmill.ActiveBonusShopItem);
 
-                // The booster bought in the town window is collected (activated) when the window closes.
-                var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
-                EngineLoop.RunFrames(3);
+                // The booster bought in the town window (the boosters button opens it) is collected (activated) when the window closes.
+                Assert.True(Player.Press<TownWindowButton>());
+                Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<TownWindow>(), 30));
+                var window = Object.FindObjectOfType<TownWindow>();
                 var booster = sawmill.ActiveBonusShopItem;
                 Assert.True(Player.Buy(session, booster));
                 Assert.True(booster.IsPendingActivation);
@@ -71,21 +82,22 @@ namespace Game.Tests
                 // Three seconds later the town completed window opens.
                 Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<TownCompletedWindow>(), 300), "the town completed window did not open");
 
-                // The next town is bought for gold, which opens the map, and the player switches to it.
+                // The next town is bought for gold with the buy button its marker on the map plate shows, which opens the map,
+                // and the player is taken to it.
                 var town2 = towns.GetTownByIndex(2);
                 Assert.True(town2.AvailableToBuy);
                 var map = session.Get<IFeatureSet>().GetFeature<MapFeature>();
                 Assert.False(map.IsAvailable);
                 var goldBefore = wallet.GetAmountOf(CurrencyType.Gold);
-                Assert.True(Player.Buy(session, session.Get<IShop>().GetAll<TownShopItem>().First(i => i.Town == town2)));
+                Town loaded = null;
+                session.Get<TownLoaded>().AddListener(town => loaded = town);
+                var marker = Object.FindObjectOfType<MapPlate>().GetComponentsInChildren<MapTownObject>()[1];
+                marker.OnClick();
+                marker.GetComponentsInChildren<QuickHidingButton>().Single().GetComponent<Button>().OnPointerClick(null);
+                Assert.True(session.RunUntil(() => loaded == town2, 300), "town 2 was not loaded");
                 Assert.True(town2.Unlocked);
                 Assert.Equal(goldBefore - 300, wallet.GetAmountOf(CurrencyType.Gold));
                 Assert.True(map.IsAvailable);
-
-                Town loaded = null;
-                session.Get<TownLoaded>().AddListener(town => loaded = town);
-                session.Get<TownSwitchRequested>().Dispatch(town2);
-                Assert.True(session.RunUntil(() => loaded == town2, 300), "town 2 was not loaded");
                 Assert.Same(town2, towns.GetCurrentTown());
                 Assert.Equal(2, mines.GetCurrentMine().Index);
                 Assert.Empty(EngineLoop.Exceptions);
@@ -123,9 +135,9 @@ namespace Game.Tests
                 // A booster bought and collected keeps running; then the player goes to town 2.
                 var booster = workshop.ActiveBonusShopItem;
                 Assert.True(Player.Buy(session, booster));
-                var window = session.Get<UiBuilder>().CreateWindowWithOptions<TownWindow>(new TownWindowOptions { ShowBuilding = false });
-                EngineLoop.RunFrames(3);
-                window.Close();
+                Assert.True(Player.Press<TownWindowButton>());
+                Assert.True(session.RunUntil(() => session.Get<UiBuilder>().IsWindowOpened<TownWindow>(), 30));
+                Object.FindObjectOfType<TownWindow>().Close();
                 EngineLoop.RunFrames(3);
                 Assert.True(booster.IsActive);
                 boosterStart = booster.GetActiveBonus().ActivationTime;
