@@ -6,10 +6,12 @@ using GalraLio.Core.Shop;
 using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Bonuses.DoubleIncome.Logic;
+using GalraLio.PowerMiners.Game.Bonuses.General.Tags;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
-using GalraLio.PowerMiners.Game.Miners.Bonuses.Views.Ui;
+using GalraLio.PowerMiners.Game.Miners.Bonuses.Views;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
+using GalraLio.PowerMiners.Game.Miners.Parameters.Scopes;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Towns;
 using GalraLio.PowerMiners.Game.Towns.Logic;
@@ -183,18 +185,13 @@ namespace Game.Tests
                 Assert.IsType<CoinsBalloonOffer>(proposed);
                 Assert.True(proposed.AutoGive);
                 var coins = wallet.GetAmountOf(CurrencyType.IdleCoins);
-                session.Get<BalloonOfferAccepted>().Dispatch(proposed);
-                EngineLoop.RunFrames(3);
+                TapBalloon();
                 Assert.True(wallet.GetAmountOf(CurrencyType.IdleCoins) > coins);
 
-                // A bonus balloon (made as the balloon tutorial makes it) bought for gems in its window.
+                // From miner level 5 balloons offer bonuses: an earnings bonus bought for gems in the window its balloon opens.
+                var offer = EarningsBalloon(session);
                 var basePerCycle = Production(session, miner);
-                var offer = BonusOffer(session, 2f, 120);
-                session.Get<IBalloonPlanner>().ForceBalloonProposition(offer, false);
-                Assert.Same(offer, proposed);
                 var gems = wallet.GetAmountOf(CurrencyType.Gems);
-                session.Get<UiBuilder>().CreateWindowWithOptions<BalloonBonusWindow>(new BonusWindowOptions { Offer = offer });
-                EngineLoop.RunFrames(3);
                 Assert.True(GameHost.Click("BalloonBonusWindow.Buy"));
                 Assert.True(session.RunUntil(() => activator.IsAnyActiveThat(b => b == offer.Bonus), 60));
                 Assert.Equal(gems - 10, wallet.GetAmountOf(CurrencyType.Gems));
@@ -219,7 +216,8 @@ namespace Game.Tests
         [Fact]
         public void BonusesExpireAndDoubleIncomeIsLengthened()
         {
-            string dataDir = GameSession.PastInitialTutorial();
+            // Past the tutorials that reaching miner level 5 starts too (they hold saving while they run).
+            string dataDir = GameSession.PastInitialTutorial("Tutorial.Balloon", "Tutorial.X2", "Tutorial.TownAndBoosters", "Tutorial.Map", "Tutorial.Leaderboard", "Tutorial.CoolStuff");
             double basePerCycle;
             DateTime endTime;
             using (var session = new GameSession(dataDir, freshServer: false))
@@ -227,7 +225,8 @@ namespace Game.Tests
                 var wallet = session.Get<IWallet>();
                 var activator = session.Get<IBonusActivator>();
                 var mine = session.Get<IMinesManager>().GetCurrentMine();
-                var miner = mine.PlaceMiner(1, mine.GetEmptyCell().Id);
+                Player.OpenCrates();
+                var miner = mine.Miners.First(m => m.Level == 1);
                 basePerCycle = Production(session, miner);
                 var generator = session.Get<IBalloonOfferGenerator>();
                 var readyAgain = false;
@@ -235,16 +234,17 @@ namespace Game.Tests
                 Bonus deactivated = null;
                 session.Get<BonusDeactivated>().AddListener((bonus, scope) => deactivated = bonus);
 
-                // A one-second balloon bonus blocks new balloons while it runs, then expires.
-                var offer = BonusOffer(session, 3f, 1);
-                session.Get<IBalloonPlanner>().ForceBalloonProposition(offer, false);
-                session.Get<BalloonOfferAccepted>().Dispatch(offer);
-                Assert.True(offer.Bonus.IsActive());
-                Assert.Equal(basePerCycle * 3, Production(session, miner), 6);
+                // A balloon bonus bought while bonuses last one second (as the town tutorial shortens them) blocks new balloons
+                // while it runs, then expires.
+                var offer = EarningsBalloon(session);
+                var shortBonuses = new GameParameterModifier<BonusDuration> { OverrideWith = 1 };
+                session.Get<IGameParameterProvider>().RegisterModifier(shortBonuses, DateTime.MinValue, DateTime.MaxValue, GameParametersScope.Global);
+                Assert.True(GameHost.Click("BalloonBonusWindow.Buy"));
+                Assert.True(session.RunUntil(() => offer.Bonus.IsActive(), 60));
+                session.Get<IGameParameterProvider>().StopModifier(shortBonuses);
+                Assert.Equal(basePerCycle * 2, Production(session, miner), 6);
                 Assert.False(generator.IsReadyToGenerate);
-                var start = DateTime.UtcNow;
-                Assert.True(session.RunUntil(() => deactivated == offer.Bonus || DateTime.UtcNow > start.AddSeconds(5), 100000));
-                Assert.Same(offer.Bonus, deactivated);
+                Assert.True(session.RunUntilRealTime(() => deactivated == offer.Bonus, 5), "the bonus did not expire");
                 Assert.False(offer.Bonus.IsActive());
                 Assert.False(activator.IsAnyActiveThat(b => b == offer.Bonus));
                 Assert.Equal(basePerCycle, Production(session, miner), 6);
@@ -287,17 +287,32 @@ namespace Game.Tests
         private static double Production(GameSession session, Miner miner) =>
             session.Get<IGameParameterProvider>().GetCurrent<MinerProductionPerCycle>().For(miner).Calculate();
 
-        /// <summary>An earnings balloon offer built and injected as SendBalloonTutorialStep builds its offer.</summary>
-        private static BonusBalloonOffer BonusOffer(GameSession session, float multiplier, double seconds)
+        /// <summary>The player taps the balloon that flies in (a frame later, for what it brings to show).</summary>
+        private static void TapBalloon()
         {
-            var descriptor = new MultiplyEarningsBonusDescriptor
+            EngineLoop.RunFrames(2);
+            Object.FindObjectOfType<BonusBalloonView>().OnTap();
+            EngineLoop.RunFrames(3);
+        }
+
+        /// <summary>The player reaches miner level 5, from where the balloons the planner proposes offer bonuses, and taps them,
+        /// refusing each in its window, until one offers an earnings bonus: its window is left open.</summary>
+        private static BonusBalloonOffer EarningsBalloon(GameSession session)
+        {
+            Player.MergeUpTo(session, 5);
+            // The new miner's window closed, then the offer that follows it.
+            Player.CloseAll(session);
+            Player.CloseAll(session);
+            BalloonOffer offer = null;
+            session.Get<BalloonOfferProposed>().AddListener((proposed, animate) => offer = proposed);
+            for (var refused = 0; ; refused++)
             {
-                Multiplier = multiplier,
-                Duration = new DurationConfig { DurationSeconds = seconds }
-            };
-            var offer = new BonusBalloonOffer(descriptor.PrepareBonus(session.Get<IGameParameterProvider>()));
-            session.Binder.injector.Inject(offer, false);
-            return offer;
+                session.Get<IBalloonPlanner>().ForceBalloonProposition();
+                TapBalloon();
+                if ((offer as BonusBalloonOffer)?.Bonus is MultiplyEarningsBonus) return (BonusBalloonOffer) offer;
+                Assert.True(refused < 5 && GameHost.Click("BalloonBonusWindow.Close"), "no earnings bonus offered");
+                EngineLoop.RunFrames(3);
+            }
         }
     }
 }
