@@ -141,7 +141,6 @@ namespace DG.Tweening
             isPlaying = false;
         }
 
-        /// <summary>True when the tween's target is a destroyed Unity object (DOTween's safe mode kills these).</summary>
         /// <summary>Safe mode (DOTween's default): an error inside a callback, as one that reaches a destroyed object,
         /// is logged as a warning and kills the tween instead of reaching the frame loop.</summary>
         internal void SafeCall(TweenCallback callback)
@@ -154,6 +153,7 @@ namespace DG.Tweening
             }
         }
 
+        /// <summary>True when the tween's target is a destroyed Unity object (DOTween's safe mode kills these).</summary>
         internal bool TargetDestroyed()
         {
             var unityObject = target as UnityEngine.Object;
