@@ -201,12 +201,12 @@ using UnityEngine.Analytics;
         }
 
         /// <summary>
-        /// Callers must ensure currentAd is non-null; clean-up fails the task if no close result
+        /// currentAd may be null; clean-up fails the task if no close result
         /// was set.
         /// </summary>
         private void Reset()
         {
-            currentAd.CleanUp();
+            currentAd?.CleanUp();
             
             currentAd = null;
 
