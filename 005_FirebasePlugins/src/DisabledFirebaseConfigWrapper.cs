@@ -9,9 +9,9 @@ namespace Firebase.Plugins
     {
         public Task Init()
         {
-            // Returns null rather than a completed task, so a caller that awaits it directly
-            // throws.
-            return null;
+            // Returns an already completed task, so a caller that awaits it directly
+            // continues at once.
+            return Task.CompletedTask;
         }
 
         public Task FetchAsync()
