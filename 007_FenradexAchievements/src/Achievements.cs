@@ -127,6 +127,10 @@ namespace Fenradex.Achievements
 		/// </summary>
 		public override bool Deserialize(AchievementsSaveData save, DateTime lastSaveTime)
 		{
+			// Only the first unclaimed task of an item is subscribed, so only it is stopped.
+			foreach (AchievementItem oldItem in items)
+				oldItem.Tasks.FirstOrDefault(t => !t.Claimed)?.UnSubscribe();
+
 			items.Clear();
 
 			foreach (AchievementItemConfig itemConfig in Config.Achievements)
