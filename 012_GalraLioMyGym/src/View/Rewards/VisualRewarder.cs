@@ -56,8 +56,8 @@ namespace GalraLio.MyGym.View.Rewards {
             if (currentGoal == null || !currentGoal.gameObject.activeInHierarchy) {
                 currentGoal = hiddenGoals.FirstOrDefault(rewardGoal => rewardGoal.CanAccept(reward));
             }
-            // With no goal at all, completion is reported right away so the reward is still given.
-            if (currentGoal == null) {
+            // With no goal or no particles, completion is reported right away so the reward is still given.
+            if (currentGoal == null || visualOptions.ParticlesCount <= 0) {
                 onCompleted?.Invoke(options);
                 return;
             }
@@ -66,8 +66,8 @@ namespace GalraLio.MyGym.View.Rewards {
             currentGoal.OnAnimationStart();
             currentGoal.OnAnimationCompleted += t => { onCompleted?.Invoke(t); };
 
-            // With ParticlesCount of 0, no item spawns and onCompleted never fires, so the reward
-            // stays stored as pending.
+            // ParticlesCount is at least 1 here, so at least one item spawns and onCompleted
+            // fires when the goal completes.
             for (int i = 0; i < visualOptions.ParticlesCount; i++) {
                 var rewardGo = Instantiate(flyingItemPrefab, transform, false);
                 rewardGo.transform.localPosition = startPosition;
