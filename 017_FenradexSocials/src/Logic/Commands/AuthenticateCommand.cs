@@ -9,8 +9,8 @@ namespace Fenradex.Socials.Logic.Commands {
         public IAuthenticator Authenticator { get; set; }
 
         /// <summary>
-        /// Retain keeps the command alive across the await; on exception Release is skipped and the
-        /// error is rethrown.
+        /// Retain keeps the command alive across the await; on exception the command is failed and
+        /// released, and the error is rethrown.
         /// </summary>
         public override async void Execute() {
             Retain();
@@ -19,6 +19,8 @@ namespace Fenradex.Socials.Logic.Commands {
                 await Authenticator.Authenticate();
             } catch (Exception e) {
                 Debug.LogError($"Error occured during Auth attempt: {e}");
+                Fail();
+                Release();
                 throw;
             }
 
