@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Fenradex.Game.Flow;
 using Fenradex.Shop.Offers;
@@ -26,6 +27,7 @@ namespace Fenradex.StarterPack.Views
 
         private NotificationIcon icon;
         private int specialOfferCount;
+        private readonly HashSet<SpecialOfferBase> sessionActivatedOffers = new HashSet<SpecialOfferBase>();
 
         protected override void Start()
         {
@@ -66,12 +68,17 @@ namespace Fenradex.StarterPack.Views
             // Counted from signals, not from the provider. Offers already active at load are not
             // in this count, so it follows activations and deactivations only while this view
             // lives.
+            sessionActivatedOffers.Add(offer);
             specialOfferCount += 1;
             Refresh();
         }
 
         private void OnSpecialOfferDeactivated(SpecialOfferBase offer)
         {
+            if (!sessionActivatedOffers.Remove(offer))
+            {
+                return;
+            }
             specialOfferCount -= 1;
             Refresh();
         }
