@@ -28,6 +28,8 @@ namespace Fenradex.StarterPack.Views
     [SerializeField] private TMP_Text   timer;
     [SerializeField] private OfferType offerType;
 
+    private Coroutine timerRoutine;
+
     protected override void Start()
     {
       base.Start();
@@ -74,7 +76,8 @@ namespace Fenradex.StarterPack.Views
 
       // Hiding the object stops its coroutines in Unity.
       gameObject.SetActive(available);
-      if (available) StartCoroutine(TimerRoutine());
+      if (timerRoutine != null) StopCoroutine(timerRoutine);
+      if (available) timerRoutine = StartCoroutine(TimerRoutine());
       else StopCoroutine(TimerRoutine());
     }
   }
