@@ -126,8 +126,9 @@ namespace Fenradex.StarterPack.Views
             if (specialOffer?.Id != offer?.Id)
                 return;
 
-            // This destroys the SpecialOfferView component, not its instantiated GameObject.
-            Destroy(view);
+            // This destroys the instantiated GameObject that hosts the SpecialOfferView.
+            if (view != null)
+                Destroy(view.gameObject);
             offer = null;
 
             IsActive = false;
