@@ -22,7 +22,7 @@ namespace GalraLio.PowerMiners.Leaderboards.View
             set
             {
                 // Positions past the list, or negative values, hide the background.
-                var hasMedal = value < medals.Count;
+                var hasMedal = value >= 0 && value < medals.Count;
 
                 if (hasMedal)
                 {
