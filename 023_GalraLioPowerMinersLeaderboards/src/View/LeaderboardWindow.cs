@@ -136,6 +136,7 @@ namespace GalraLio.PowerMiners.Leaderboards.View
             if (player.Position < DisplayCount && player.Position < options.Count())
             {
                 pool.LookAtOption(player.Position);
+                playerPosition.gameObject.SetActive(false);
             }
             else
             {
