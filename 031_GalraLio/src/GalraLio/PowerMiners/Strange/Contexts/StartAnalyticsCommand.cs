@@ -1,5 +1,7 @@
 using Fenradex.Analytics;
 using strange.extensions.command.impl;
+using System;
+using UnityEngine;
 
 namespace GalraLio.PowerMiners.Strange.Contexts
 {
@@ -13,10 +15,20 @@ namespace GalraLio.PowerMiners.Strange.Contexts
         public override async void Execute()
         {
             // Retain holds the sequence open across the await, and Release lets it move on. If
-            // Init throws, Release never runs and the sequence does not continue.
+            // Init throws, the error is logged and Release still runs so the sequence continues.
             Retain();
-            await Analytics.Init();
-            Release();
+            try
+            {
+                await Analytics.Init();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            finally
+            {
+                Release();
+            }
         }
     }
 }
