@@ -54,7 +54,7 @@ namespace GalraLio.MyGym.Core.Strange
         [UsedImplicitly]
         public void Update()
         {
-            foreach (var action in updateActions)
+            foreach (var action in updateActions.ToArray())
             {
                 action.Invoke();
             }
@@ -71,7 +71,7 @@ namespace GalraLio.MyGym.Core.Strange
         [UsedImplicitly]
         public void LateUpdate()
         {
-            foreach (var action in lateUpdateActions)
+            foreach (var action in lateUpdateActions.ToArray())
             {
                 action.Invoke();
             }
