@@ -55,8 +55,9 @@ namespace GalraLio.MyGym.View.Rewards
             var visuals = PrepareVisualOptionsFor(reward);
             var goal = goals.FirstOrDefault(rewardGoal => rewardGoal.CanAccept(reward));
             var point = CanvasPoint(options.Particles.Position);
-            // With no matching goal, the reward is granted at once without animation.
-            if (goal == null)
+            // With no matching goal or no items to spawn, the reward is granted at once without
+            // animation.
+            if (goal == null || visuals.ParticlesCount <= 0)
             {
                 reward.Give();
                 return;
@@ -64,8 +65,7 @@ namespace GalraLio.MyGym.View.Rewards
 
             goal.OnAnimationStart();
 
-            // A ParticlesCount of zero or less spawns nothing, so the reward is never granted on
-            // this path.
+            // ParticlesCount is at least one on this path, so the first item always spawns.
             for (var i = 0; i < visuals.ParticlesCount; i++)
             {
                 var prefab = Instantiate(flyingItemPrefab, transform, false);
