@@ -93,8 +93,8 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
                 var plate = plates[i];
                 plate.rectTransform().sizeDelta = new Vector2(width, plate.rectTransform().sizeDelta.y);
                 // Centers plates on the content origin: for three plates 400 wide with spacing 20,
-                // i = 0, 1, 2 give x = -400, 10, 420.
-                var x = width * i + width / 2f - width * plates.Length / 2f + spacing * i / 2f;
+                // i = 0, 1, 2 give x = -420, 0, 420.
+                var x = (width + spacing) * i + width / 2f - (width * plates.Length + spacing * (plates.Length - 1)) / 2f;
                 plate.rectTransform().anchoredPosition =
                     new Vector2(x, plate.rectTransform().anchoredPosition.y);
             }
