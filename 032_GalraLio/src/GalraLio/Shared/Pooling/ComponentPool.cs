@@ -87,7 +87,8 @@ namespace GalraLio.Shared.Pooling
 
             // Destroy is deferred to the end of the frame, so these objects stay valid until then.
             foreach (var obj in pool)
-                Object.Destroy(obj.gameObject);
+                if (obj != null)
+                    Object.Destroy(obj.gameObject);
             idToObjects.Remove(id);
         }
 
