@@ -91,17 +91,17 @@ namespace GalraLio.Shared.Views.UI {
         }
 
         public override void FinishDrag(IUiDragGoal goal) {
+            if (!totalDeltaCheckDone) {
+                Tapped();
+                return;
+            }
+
             if (!IsDragging) {
                 return;
             }
 
             if (draggingParent != null && originalParent != null) {
                 transform.SetParent(originalParent);
-            }
-
-            if (!totalDeltaCheckDone) {
-                Tapped();
-                return;
             }
 
             // Returns to the start when no goal takes the item or AnimateSelf is set.
