@@ -27,16 +27,20 @@ namespace LanvoVel.Shared.Networking.Tcp {
 
     class CallbackContainer<T> : CallbackContainer where T : class, IMessage {
         public readonly Action<T> Callback;
+        private readonly Action<string> onTypeMismatch;
 
-        public CallbackContainer(Action<T> callback, int packageId) : base(packageId) {
+        public CallbackContainer(Action<T> callback, int packageId, Action<string> onTypeMismatch = null) : base(packageId) {
             Callback = callback;
+            this.onTypeMismatch = onTypeMismatch;
         }
 
 
         public override void TryInvokeCallback(IMessage message) {
             if (message as T == null)
             {
-                Debug.LogError($"Client was waiting for {typeof(T)} but server sent {message.GetType()}");
+                var error = $"Client was waiting for {typeof(T)} but server sent {message.GetType()}";
+                Debug.LogError(error);
+                onTypeMismatch?.Invoke(error);
                 return;
             }
 
@@ -73,20 +77,38 @@ namespace LanvoVel.Shared.Networking.Tcp {
 
 
         public void Send<T>(IMessage message, Action<T> callback) where T : class, IMessage {
-            Send(message);
-
-            callbacks.Add(new CallbackContainer<T>(callback, packageId));
+            SendWithCallback(message, callback, null);
         }
 
         public Task<T> SendAsync<T>(IMessage message) where T : class, IMessage {
             var tcs = new TaskCompletionSource<T>();
-            Send<T>(message, answer => tcs.SetResult(answer));
+            SendWithCallback<T>(message, answer => tcs.SetResult(answer), error => tcs.TrySetException(new InvalidOperationException(error)));
             return tcs.Task;
         }
 
         public void Send(IMessage message) {
-            packageId = Math.Max(1, Interlocked.Add(ref packageId, 1));
-            var envelope = Encoder.Encode(message, packageId);
+            Enqueue(message, NextPackageId());
+        }
+
+        private void SendWithCallback<T>(IMessage message, Action<T> callback, Action<string> onTypeMismatch) where T : class, IMessage {
+            var id = NextPackageId();
+            lock (callbacks) {
+                callbacks.Add(new CallbackContainer<T>(callback, id, onTypeMismatch));
+            }
+            Enqueue(message, id);
+        }
+
+        private int NextPackageId() {
+            int current, next;
+            do {
+                current = packageId;
+                next = Math.Max(1, unchecked(current + 1));
+            } while (Interlocked.CompareExchange(ref packageId, next, current) != current);
+            return next;
+        }
+
+        private void Enqueue(IMessage message, int id) {
+            var envelope = Encoder.Encode(message, id);
             sendQueue.Enqueue(envelope);
             queueCountSemaphore.Release(1);
         }
@@ -101,7 +123,7 @@ namespace LanvoVel.Shared.Networking.Tcp {
             int count;            
 
             try {
-                count = await clientSocket.ReceiveAsync(headerBuffer, 0, headerBuffer.Length, SocketFlags.None);
+                count = await ReceiveExactAsync(clientSocket, headerBuffer, headerBuffer.Length);
                 if (cts.IsCancellationRequested) throw new ObjectDisposedException("clientSocket");
             } 
             catch (SocketException e) {
@@ -138,11 +160,12 @@ namespace LanvoVel.Shared.Networking.Tcp {
             
             if (size > 0) {
                 try {
-                    count = await clientSocket.ReceiveAsync(dataBuffer, 0, size, SocketFlags.None);                    
+                    count = await ReceiveExactAsync(clientSocket, dataBuffer, size);
                     if (cts.IsCancellationRequested) throw new ObjectDisposedException("clientSocket");                    
                 }
                 catch (SocketException e) {
-                    Debug.LogError($"NET: Socket ERROR while receiving message data: {e.SocketErrorCode}");                    
+                    Debug.LogError($"NET: Socket ERROR while receiving message data: {e.SocketErrorCode}");
+                    ConnectionShutDown.Dispatch();
                     return;
                 }
                 catch (ObjectDisposedException) {
@@ -150,7 +173,8 @@ namespace LanvoVel.Shared.Networking.Tcp {
                     return;
                 }
                 catch (Exception e) {
-                    Debug.LogError($"NET: Unexpected ERROR while receiving message data: {e}");                    
+                    Debug.LogError($"NET: Unexpected ERROR while receiving message data: {e}");
+                    ConnectionShutDown.Dispatch();
                     return;
                 }
 
@@ -224,8 +248,11 @@ namespace LanvoVel.Shared.Networking.Tcp {
             }
 
             var message = Encoder.DecodeToMessage(typeByte, buffer);
-            var callback = callbacks.FirstOrDefault(container => container.PackageId == sequenceNumber);
-            callbacks.Remove(callback);
+            CallbackContainer callback;
+            lock (callbacks) {
+                callback = callbacks.FirstOrDefault(container => container.PackageId == sequenceNumber);
+                callbacks.Remove(callback);
+            }
 
             if (callback != null) {
                 callback.TryInvokeCallback(message);
@@ -235,6 +262,17 @@ namespace LanvoVel.Shared.Networking.Tcp {
 
         private static int ReadInt32FromBuffer(byte[] buffer, int offset) {
             return buffer[offset + 0] | buffer[offset + 1] << 8 | buffer[offset + 2] << 16 | buffer[offset + 3] << 24;
+        }
+
+
+        private static async Task<int> ReceiveExactAsync(Socket socket, byte[] buffer, int size) {
+            var received = 0;
+            while (received < size) {
+                var read = await socket.ReceiveAsync(buffer, received, size - received, SocketFlags.None);
+                if (read == 0) return 0;
+                received += read;
+            }
+            return received;
         }
 
 
