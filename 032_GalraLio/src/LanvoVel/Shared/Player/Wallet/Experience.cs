@@ -47,7 +47,10 @@ namespace LanvoVel.Shared.Player.Wallet
 
         private int GetMaxAllowedExpDelta()
         {
-            return Leveling.Data[Leveling.GetLevelForExp(Value) + 2].ExpNeeded - Value - 1;
+            int index = Leveling.GetLevelForExp(Value) + 2;
+            if (index >= Leveling.Data.Count)
+                return int.MaxValue - Value;
+            return Leveling.Data[index].ExpNeeded - Value - 1;
         }
     }
 }
