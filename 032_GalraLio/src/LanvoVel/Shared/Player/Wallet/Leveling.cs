@@ -27,7 +27,7 @@ namespace LanvoVel.Shared.Player.Wallet {
 
         public int GetLevelForExp(int exp) {
             for (int i = 0; i < Data.Count; ++i) {
-                if (Data[i].ExpNeeded <= exp && Data[i + 1].ExpNeeded > exp) {
+                if (Data[i].ExpNeeded <= exp && (i + 1 == Data.Count || Data[i + 1].ExpNeeded > exp)) {
                     return i;
                 }
             }
