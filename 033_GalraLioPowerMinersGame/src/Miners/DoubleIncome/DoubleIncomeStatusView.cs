@@ -174,6 +174,7 @@ namespace GalraLio.PowerMiners.Game.Miners.DoubleIncome
         {
             var state = DoubleIncomeProvider.GetStateAt(MinesManager.GetMineById(MineIndex));
             Boosted = state.IsActive;
+            OnPropertyChanged(nameof(TimeLeft));
         }
 
         private void OnDoubleIncomeStatusChanged(Mine mine, bool status)
