@@ -44,10 +44,10 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             
             var currentMine = MinesManager.GetCurrentMine();
             var mergedMax = MinesManager.GetCurrentMine().MergedMaximum;
-            // The merged maximum is clamped to the lowest and highest keys so the lookup below
-            // always finds a key; an empty map throws here.
+            // The merged maximum is clamped to the lowest and highest keys and rounded down to the
+            // nearest key, so the lookup below always finds a key; an empty map throws here.
             var availableDrops = minerLevels.Keys.OrderBy(i => i).ToList();
-            var minerLevelToDrop = Mathf.Clamp(mergedMax, availableDrops.First(), availableDrops[availableDrops.Count - 1]);
+            var minerLevelToDrop = availableDrops.Last(k => k <= Mathf.Clamp(mergedMax, availableDrops.First(), availableDrops[availableDrops.Count - 1]));
             
             await 1; //wait until balloon bonus proposition window actually closes (this usually is launched from balloon window)
             for (var i = 0; i < amount; i++) {
