@@ -117,7 +117,10 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses.Views
             {
                 return;
             }
-            visuals[bonus]?.Complete();
+            if (visuals.TryGetValue(bonus, out var visual))
+            {
+                visual?.Complete();
+            }
             visuals.Remove(bonus);
             // Removes every recorded entry for this bonus, not just the first.
             effects.RemoveAll(tuple => ReferenceEquals(tuple.bonus, bonus));
