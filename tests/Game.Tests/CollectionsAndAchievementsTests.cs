@@ -97,6 +97,17 @@ namespace Game.Tests
                 Assert.True(collection.GetSet("set_diggers").PrizeClaimed);
                 Assert.False(collection.TryCompleteSet("set_diggers"));
                 Assert.Equal(gems + 50, (double) wallet.GetAmountOf(CurrencyType.Gems));
+
+                // The player pages on to the next set and claims its prize there: the window stays on that set.
+                double gold = wallet.GetAmountOf(CurrencyType.Gold);
+                window.OpenNext();
+                var haulers = collection.GetSet("set_haulers").Name;
+                Assert.Equal(haulers, window.Title);
+                window.Items.OfType<SetItemViewModel>().Single().Claim();
+                Assert.Equal(gold + 500, (double) wallet.GetAmountOf(CurrencyType.Gold));
+                Assert.True(collection.GetSet("set_haulers").PrizeClaimed);
+                Assert.Equal(haulers, window.Title);
+                Assert.False(window.Items.OfType<SetItemViewModel>().Single().ReadyToClaim);
             }
         }
 

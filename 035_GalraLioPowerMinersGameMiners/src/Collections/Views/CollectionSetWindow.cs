@@ -105,13 +105,18 @@ namespace GalraLio.PowerMiners.Game.Miners.Collections.Views
             base.Start();
             // Rebuilds the window after a prize claim so the prize label switches to the completed
             // text.
-            CollectionSetPrizeClaimed.AddListener(Prepare);
+            CollectionSetPrizeClaimed.AddListener(RefreshCurrent);
         }
         
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            CollectionSetPrizeClaimed?.RemoveListener(Prepare);
+            CollectionSetPrizeClaimed?.RemoveListener(RefreshCurrent);
+        }
+
+        void RefreshCurrent()
+        {
+            RefreshWith(Collection.GetSet(collectionSet.Id));
         }
         
         protected override void Prepare()
