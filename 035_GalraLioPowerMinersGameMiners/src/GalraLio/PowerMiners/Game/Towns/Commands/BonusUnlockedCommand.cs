@@ -18,6 +18,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Commands
         public override async void Execute()
         {
             // The popup is delayed 1.5 seconds after the unlock event.
+            this.Retain();
             await AsyncTools.GetAwaiter(1.5f);
             
             this.UiBuilder.CreateWindowWithOptions<NewUpgradePopUp>(new NewUpgradePopUpOptions
@@ -25,6 +26,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Commands
                 Text = "Bonus",
                 Icon = Icons.Get<BonusIcons>().IconByType(this.Bonus.Type),
             });
+            this.Release();
         }
     }
 }
