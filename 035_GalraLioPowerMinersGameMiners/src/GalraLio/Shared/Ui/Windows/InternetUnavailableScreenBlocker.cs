@@ -47,6 +47,13 @@ namespace GalraLio.Shared.Ui.Windows
             clouds = FindObjectOfType<CloudsTransition>();
         }
 
+        protected override void OnDestroy()
+        {
+            InternetAvailabilityChanged?.RemoveListener(OnInternetChanged);
+
+            base.OnDestroy();
+        }
+
         private void OnInternetChanged(bool value)
         {
             // Events that arrive mid-animation are stored here and handled by the Check call at
