@@ -394,7 +394,7 @@ namespace GalraLio.PowerMiners.Game.Miners
 			if (miner.Cell != null)
 			{
 				Recycle(miner);
-				DropCrate(new Miner(level), CrateType.Gold, CrateOrigin.MinerUpgrade);
+				DropCrate(new Miner(level), CrateType.Gold, CrateOrigin.MinerUpgrade, true);
 			}
 			else
 			{

@@ -7,6 +7,7 @@ using GalraLio.Core.Wallet;
 using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Crates;
+using GalraLio.PowerMiners.Game.Miners.Mines.Shop.FreeUpgrade.Views;
 using GalraLio.PowerMiners.Game.Miners.Production;
 using GalraLio.PowerMiners.Game.Miners.Shop;
 using GalraLio.PowerMiners.Game.Miners.Views;
@@ -14,6 +15,8 @@ using GalraLio.PowerMiners.Game.Miners.Views.Game;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Logic;
 using GalraLio.Shared.Views.UI;
+using GalraLio.Utils;
+using LanvoVel.Shared.Ui;
 using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -137,6 +140,24 @@ namespace Game.Tests
                 Assert.Same(empty, mover.Cell);
                 Assert.Same(mover, empty.Miner);
                 Assert.Null(from.Miner);
+
+                // A miner upgraded for gems in its free upgrade window while a crate waits on a full field: the waiting crate
+                // takes the freed cell, and the upgraded miner's crate waits for the next one.
+                while (mine.HasEmptyCells()) mine.DropCrate(new Miner(1), CrateType.Gold, CrateOrigin.Balloon);
+                Player.OpenCrates();
+                mine.DropCrate(new Miner(2), CrateType.Gold, CrateOrigin.Balloon, addToQueue: true);
+                session.Get<IWallet>().Add(3.Of<Gems>(), "test");
+                var upgraded = mine.Miners.First(m => m.Level == 1 && !m.IsWorking);
+                var upgradedCell = upgraded.Cell;
+                session.Get<UiBuilder>().CreateWindowWithOptions<FreeMinerUpgradeWindow>(
+                    new FreeMinerUpgradeWindowOptions { Miner = upgraded, MinerLevelTo = 4 });
+                EngineLoop.RunFrame();
+                Assert.True(GameHost.Click("FreeMinerUpgradeWindow.SpendGems"));
+                Assert.True(session.RunUntil(() => upgradedCell.Crate != null, 60), "the waiting crate did not land");
+                Assert.Equal(2, upgradedCell.Crate.Miner.Level);
+                var next = mine.Miners.First(m => m.Level == 1 && !m.IsWorking).Cell;
+                mine.Recycle(next.Miner);
+                Assert.Equal(4, next.Crate?.Miner.Level);
             }
         }
 
