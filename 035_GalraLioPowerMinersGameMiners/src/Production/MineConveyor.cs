@@ -35,6 +35,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Production
         //----------------------------------
 
         private bool isWorking;
+        private int productionRun;
 
         //---------
         // Props
@@ -59,6 +60,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Production
         public void StartProduction()
         {
             isWorking = true;
+            productionRun++;
             Coroutiner.StartCoroutine(ProductionRoutine());
         }
 
@@ -101,7 +103,8 @@ namespace GalraLio.PowerMiners.Game.Miners.Production
 
         private IEnumerator ProductionRoutine()
         {
-            while (isWorking)
+            int run = productionRun;
+            while (isWorking && run == productionRun)
             {
                 // Parameters are re-read every cycle, so upgrades and bonuses apply from the next
                 // one.
