@@ -18,11 +18,13 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui {
         [Inject]
         public NewMinerUnlocked NewMinerUnlocked { get; set; }
 
+        private System.Action onGameStarted;
+
 
         protected override void Start() {
             base.Start();
             
-            GameStarted.AddListener(() => {
+            GameStarted.AddListener(onGameStarted = () => {
                 // This always reads mine 1. If its MergedMaximum already reaches requiredLevel,
                 // the object is left as it is and no listener is added.
                 if (MinesManager.GetMineById(1).MergedMaximum >= requiredLevel) {
@@ -35,6 +37,14 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui {
             });
         }
 
+
+        protected override void OnDestroy() {
+            if (onGameStarted != null) {
+                GameStarted.RemoveListener(onGameStarted);
+                NewMinerUnlocked.RemoveListener(OnMinerUnlocked);
+            }
+            base.OnDestroy();
+        }
 
         private void OnMinerUnlocked(Miner miner) {
             // Lower-level unlocks leave the object hidden and keep the listener.
