@@ -53,11 +53,10 @@ namespace GalraLio.Core.Shop
                 return 0;
             }
 
-            // A declined exchange reports the full real price for its own type, even though
-            // nothing was taken from the wallet.
+            // A declined exchange took nothing from the wallet, so nothing was spent for its own type.
             if (!info.IsSuccessful && info.RealPrice.Type == type)
             {
-                return info.RealPrice.Amount;
+                return 0;
             }
 
             if (info.ExchangerPrice == null)
