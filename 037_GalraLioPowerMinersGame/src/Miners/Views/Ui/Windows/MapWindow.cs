@@ -102,7 +102,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
             }
             else {
                 var firstTownPosition =
-                    PositionToShowElementAtCenter(instances.First(view => !view.ViewModel.Completed));
+                    PositionToShowElementAtCenter(instances.FirstOrDefault(view => !view.ViewModel.Completed) ?? instances.Last());
                 scrollView.verticalNormalizedPosition = firstTownPosition;
             }
         }
