@@ -97,6 +97,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
                 pendingBonus = PreviousBonus;
             
             Bonus = (ContinuousBonus) upgradedDescriptor.PrepareBonus(GameParameterProvider);
+            Bonus.AddTag(new ActiveBuildingBonusTag());
             currentPrice = price;
         }
     }
