@@ -9,6 +9,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components {
     [RequireComponent(typeof(NotificationIcon))]
     public class BonusesReadyToCollectIndicator : strange.extensions.mediation.impl.View {
         private NotificationIcon notificationIcon;
+        private System.Action onGameStarted;
         
         [Inject]
         public BonusInventoryUpdated BonusInventoryUpdated { get; set; }
@@ -31,7 +32,18 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components {
             BonusReadyToCollect.AddListener(OnBonusReadyToCollect);
             // The lambda discards the signal argument so the parameterless check fits the
             // listener.
-            GameStarted.AddListener(() => Check());
+            onGameStarted = () => Check();
+            GameStarted.AddListener(onGameStarted);
+        }
+
+        protected override void OnDestroy() {
+            if (onGameStarted != null) {
+                BonusInventoryUpdated.RemoveListener(Check);
+                BonusReadyToCollect.RemoveListener(OnBonusReadyToCollect);
+                GameStarted.RemoveListener(onGameStarted);
+                onGameStarted = null;
+            }
+            base.OnDestroy();
         }
 
         private void OnBonusReadyToCollect(Miners.Bonuses.Bonus bonus, Building building) {
