@@ -224,8 +224,8 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components
                 }
             }
 
-            // Loops for the whole play session; OnDestroy does not stop it.
-            while (Application.isPlaying)
+            // Loops for the whole play session, or until this view is destroyed.
+            while (Application.isPlaying && this != null)
             {
                 Refresh();
                 yield return new WaitForSeconds(refreshRate);
