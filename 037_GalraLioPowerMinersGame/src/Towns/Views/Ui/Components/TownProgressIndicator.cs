@@ -45,8 +45,8 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components
         protected override void Start()
         {
             base.Start();
-            // Runs once at game start and reads town, so a town must be loaded before that point
-            // or this throws.
+            // Runs once at game start and reads town; if no town is loaded yet, progress is
+            // shown once a town loads.
             GameStarted.OnGameStarted(RecalculateProgress);
             TownLoaded.AddListener(OnTownLoaded);
         }
@@ -67,6 +67,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Components
 
         public void RecalculateProgress()
         {
+            if (town == null) return;
             // Float cast keeps the fraction, for example 3 of 12 stars gives 0.25; a town with
             // zero total stars gives NaN or infinity.
             var normalized = (float) town.Stars/town.TotalStars;
