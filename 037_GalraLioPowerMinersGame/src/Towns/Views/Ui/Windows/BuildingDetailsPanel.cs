@@ -174,7 +174,11 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows
             cg = gameObject.AddComponent<CanvasGroup>();
             // Starts with an empty placeholder, so bindings never receive null.
             Bonus = new NullBonusViewModel();
-            
+        }
+
+        private void OnEnable()
+        {
+            // Runs after Awake and again on every reactivation, so the refresh resumes each time.
             StartCoroutine(RefreshRoutine());
         }
 
