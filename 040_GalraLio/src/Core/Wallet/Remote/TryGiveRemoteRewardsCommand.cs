@@ -1,3 +1,4 @@
+using System;
 using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.Networking;
 using GalraLio.Core.Wallet.Remote.Views.Windows;
@@ -30,22 +31,30 @@ namespace GalraLio.Core.Wallet.Remote
                 return;
             }
             
-            // Rewards are granted only when the window closes. The server key is cleared after
+            // Rewards are granted only when the window closes. The server key is cleared before
             // they are granted.
             UiBuilder.CreateWindowWithOptions<RemoteRewardsWindow>(new RemoteRewardsWindowOptions
             {
                 Message = rewards.Message,
                 Rewards = rewards.Currencies,
-                ClosingCallback = () =>
+                ClosingCallback = async () =>
                 {
+                    try
+                    {
+                        await RemoteRewardProvider.AcceptRemoteRewards();
+                    }
+                    catch (Exception)
+                    {
+                        Release();
+                        return;
+                    }
+                    
                     foreach (var currencyReward in rewards.Currencies)
                     {
                         Rewarder.GiveReward(currencyReward);
                     }
                         
                     Release();
-                        
-                    RemoteRewardProvider.AcceptRemoteRewards();
                 }
             });
         }
