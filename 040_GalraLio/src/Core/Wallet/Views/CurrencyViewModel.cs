@@ -49,6 +49,11 @@ namespace GalraLio.Core.Wallet.Views
             IconString = currency.EncodedIcon();
             // The encoded icon text is followed directly by the amount, with no separator.
             FullString = IconString + Amount;
+
+            OnPropertyChanged(nameof(Icon));
+            OnPropertyChanged(nameof(Amount));
+            OnPropertyChanged(nameof(IconString));
+            OnPropertyChanged(nameof(FullString));
         }
 
         /// <summary>
