@@ -26,10 +26,12 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
 
         public override async void Execute()
         {
+            Retain();
             await 3;
             
             var indicator = TownIndicator.Value;
             UiBuilder.CreateWindow<TownCompletedWindow>();
+            Release();
         }
     }
 }
