@@ -10,8 +10,10 @@ using GalraLio.PowerMiners.Game.Bonuses.General.Tags;
 using GalraLio.PowerMiners.Game.Miners;
 using GalraLio.PowerMiners.Game.Miners.Bonuses;
 using GalraLio.PowerMiners.Game.Miners.Bonuses.Views;
+using GalraLio.PowerMiners.Game.Miners.Configs;
 using GalraLio.PowerMiners.Game.Miners.Parameters;
 using GalraLio.PowerMiners.Game.Miners.Parameters.Scopes;
+using GalraLio.PowerMiners.Game.Miners.Views;
 using GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows;
 using GalraLio.PowerMiners.Game.Towns;
 using GalraLio.PowerMiners.Game.Towns.Logic;
@@ -209,6 +211,22 @@ namespace Game.Tests
                 Assert.True(state.IsActive);
                 Assert.InRange(state.TimeLeft.Value.TotalHours, 3.99, 4.0);
                 Assert.Equal(basePerCycle * 4, Production(session, miner), 6);
+
+                // The balloons' crates bonus, bought for gems in the window its balloon opens, drops its crates (those the full
+                // field has no cell for wait in the queue).
+                wallet.Add(10.Of<Gems>(), "test");
+                var received = 0;
+                session.Get<MinerReceived>().AddListener((level, info, buyInfo) => received += info == "adWatchedBalloon" ? 1 : 0);
+                var crates = session.Get<MiningConfig>().Balloon.Variants.Select(v => v.Bonus).OfType<DropFewCratesBonusDescriptor>().Single();
+                var cratesOffer = new BonusBalloonOffer(crates.PrepareBonus(session.Get<IGameParameterProvider>()));
+                session.Binder.injector.Inject(cratesOffer, false);
+                session.Get<IBalloonPlanner>().ForceBalloonProposition(cratesOffer, animate: false);
+                TapBalloon();
+                var cratesBefore = Object.FindObjectsOfType<CrateView>().Length;
+                Assert.True(GameHost.Click("BalloonBonusWindow.Buy"));
+                session.RunSeconds(3);
+                Assert.Equal((int) crates.Amount, received);
+                Assert.True(Object.FindObjectsOfType<CrateView>().Length > cratesBefore, "no crate dropped");
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
