@@ -160,7 +160,7 @@ namespace GalraLio.PowerMiners.Game.Achievements.Views
             Progress = (Item?.CurrentActions ?? 0f) / totalAction;
             Description = Item?.Description;
             RewardDescription = Item?.RewardDescription;
-            // Unlike the lines around it, this has no null guard and needs a non-null Item.
+            // IsFinished is an extension method that counts a null item as finished.
             Finished = Item.IsFinished();
             ReadyToClaiming = Item?.ReadyToClaim ?? false;
         }
