@@ -39,7 +39,7 @@ namespace GalraLio.PowerMiners.Statistics
             /// </summary>
             public void Prepare()
             {
-                ((LogicComponent)(object)GameStatistics).Prepare();
+                ((LogicComponent)GameStatistics).Prepare();
             }
         }
     }

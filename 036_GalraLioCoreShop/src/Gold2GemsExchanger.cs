@@ -15,7 +15,7 @@ namespace GalraLio.Core.Shop
         {
             // Rounds nothing but clamps to at least one gem, e.g. 250 gold at 100 per gem gives
             // 2.5 gems, 30 gold gives 1.
-            return CurrencyExt.Of<Gems>(Math.Max(1d, (double)(from.Amount / (double)Config.Exchange.GoldForOneGem)));
+            return CurrencyExt.Of<Gems>(Math.Max(1d, (double)(from.Amount / Config.Exchange.GoldForOneGem)));
         }
     }
 }

@@ -70,7 +70,7 @@ namespace Fenradex.DailyLogin.Logic
                 var nextRewardTime = lastRewardDate.Value.AddDays(1);
 
                 return TimeProvider.CurrentTime < nextRewardTime
-                    ? new TimeSpan((nextRewardTime - TimeProvider.CurrentTime).Ticks)
+                    ? nextRewardTime - TimeProvider.CurrentTime
                     : TimeSpan.Zero;
             }
         }

@@ -306,9 +306,7 @@ namespace Fenradex.Shop.Subscription.Views
         [Binding]
         public void TryBuy()
         {
-            // The cast requires the subscription item to be a StoreItem, otherwise this throws
-            // InvalidCastException.
-            Store.Buy((StoreItem)SubscriptionManager.SubscriptionItem);
+            Store.Buy(SubscriptionManager.SubscriptionItem);
             // The window closes right after the purchase starts, without waiting for the store
             // result.
             Close();

@@ -137,7 +137,7 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 						// The statistic holds an int, so the value is encoded with CodeDoubleToInt
 						// here and decoded with DecodeDoubleFormInt when read back.
 						StatisticName = leaderboardName,
-						Value = (int)(coins).CodeDoubleToInt()
+						Value = coins.CodeDoubleToInt()
 					}
 				}
 			};

@@ -33,7 +33,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Mines.Shop
 
             float gemsPerHour = ShopConfig.Exchange.IdleCoinsIncomeIn24HoursInGems / 24f;
             // Gems are hours times daily gems / 24, never below the configured minimum.
-            return CurrencyExt.Of<Gems>(Math.Max((double) (oneHourOfIncome * (double) gemsPerHour), (double) ShopConfig.Exchange.MinGemsPriceForIdleCoins));
+            return CurrencyExt.Of<Gems>(Math.Max((double) (oneHourOfIncome * (double) gemsPerHour), ShopConfig.Exchange.MinGemsPriceForIdleCoins));
         }
     }
 }

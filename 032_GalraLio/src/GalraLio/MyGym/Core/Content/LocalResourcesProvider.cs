@@ -103,7 +103,7 @@ namespace GalraLio.MyGym.Core.Content
 
             private IEnumerator Load(TKey id, string path, IDictionary<TKey, TValue> cache, TaskCompletionSource<TValue> tcs)
             {
-                var request = Resources.LoadAsync<TValue>(path.ToString());
+                var request = Resources.LoadAsync<TValue>(path);
                 while (!request.isDone)
                 {
                     yield return null;
