@@ -29,9 +29,7 @@ namespace Firebase.Plugins
 
         private TimeSpan GetCacheTime()
         {
-            TimeSpan result;
-            result = TimeSpan.FromHours(1);
-            return result;
+            return TimeSpan.FromHours(1);
         }
 
         /// <summary>

@@ -58,8 +58,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial
 			// gap.
 			if (lastSupportiveTutorialStart != null)
 			{
-				var now = DateTime.UtcNow;
-				if (now < lastSupportiveTutorialStart + MinimumGapBetweenSupportiveTutorials)
+				if (DateTime.UtcNow < lastSupportiveTutorialStart + MinimumGapBetweenSupportiveTutorials)
 				{
 					return false;
 				}

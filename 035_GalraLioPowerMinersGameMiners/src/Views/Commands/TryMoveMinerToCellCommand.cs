@@ -52,8 +52,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Commands
             // When the merge fails the two miners swap places; a cell with no miner does nothing.
             if (Cell.Miner != null && !Cell.Miner.TryMergeWith(Miner))
             {
-                var theOther = Cell.Miner;
-                Miner.SwapWith(theOther);
+                Miner.SwapWith(Cell.Miner);
             }
         }
     }
