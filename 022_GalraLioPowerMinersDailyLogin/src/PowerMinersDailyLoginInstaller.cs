@@ -42,7 +42,7 @@ namespace GalraLio.PowerMiners.DailyLogin
             InjectionBinder.Bind<IDailyLoginAnimationFactory>().To<DailyLoginAnimationFactory>().ToSingleton();
             // Current time is UTC, so stored bonus activation times and expiry checks do not
             // depend on the device time zone.
-            InjectionBinder.Bind<ITimeProvider>().To<TimeProvide>().ToSingleton();
+            InjectionBinder.Bind<ITimeProvider>().To<TimeProvider>().ToSingleton();
 
             // The saver is bound as a singleton so the initializer and the save system share one
             // instance.
@@ -78,7 +78,7 @@ namespace GalraLio.PowerMiners.DailyLogin
             public bool IsActive => FeatureSet.GetFeature<DailyLoginFeature>().IsAvailable;
         }
 
-        private sealed class TimeProvide : ITimeProvider
+        private sealed class TimeProvider : ITimeProvider
         {
             public System.DateTime CurrentTime => System.DateTime.UtcNow;
         }

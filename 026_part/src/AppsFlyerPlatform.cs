@@ -10,7 +10,7 @@ namespace GalraLio.PowerMiners.Analytics.AppsFlyerPlatform
 {
 public class AppsFlyerPlatform : IAnalyticsPlatform, IAnalyticsEventTracker
 {
-    private static readonly string k = "YOUR_APPSFLYER_DEV_KEY";
+    private static readonly string devKey = "YOUR_APPSFLYER_DEV_KEY";
     private static readonly string appId = "YOUR_APP_ID";
 
     private Dictionary<string, string> empty = new Dictionary<string, string>();
@@ -101,11 +101,11 @@ public class AppsFlyerPlatform : IAnalyticsPlatform, IAnalyticsEventTracker
     {
         try
         {
-            AppsFlyer.setAppsFlyerKey(k);
+            AppsFlyer.setAppsFlyerKey(devKey);
             AppsFlyer.setAppID(appId);
             // The callback object name passed here and below must match a scene object that
             // receives the SDK callbacks.
-            AppsFlyer.init(k, "AppsFlyerTrackerCallbacks");
+            AppsFlyer.init(devKey, "AppsFlyerTrackerCallbacks");
             AppsFlyer.loadConversionData("AppsFlyerTrackerCallbacks");
             AppsFlyer.getConversionData();
         }

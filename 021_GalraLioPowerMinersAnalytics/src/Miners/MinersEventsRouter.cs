@@ -29,7 +29,7 @@ namespace GalraLio.PowerMiners.Analytics.Miners
         public NewMinerUnlocked NewMinerUnlocked { private get; set; }
 
         [Inject]
-        public MinersMerged MinersMerging { private get; set; }
+        public MinersMerged MinersMerged { private get; set; }
 
         [Inject]
         public ITownsManager TownsManager { private get; set; }
@@ -62,7 +62,7 @@ namespace GalraLio.PowerMiners.Analytics.Miners
             base.Subscribe();
 
             NewMinerUnlocked.AddListener(OnNewMinerUnlocked);
-            MinersMerging.AddListener(OnMinerMerged);
+            MinersMerged.AddListener(OnMinerMerged);
             MinerReceived.AddListener(OnMinerReceived);
             WindowOpened.AddListener(OnWindowOpened);
             CollectionSetComplete.AddListener(OnCollectionSetComplete);
@@ -75,7 +75,7 @@ namespace GalraLio.PowerMiners.Analytics.Miners
             // Null-conditional removal lets Unsubscribe run even when injection never filled these
             // signals.
             NewMinerUnlocked?.RemoveListener(OnNewMinerUnlocked);
-            MinersMerging?.RemoveListener(OnMinerMerged);
+            MinersMerged?.RemoveListener(OnMinerMerged);
             MinerReceived?.RemoveListener(OnMinerReceived);
             WindowOpened?.RemoveListener(OnWindowOpened);
             CollectionSetComplete?.RemoveListener(OnCollectionSetComplete);

@@ -60,9 +60,9 @@ namespace GalraLio.PowerMiners.DailyLogin.Views
             // The icon takes a count, so 1 shows the mark and 0 hides it.
             int show = DailyLogin.IsNextRewardAvailable ? 1 : 0;
 
-            notificationIcon.Set(DailyLoginIndicatorError, show);
+            notificationIcon.Set(DailyLoginIndicatorKey, show);
         }
 
-        const string DailyLoginIndicatorError = "daily.login";
+        const string DailyLoginIndicatorKey = "daily.login";
     }
 }

@@ -31,7 +31,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         [Inject]
         public MiningConfig Config { get; set; }
         [Inject]
-        public MineSwitchingFinished MineSwitched { get; set; }
+        public MineSwitchingFinished MineSwitchingFinished { get; set; }
         [Inject]
         public GameIsReloading GameIsReloading { get; set; }
         [Inject]
@@ -54,7 +54,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
         [PostConstruct]
         public void Start() {
             GameStarted.OnGameStarted(OnGameStarted);
-            MineSwitched.AddListener(OnMineSwitched);
+            MineSwitchingFinished.AddListener(OnMineSwitched);
             NewMinerUnlocked.AddListener(OnMinerUnlocked);
             GameIsReloading.AddListener(OnGameStarted);
         }

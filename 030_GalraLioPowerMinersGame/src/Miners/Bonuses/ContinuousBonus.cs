@@ -50,7 +50,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
             limit.Activate(time, GameParameterProvider.GetAt<BonusDuration>(time, Scope).For(this).Calculate());
             // A fresh modifier is built per activation and kept so Deactivate unregisters that
             // same instance.
-            modifier = GetCoefficient();
+            modifier = CreateModifier();
             GameParameterProvider.RegisterModifier(modifier, time, limit.EndTime, Scope);
         }
 
@@ -62,7 +62,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
 
         public override bool IsActive() => limit.IsActive;
 
-        protected abstract IGameParameterModifier GetCoefficient();
+        protected abstract IGameParameterModifier CreateModifier();
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses
     {
         protected ContinuousBonus(BonusDescriptor descriptor) : base(descriptor) { }
 
-        protected override IGameParameterModifier GetCoefficient() => new GameParameterModifier<T>
+        protected override IGameParameterModifier CreateModifier() => new GameParameterModifier<T>
         {
             Percents = Descriptor.Percents,
             Multiplier = Descriptor.Multiplier

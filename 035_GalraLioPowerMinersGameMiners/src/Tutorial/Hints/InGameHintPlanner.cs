@@ -104,7 +104,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Hints
                                         MinersMerging.AddListener(OnAction);
                                         WindowOpened.AddListener(OnAction);
                                         WindowClosed.AddListener(OnAction);
-                                        CrateDropped.AddListener(OnCrateOpened);
+                                        CrateDropped.AddListener(OnCrateDropped);
                                         MinerMovedToCell.AddListener(OnAction);
                                         MinerStartedToWork.AddListener(OnAction);
                                         MinerSpawned.AddListener(OnMinerSpawned);
@@ -134,7 +134,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Hints
             ResetHint();
         }
 
-        void OnCrateOpened(CrateDroppedArgs args)
+        void OnCrateDropped(CrateDroppedArgs args)
         {
             // Present crates leave the timer running.
             if (args.Crate.Type != CrateType.Present)
@@ -168,7 +168,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Tutorial.Hints
             MinersMerging?.RemoveListener(OnAction);
             WindowOpened?.RemoveListener(OnAction);
             WindowClosed?.RemoveListener(OnAction);
-            CrateDropped?.RemoveListener(OnCrateOpened);
+            CrateDropped?.RemoveListener(OnCrateDropped);
             MinerMovedToCell?.RemoveListener(OnAction);
             MinerStartedToWork?.RemoveListener(OnAction);
             MinerSpawned?.RemoveListener(OnMinerSpawned);

@@ -20,7 +20,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
     {
         [Inject] public IMinerUnlockPrizesProvider PrizesProvider { get; set; }
 
-        [Inject] public MinersMerged MinersMerging { get; set; }
+        [Inject] public MinersMerged MinersMerged { get; set; }
 
         [Inject] public IMinesManager MinesManager { get; set; }
 
@@ -37,7 +37,7 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic
         [PostConstruct]
         public void Init()
         {
-            MinersMerging.AddListener(OnMinersMerged);
+            MinersMerged.AddListener(OnMinersMerged);
             PrizesProvider.RegisterPrizeProvider(GetPrizeForUnlock);
         }
 

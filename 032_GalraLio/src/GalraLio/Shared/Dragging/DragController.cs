@@ -56,7 +56,7 @@ namespace GalraLio.Shared.Dragging
 			EasyTouch.On_PinchIn += OnPinchIn;
 			EasyTouch.On_PinchOut += OnPinchOut;
 			
-			EasyTouch.On_Twist += OnOnTwist;
+			EasyTouch.On_Twist += OnTwist;
 		}
 
 		/// <summary>
@@ -76,10 +76,10 @@ namespace GalraLio.Shared.Dragging
 			EasyTouch.On_UIElementTouchUp -= OnUiElementTouchUp;
 			EasyTouch.On_PinchIn -= OnPinchIn;
 			EasyTouch.On_PinchOut -= OnPinchOut;
-			EasyTouch.On_Twist -= OnOnTwist;
+			EasyTouch.On_Twist -= OnTwist;
 		}
 
-		private void OnOnTwist(Gesture gesture)
+		private void OnTwist(Gesture gesture)
 		{
 			Drag.OnTwist(gesture);
 		}

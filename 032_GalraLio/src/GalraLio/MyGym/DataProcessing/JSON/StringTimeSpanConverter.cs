@@ -30,7 +30,7 @@ namespace GalraLio.MyGym.DataProcessing.JSON
                 if (reader.TokenType == JsonToken.String)
                 {
                     var value = reader.Value.ToString();
-                    return GetTmeSpan(value);
+                    return GetTimeSpan(value);
                 }
                 if (reader.TokenType == JsonToken.Integer)
                 {
@@ -49,7 +49,7 @@ namespace GalraLio.MyGym.DataProcessing.JSON
             return true;
         }
 
-        private TimeSpan GetTmeSpan(string value)
+        private TimeSpan GetTimeSpan(string value)
         {
             int days = 0;
             int hours = 0;

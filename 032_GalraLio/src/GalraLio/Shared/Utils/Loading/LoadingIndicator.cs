@@ -23,14 +23,14 @@ namespace GalraLio.Shared.Utils.Loading {
             new LoadingStage(LoadingStageType.PreparingGame, 10),
         };
 
-        private int overallProgress;
+        private int totalWeight;
 
         [Inject] public LoadingStageProgressChanged LoadingStageProgressChanged { get; set; }
 
         protected override void Awake() {
             base.Awake();
             
-            overallProgress = stages.Sum(stage => stage.Weight);
+            totalWeight = stages.Sum(stage => stage.Weight);
         }
 
         protected override void Start() {
@@ -51,7 +51,7 @@ namespace GalraLio.Shared.Utils.Loading {
                 if (s.Type == stage) {
                     progressSoFar += s.Weight / 100f * percents;
                     // The bar never shows less than minValue.
-                    progress.DOValue(Mathf.Max(minValue, progressSoFar / overallProgress), 0.2f);
+                    progress.DOValue(Mathf.Max(minValue, progressSoFar / totalWeight), 0.2f);
                     
                     return;
                 }
