@@ -18,10 +18,10 @@ public class TestLabDetector
             AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
             // Settings.System.getString returns null when the key is absent, so an ordinary device
             // yields null and the flag stays false.
-            string rollingOut = settingsSystem.CallStatic<string>("getString", contentResolver, "firebase.test.lab");
+            string testLabSetting = settingsSystem.CallStatic<string>("getString", contentResolver, "firebase.test.lab");
 
-            Debug.Log("Running in test lab = " + rollingOut);
-            IsRunningInTestLab = rollingOut == "true";
+            Debug.Log("Running in test lab = " + testLabSetting);
+            IsRunningInTestLab = testLabSetting == "true";
         }
     }
 }

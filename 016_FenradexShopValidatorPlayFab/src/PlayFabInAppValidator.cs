@@ -127,7 +127,7 @@ namespace Fenradex.Shop.Validator.PlayFab
         {
             var validationHasBeenDone = new TaskCompletionSource<InAppValidateResult>();
 
-            var rawWrapper = new
+            var iosReceipt = new
             {
                 Store = "",
                 TransactionID = "",
@@ -135,11 +135,11 @@ namespace Fenradex.Shop.Validator.PlayFab
             };
 
             // Only Payload is sent. Store and TransactionID exist so the wrapper can be parsed.
-            var rawWrapper2 = JsonConvert.DeserializeAnonymousType(product.receipt, rawWrapper);
+            var rawWrapper = JsonConvert.DeserializeAnonymousType(product.receipt, iosReceipt);
             
             var request = new ValidateIOSReceiptRequest
             {
-                ReceiptData = rawWrapper2.Payload,
+                ReceiptData = rawWrapper.Payload,
                 CurrencyCode = product.metadata.isoCurrencyCode,
                 PurchasePrice = decimal.ToInt32(product.metadata.localizedPrice * 100) // 100$ = 10000 cents
             };

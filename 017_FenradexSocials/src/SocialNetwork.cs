@@ -23,13 +23,13 @@ namespace Fenradex.Socials {
 		/// otherwise State is left unchanged.
 		/// </summary>
 		public async Task<bool> InitializeAsync() {
-			var sync = await InitializeInternalAsync();
+			var initialized = await InitializeInternalAsync();
 			
-			if (sync && IsLoggedIn) {
+			if (initialized && IsLoggedIn) {
 				State = SocialNetworkState.LoggedInAndSynced;
 			}
 
-			return sync;
+			return initialized;
 		}
 
 		protected virtual async Task<bool> InitializeInternalAsync() {

@@ -78,7 +78,7 @@ namespace Fenradex.Shop.Offers.Logic
 			// The seed is saved so the same picks can be regenerated after a restart; Random.Range
 			// with ints excludes the upper bound.
 			currentSeed = seed ?? Random.Range(1, int.MaxValue);
-			var nextRandomNumber = new System.Random(currentSeed);
+			var random = new System.Random(currentSeed);
 			// Items from every generator grouped by rarity; a lookup with no slot's rarity makes
 			// the indexer below throw.
 			var offersByDropRate = generators
@@ -91,7 +91,7 @@ namespace Fenradex.Shop.Offers.Logic
 			foreach (var dropRate in Config.General.OfferSlots)
 			{
 				var items = offersByDropRate[dropRate];
-				var item = items.RandomElement(nextRandomNumber);
+				var item = items.RandomElement(random);
 				items.Remove(item);
 				CurrentOffers.Add(item);
 			}
@@ -146,10 +146,10 @@ namespace Fenradex.Shop.Offers.Logic
 			}
 			// Caps the saved end time at one full duration from now, so a clock moved back cannot
 			// stretch an offer.
-			var elapsedMinutesSinceExpectedTime = currentTime + TimeSpan.FromMinutes(offerDurationInMin);
-			if (elapsedMinutesSinceExpectedTime <= save.EndTime)
+			var latestAllowedEndTime = currentTime + TimeSpan.FromMinutes(offerDurationInMin);
+			if (latestAllowedEndTime <= save.EndTime)
 			{
-				save.EndTime = elapsedMinutesSinceExpectedTime;
+				save.EndTime = latestAllowedEndTime;
 			}
 			// Same seed and generators reproduce the saved picks, then bought counts are
 			// reapplied.

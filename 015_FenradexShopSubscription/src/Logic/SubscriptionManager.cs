@@ -157,8 +157,8 @@ namespace Fenradex.Shop.Subscription.Logic
                         return;
                     }
 
-                    var isTimeBeyondCurrent = info.ExpiredDate <= expireDate;
-                    if (isTimeBeyondCurrent)
+                    var doesNotExtendCurrent = info.ExpiredDate <= expireDate;
+                    if (doesNotExtendCurrent)
                     {
                         return;
                     }

@@ -49,14 +49,14 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 		public override async Task Start()
 		{
 			await base.Start();
-			GameStartedAwaiter.OnGameStarted(WaiteFeature);
+			GameStartedAwaiter.OnGameStarted(WaitForFeatureUnlock);
 		}
 
 		/// <summary>
 		/// Runs detached from the game-start callback, so any exception here is not seen by the
 		/// caller.
 		/// </summary>
-		private async void WaiteFeature()
+		private async void WaitForFeatureUnlock()
 		{
 			await FeatureSet.GetFeature<LeaderboardFeature>().TillUnlocked();
 			UpdateData();
@@ -74,8 +74,8 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 			// State is always replaced, while Player and TopPlayers keep their last values when
 			// the provider returns null for them, as after a failed request.
 			State = updateData.State;
-			var oldPlayerPosition = updateData.Player?.Position;
-			var currentPosition = Player?.Position;
+			var newPosition = updateData.Player?.Position;
+			var previousPosition = Player?.Position;
 
 			if (updateData.Player != null)
 			{
@@ -87,7 +87,7 @@ namespace GalraLio.PowerMiners.Leaderboards.Logic
 				TopPlayers = updateData.TopPlayers;
 			}
   
-			LeaderboardUpdated.Dispatch(new LeaderboardUpdatedEventArgs(oldPlayerPosition, currentPosition));
+			LeaderboardUpdated.Dispatch(new LeaderboardUpdatedEventArgs(newPosition, previousPosition));
 			
 			// A RefreshFrequencyInSec of 0 schedules the next refresh with no delay.
 			Scheduler.ScheduleIn(TimeSpan.FromSeconds(Config.General.RefreshFrequencyInSec), UpdateData);

@@ -19,11 +19,11 @@ namespace GalraLio.PowerMiners.Game.Miners.Tasks
         {
             // Bag is cleared first so the same amount is handed to the conveyor and shown in the
             // pop-up.
-            Amount bagPlans = Miner.ClearBag();
-            MinesManager.GetCurrentMine().Conveyor.AddToStorage(bagPlans);
+            Amount bagContents = Miner.ClearBag();
+            MinesManager.GetCurrentMine().Conveyor.AddToStorage(bagContents);
             InGamePopupWorker.Value.ShowFloatingPopup<ResourceIncomePopUp>(
                 MinersPrefabsProvider.Value.ResourceIncomePopUp, View.transform.position,
-                $"+{bagPlans}");
+                $"+{bagContents}");
         }
     }
 }

@@ -123,15 +123,15 @@ namespace GalraLio.PowerMiners.Game.Miners.Tasks
         /// <summary>
         /// Finds the first queued task of type T, started or not.
         /// </summary>
-        public bool TryGetTopmost<T>(out T goToPersonTask) where T : MinerTask
+        public bool TryGetTopmost<T>(out T topmost) where T : MinerTask
         {
-            goToPersonTask = default(T);
+            topmost = default(T);
             T task = tasks.OfType<T>().FirstOrDefault();
             if (task == null)
             {
                 return false;
             }
-            goToPersonTask = task;
+            topmost = task;
             return true;
         }
     }

@@ -81,9 +81,9 @@ namespace GalraLio.PowerMiners.Game.Towns {
         /// Exact-level lookup; levels without an entry return the default tuple with a null bonus
         /// and price.
         /// </summary>
-        public (Miners.Bonuses.BonusDescriptor Bonus, ItemPrice Price) GetBonusAtLevel(int stage) {
-            if (!Bonuses.ContainsKey(stage)) return default;
-            var param = Bonuses[stage];
+        public (Miners.Bonuses.BonusDescriptor Bonus, ItemPrice Price) GetBonusAtLevel(int level) {
+            if (!Bonuses.ContainsKey(level)) return default;
+            var param = Bonuses[level];
             return (PrepareActiveBonus(param), new ItemPrice(CurrencyExt.Of<Gold>(param.GoldPrice)));
         }
 
@@ -110,12 +110,12 @@ namespace GalraLio.PowerMiners.Game.Towns {
         }
 
         /// <summary>
-        /// Returns the first key above stage in enumeration order, so keys must be ascending; -1
+        /// Returns the first key above level in enumeration order, so keys must be ascending; -1
         /// marks that no further bonus exists.
         /// </summary>
-        public (int Level, Miners.Bonuses.BonusDescriptor Bonus) GetNextActiveBonusAfter(int stage) {
+        public (int Level, Miners.Bonuses.BonusDescriptor Bonus) GetNextActiveBonusAfter(int level) {
             foreach (var pair in Bonuses) {
-                if (pair.Key > stage) return (pair.Key, PrepareActiveBonus(pair.Value));
+                if (pair.Key > level) return (pair.Key, PrepareActiveBonus(pair.Value));
             }
 
             return (-1, default);

@@ -37,10 +37,10 @@ namespace GalraLio.MyGym.View.Rewards {
         /// </summary>
         protected override void Start() {
             base.Start();
-            var goalAmount = FindObjectsOfType<RewardGoal>().ToList();
-            goals = goalAmount.Where(goal => !goal.IsHidden).ToList();
-            hiddenGoals = goalAmount.Where(goal => goal.IsHidden).ToList();
-            foreach (var goal in goalAmount) {
+            var allGoals = FindObjectsOfType<RewardGoal>().ToList();
+            goals = allGoals.Where(goal => !goal.IsHidden).ToList();
+            hiddenGoals = allGoals.Where(goal => goal.IsHidden).ToList();
+            foreach (var goal in allGoals) {
                 goal.Init();
             }
         }

@@ -23,7 +23,7 @@ namespace GalraLio.Modules
         {
             logicInitializer = addons
                 .Select(installer => installer.LogicInitializer)
-                .Where(installer => installer != null)
+                .Where(initializer => initializer != null)
                 .ToList();
 
             ActiveAddons = addons.Select(installer => installer.Name).ToList();

@@ -31,11 +31,11 @@ namespace GalraLio.PlayFabCustom
             float allowedNumberPer5Minutes = 2.0f;
             float allowedNumberPerHour = 1.0f;
 
-            float maximalRequestsPerMinute = Mathf.Max(allowedNumberPer15Seconds, allowedNumberPer5Minutes,
+            float minSecondsBetweenSaves = Mathf.Max(allowedNumberPer15Seconds, allowedNumberPer5Minutes,
                 allowedNumberPerHour);
 
             // The largest value is 2, so the delay between saves is 2 * 2 = 4 seconds.
-            betweenSaves = TimeSpan.FromSeconds(maximalRequestsPerMinute * 2f /*just in case*/);
+            betweenSaves = TimeSpan.FromSeconds(minSecondsBetweenSaves * 2f /*just in case*/);
 
             Debug.Log($"Chosen delay between PlayFab saves: {betweenSaves}");
         }
@@ -64,8 +64,8 @@ namespace GalraLio.PlayFabCustom
             DateTime now = DateTime.UtcNow;
             pendingData = data;
 
-            var timeToNextSave = lastSave + betweenSaves;
-            if (timeToNextSave < now)
+            var nextSaveTime = lastSave + betweenSaves;
+            if (nextSaveTime < now)
             {
                 NextSave();
                 return true;
@@ -78,7 +78,7 @@ namespace GalraLio.PlayFabCustom
                 return false;
             }
             
-            action = Scheduler.ScheduleTo(timeToNextSave, NextSave);
+            action = Scheduler.ScheduleTo(nextSaveTime, NextSave);
 
             return true;
         }

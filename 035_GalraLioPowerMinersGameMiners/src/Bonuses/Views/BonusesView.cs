@@ -71,9 +71,9 @@ namespace GalraLio.PowerMiners.Game.Miners.Bonuses.Views
             // Cleared after the loop, because removing keys while enumerating them would
             // invalidate the enumeration.
             visuals.Clear();
-            foreach (var (bonus, i) in effects)
+            foreach (var (bonus, effectScope) in effects)
             {
-                if (ReferenceEquals(i, scope) || ReferenceEquals(i, GameParametersScope.Global))
+                if (ReferenceEquals(effectScope, scope) || ReferenceEquals(effectScope, GameParametersScope.Global))
                 {
                     var prefab = effectPrefabs.FirstOrDefault(effect => effect.BonusType == bonus.Type);
                     if (prefab != null)

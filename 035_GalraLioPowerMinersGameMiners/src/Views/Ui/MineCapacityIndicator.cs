@@ -33,7 +33,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui {
             MineSwitched.AddListener(mine => Refresh());
             MinerStartedToWork.AddListener(miner => Refresh());
             MinerStoppedWorking.AddListener(miner => Refresh());
-            MineLevelUpgraded.AddListener(mine => Refresh());
+            MineLevelUpgraded.AddListener(level => Refresh());
         }
 
 

@@ -20,8 +20,8 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui
             base.Start();
 
             // Max throws when no mine is unlocked.
-            var bestMine = MinesManager.GetUnlockedMines().Max(mine => mine.MergedMaximum);
-            GetComponent<TMPro.TMP_Text>().SetText(bestMine.ToString());
+            var bestMinerLevel = MinesManager.GetUnlockedMines().Max(mine => mine.MergedMaximum);
+            GetComponent<TMPro.TMP_Text>().SetText(bestMinerLevel.ToString());
         }
     }
 }

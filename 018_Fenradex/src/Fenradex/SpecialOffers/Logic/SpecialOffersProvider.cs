@@ -45,18 +45,18 @@ namespace Fenradex.SpecialOffers.Logic
         {
             var offersFromConfigs = Configs.Offers;
             
-            foreach (var balance in offersFromConfigs)
+            foreach (var descriptor in offersFromConfigs)
             {
                 // Matches offers by Id; a config entry with no saved offer starts in Waiting.
-                var specialOffer = offers.FirstOrDefault(specialOffer => specialOffer.Id == balance.Id);
+                var specialOffer = offers.FirstOrDefault(specialOffer => specialOffer.Id == descriptor.Id);
 
                 if (specialOffer == null)
                 {
-                    offers.Add(new SpecialOffer(balance, SpecialOfferState.Waiting));
+                    offers.Add(new SpecialOffer(descriptor, SpecialOfferState.Waiting));
                 }
                 else
                 {
-                    specialOffer.UpdateInfo(balance);
+                    specialOffer.UpdateInfo(descriptor);
                 }
             }
             

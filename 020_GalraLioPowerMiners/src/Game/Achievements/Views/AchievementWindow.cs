@@ -109,7 +109,7 @@ namespace GalraLio.PowerMiners.Game.Achievements.Views
                 .ToObservableList<AchievementItem>()
                 .Select(t => new TypedDraggableOptions<AchievementItemViewModel>
                 {
-                    Thing = new AchievementItemViewModel(t, action => AchievementClaiming.Dispatch(action.Item.ToEventData())),
+                    Thing = new AchievementItemViewModel(t, viewModel => AchievementClaiming.Dispatch(viewModel.Item.ToEventData())),
                 })
                 .ToList<TypedDraggableOptions>();
 

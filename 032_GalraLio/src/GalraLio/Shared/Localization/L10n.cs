@@ -75,18 +75,18 @@ namespace GalraLio.Shared.Localization
 
 			for (int i = 1; i < lines.Length; i++)
 			{
-				string[] count = lines[i].Split(',');
+				string[] cells = lines[i].Split(',');
         
-				for (var j = 0; j < count.Length; j++)
+				for (var j = 0; j < cells.Length; j++)
 				{
-					count[j] = count[j].Replace(@"\comma", ",");
+					cells[j] = cells[j].Replace(@"\comma", ",");
 				}
                 
-				string key = count[0];
+				string key = cells[0];
                 
 				// A row with fewer cells than the index throws; a duplicate key keeps the last
 				// row's text.
-				texts[key] = count[index];
+				texts[key] = cells[index];
 			}
 			Debug.Log($"{language} localization loaded");
 
@@ -98,8 +98,7 @@ namespace GalraLio.Shared.Localization
 			// Keys are stored with literal \n, so real newlines are escaped before lookup and
 			// turned back after.
 			key = key.Replace("\n", "\\n");
-			string text = null;
-			text = texts.ContainsKey(key) ? texts[key] : key;
+			string text = texts.ContainsKey(key) ? texts[key] : key;
 			return text.Replace("\\n", "\n");
         }
 		

@@ -16,12 +16,12 @@ namespace GalraLio.PowerMiners.Game.Towns.Logic.Saves
             // Uses the lower of the two indices, so the mine read always exists in both lists,
             // e.g. town 4 and mine 3 read mine 3.
             var maxMine = Math.Min(biggestTownIndex, biggestMineIndex);
-            var minerIndex = model.Get<MinesSaveData>().Mines.First(data => data.Index == maxMine).MergedMaximum;
+            var minerLevel = model.Get<MinesSaveData>().Mines.First(data => data.Index == maxMine).MergedMaximum;
             
             return new BiggestTownAndMinerSaveMeta
             {
                 Town =  biggestTownIndex,
-                Miner = minerIndex
+                Miner = minerLevel
             };
         }
     }

@@ -74,7 +74,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
                 // After the revert, the last unlocked town is the one just completed and the first
                 // locked one is the one about to open.
                 var lastTown = instances.Last(view => view.ViewModel.Unlocked);
-                var previousTown = instances.First(view => !view.ViewModel.Unlocked);
+                var nextTown = instances.First(view => !view.ViewModel.Unlocked);
                 scrollView.verticalNormalizedPosition = PositionToShowElementAtCenter(lastTown);
                 // animate complete tower
                 lastTown.AnimateCompleting();
@@ -85,7 +85,7 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
                 // town.
                 DOVirtual.Float(
                         scrollView.verticalNormalizedPosition,
-                        PositionToShowElementAtCenter(previousTown),
+                        PositionToShowElementAtCenter(nextTown),
                         duration, 
                         value => scrollView.verticalNormalizedPosition = value
                     )
@@ -93,9 +93,9 @@ namespace GalraLio.PowerMiners.Game.Miners.Views.Ui.Windows {
                 lastTown.AnimatePath(duration);
                 await duration;
                 // animate open next tower
-                previousTown.AnimateOpening(3f);
+                nextTown.AnimateOpening(3f);
                 await 3f;
-                previousTown.ShowRibbon();
+                nextTown.ShowRibbon();
                 await 1f;
                 goButton.gameObject.SetActive(true);
                 goButton.transform.Punch(1, 0.2f, 0.5f);
