@@ -26,7 +26,6 @@ namespace Fenradex.StarterPack.Views
         [Inject] public SpecialOfferDeactivated SpecialOfferDeactivated { private get; set; }
 
         private NotificationIcon icon;
-        private int specialOfferCount;
         private readonly HashSet<SpecialOfferBase> sessionActivatedOffers = new HashSet<SpecialOfferBase>();
 
         protected override void Start()
@@ -69,24 +68,19 @@ namespace Fenradex.StarterPack.Views
             // in this count, so it follows activations and deactivations only while this view
             // lives.
             sessionActivatedOffers.Add(offer);
-            specialOfferCount += 1;
             Refresh();
         }
 
         private void OnSpecialOfferDeactivated(SpecialOfferBase offer)
         {
-            if (!sessionActivatedOffers.Remove(offer))
-            {
-                return;
-            }
-            specialOfferCount -= 1;
-            Refresh();
+            if (sessionActivatedOffers.Remove(offer))
+                Refresh();
         }
 
         private void Refresh()
         {
             var freeOffersCount = ShopOffersProvider.CurrentOffers.Count(item => item.ItemLeftCount > 0 && item.Price.IsFree);
-            icon.Set("free_offers", freeOffersCount + specialOfferCount);
+            icon.Set("free_offers", freeOffersCount + sessionActivatedOffers.Count);
         }
     }
 }

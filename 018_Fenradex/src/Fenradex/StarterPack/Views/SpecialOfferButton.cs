@@ -78,7 +78,6 @@ namespace Fenradex.StarterPack.Views
       gameObject.SetActive(available);
       if (timerRoutine != null) StopCoroutine(timerRoutine);
       if (available) timerRoutine = StartCoroutine(TimerRoutine());
-      else StopCoroutine(TimerRoutine());
     }
   }
 }
