@@ -8,13 +8,14 @@ namespace GalraLio.Shared.Pooling
 {
     /// <summary>
     /// Creates one ComponentPool per component type on first use. Objects are keyed by the type's
-    /// full name.
+    /// full name and the prefab they were spawned from.
     /// </summary>
     public sealed class Pooler : IPooler
     {
         [NotNull] private Transform poolParent;
         [NotNull] private readonly List<IComponentPool> pools = new List<IComponentPool>();
         [NotNull] private readonly Dictionary<Type, PoolSettings> typesToPoolSettingses = new Dictionary<Type, PoolSettings>();
+        [NotNull] private readonly Dictionary<Component, string> spawnedToIds = new Dictionary<Component, string>();
 
         public Pooler([NotNull] Transform poolParent)
         {
@@ -27,7 +28,9 @@ namespace GalraLio.Shared.Pooling
             if (pool == null)
                 return default(T);
 
-            var obj = pool.Spawn(prefab, GetTypeId<T>(), parent);
+            var id = GetTypeId<T>() + prefab.GetInstanceID();
+            var obj = pool.Spawn(prefab, id, parent);
+            spawnedToIds[obj] = id;
 
             return obj;
         }
@@ -35,7 +38,9 @@ namespace GalraLio.Shared.Pooling
         public void Despawn<T>([NotNull] T obj)
             where T : Component
         {
-            GetPoolFor<T>()?.Despawn(obj, GetTypeId<T>());
+            if (spawnedToIds.TryGetValue(obj, out var id))
+                spawnedToIds.Remove(obj);
+            GetPoolFor<T>()?.Despawn(obj, id ?? GetTypeId<T>());
         }
 
         /// <summary>
