@@ -19,8 +19,8 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions
         public override void OnStepStart()
         {
             base.OnStepStart();
-            // Retains in OnStepStart, while the other two variants retain in ExecuteInternal;
-            // either way it happens before Execute waits.
+            // Retains in OnStepStart, before subscribing, so a signal raised before Execute
+            // still finds its completion source.
             Retain();
             Signal.AddListener(Callback);
         }
@@ -51,6 +51,7 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions
         public override void OnStepStart()
         {
             base.OnStepStart();
+            Retain();
             Signal.AddListener(Callback);
         }
 
@@ -65,9 +66,6 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions
 
         protected override async Task ExecuteInternal()
         {
-            // Retain is set during Execute, so a signal raised between the start hook and this
-            // call reaches Release with no completion source.
-            Retain();
         }
     }
 
@@ -81,6 +79,7 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions
         public override void OnStepStart()
         {
             base.OnStepStart();
+            Retain();
             Signal.AddListener(Callback);
         }
 
@@ -95,7 +94,6 @@ namespace GalraLio.PowerMiners.Tutorial.Logic.Scriptable.Actions
 
         protected override async Task ExecuteInternal()
         {
-            Retain();
         }
     }
 }
