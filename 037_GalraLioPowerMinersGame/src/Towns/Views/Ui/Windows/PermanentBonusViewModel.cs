@@ -6,13 +6,14 @@ namespace GalraLio.PowerMiners.Game.Towns.Views.Ui.Windows
     using UnityWeld.Binding;
 
     /// <summary>
-    /// Sets only the bonus icon, looked up by the bonus's type.
+    /// Shows the building's current passive bonus; its icon is looked up by the bonus's type.
     /// </summary>
     [Binding]
     public class PermanentBonusViewModel : BonusViewModel
     {
         public PermanentBonusViewModel(Building building, IBuildingImageProvider provider)
         {			
+            Bonus = building.CurrentPassiveBonus;
             BonusIcon = Icons.Get<BonusIcons>().IconByType(Bonus.Type);
         }
     }
