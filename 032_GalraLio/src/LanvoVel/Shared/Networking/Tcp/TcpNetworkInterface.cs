@@ -283,7 +283,7 @@ namespace LanvoVel.Shared.Networking.Tcp {
             process = false;
 
             if (connectionTask != null && 
-                !connectionTask.IsCompleted && 
+                connectionTask.IsCompleted && 
                 !connectionTask.IsCanceled && 
                 !connectionTask.IsFaulted) {
                 
